@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public static class StatsTypeExtension {
+    public static string SteamID(this StatsType a_type) {
+        return a_type.ToString().Substring("STATS_".Length);
+    }
+}

@@ -1,0 +1,4 @@
+public enum LeaderboardType
+{
+	LEADERBOARD_FastestTime,
+}

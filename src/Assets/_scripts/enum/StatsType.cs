@@ -1,0 +1,20 @@
+public enum StatsType
+{
+	STATS_POTS_BROKEN                    = 0,
+	STATS_POTS_LAUNCHED_INTO_ENEMIES     = 1,
+	STATS_HEARTS_SPENT_IN_BLOOD_SHOPS    = 2,
+	STATS_DAMAGE_DONE                    = 3,
+	STATS_DEATHS                         = 4,
+	STATS_WORLDWIDE_DEATHS               = 5,
+	STATS_ENEMIES_IMPALED                = 6,
+	STATS_HIGHEST_DAMAGE_HIT             = 7,
+	STATS_TOTAL_WINS                     = 8,
+	STATS_WORLDWIDE_WINS                 = 9,
+	STATS_DAMAGE_TAKEN                   = 10,
+	STATS_ENEMIES_SLAIN                  = 11,
+	STATS_INFLUENCE_GAINED               = 12,
+	STATS_INFLUENCE_SPENT                = 13,
+	STATS_ROOMS_CLEARED                  = 14,
+	STATS_BREATHS_USED                   = 15,
+	STATS_QUICKEST_WIN                   = 16, 
+} 
