@@ -1,7 +1,5 @@
 using UnityEngine;
 
-using Steamworks;
-using SteamPublic;
 
 /* How To Implement:
  * just add the given line to the script that will modify the specific stat.

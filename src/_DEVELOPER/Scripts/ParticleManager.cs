@@ -1,9 +1,4 @@
 using UnityEngine;
-using GameState = GlobalConsts.GameState;
-using GameType = GlobalConsts.GameType;
-using InBattleState = GlobalConsts.InBattleState;
-using InDungeonState = GlobalConsts.InDungeonState;
-using Keys = GlobalConsts.Keys;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,3 @@
-using dravalix.core;
 using UnityEngine;
 using System.Collections;
 

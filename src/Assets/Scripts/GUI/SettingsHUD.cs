@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 
-using Localization;
 
 public class SettingsHUD : MonoBehaviour
 {

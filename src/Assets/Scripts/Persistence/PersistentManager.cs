@@ -9,7 +9,6 @@
  **************************************************/
 
 using UnityEngine;
-using Pathfinding.Serialization.JsonFx;
 using System.Collections.Generic;
 
 public static class PersistentManager

@@ -1,18 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Characters;
 using System;
-
-public enum PlayerType
-{
-    PLAYER_ForrestBrawler,
-    PLAYER_RailMage,
-    PLAYER_Diver,
-    PLAYER_Katar,
-    PLAYER_Max,
-    PLAYER_Invalid
-}
 
 public abstract class Player : Character
 {

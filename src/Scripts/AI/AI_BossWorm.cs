@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class AI_BossWorm : AI_Worm
+{
+}
