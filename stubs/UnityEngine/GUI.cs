@@ -2,13 +2,13 @@
 using System;
 namespace UnityEngine
 {
-    public static class GUI { }
-    public static class GUILayout { }
-    public class GUIStyle { }
-    public class GUIContent { }
+    public static partial class GUI { }
+    public static partial class GUILayout { }
+    public partial class GUIStyle { }
+    public partial class GUIContent { }
     public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
     public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
     public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
-    public class Event { }
+    public partial class Event { }
     public enum EventType { MouseDown, MouseUp, MouseMove, MouseDrag, KeyDown, KeyUp, ScrollWheel, Repaint, Layout }
 }

@@ -2,15 +2,15 @@
 using System;
 namespace UnityEngine
 {
-    public struct Vector2 { }
-    public struct Vector3 { }
-    public struct Vector4 { }
-    public struct Quaternion { }
-    public struct Color { }
-    public struct Rect { }
-    public struct Matrix4x4 { }
-    public struct Bounds { }
-    public struct Ray { }
-    public static class Mathf { }
-    public static class Random { }
+    public partial struct Vector2 { }
+    public partial struct Vector3 { }
+    public partial struct Vector4 { }
+    public partial struct Quaternion { }
+    public partial struct Color { }
+    public partial struct Rect { }
+    public partial struct Matrix4x4 { }
+    public partial struct Bounds { }
+    public partial struct Ray { }
+    public static partial class Mathf { }
+    public static partial class Random { }
 }

@@ -4,19 +4,19 @@ using System.Collections;
 using System.Collections.Generic;
 namespace UnityEngine
 {
-    public class Object { }
-    public class Component : Object { }
-    public class Behaviour : Component { }
-    public class MonoBehaviour : Behaviour { }
-    public sealed class GameObject : Object { }
-    public class Transform : Component, IEnumerable { public IEnumerator GetEnumerator() { return null; } }
-    public class YieldInstruction { }
-    public sealed class Coroutine : YieldInstruction { }
-    public sealed class WaitForSeconds : YieldInstruction { }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
+    public partial class Object { }
+    public partial class Component : Object { }
+    public partial class Behaviour : Component { }
+    public partial class MonoBehaviour : Behaviour { }
+    public sealed partial class GameObject : Object { }
+    public partial class Transform : Component, IEnumerable { public IEnumerator GetEnumerator() { return null; } }
+    public partial class YieldInstruction { }
+    public sealed partial class Coroutine : YieldInstruction { }
+    public sealed partial class WaitForSeconds : YieldInstruction { }
+    public sealed partial class WaitForEndOfFrame : YieldInstruction { }
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
     public enum Space { World, Self }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute { public Type m_Type0; public RequireComponent(Type a_type) { m_Type0 = a_type; } }
+    [AttributeUsage(AttributeTargets.Field)] public sealed partial class SerializeField : Attribute { }
+    [AttributeUsage(AttributeTargets.Field)] public sealed partial class HideInInspector : Attribute { }
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed partial class RequireComponent : Attribute { public Type m_Type0; public RequireComponent(Type a_type) { m_Type0 = a_type; } }
 }

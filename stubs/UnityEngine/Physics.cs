@@ -2,16 +2,16 @@
 using System;
 namespace UnityEngine
 {
-    public class Collider : Component { }
-    public class BoxCollider : Collider { }
-    public class SphereCollider : Collider { }
-    public class CapsuleCollider : Collider { }
-    public class CharacterController : Collider { }
-    public class Rigidbody : Component { }
-    public struct RaycastHit { }
-    public class ControllerColliderHit { }
-    public class Collision { }
+    public partial class Collider : Component { }
+    public partial class BoxCollider : Collider { }
+    public partial class SphereCollider : Collider { }
+    public partial class CapsuleCollider : Collider { }
+    public partial class CharacterController : Collider { }
+    public partial class Rigidbody : Component { }
+    public partial struct RaycastHit { }
+    public partial class ControllerColliderHit { }
+    public partial class Collision { }
     public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
     public enum CollisionFlags { None, Sides, Above, Below }
-    public static class Physics { }
+    public static partial class Physics { }
 }

@@ -2,12 +2,12 @@
 using System;
 namespace UnityEngine
 {
-    public static class Input { }
+    public static partial class Input { }
     public enum KeyCode { None }
-    public static class Time { }
-    public static class Application { }
-    public static class Debug { }
-    public static class Resources { }
-    public static class PlayerPrefs { }
-    public sealed class WWW : IDisposable { public void Dispose() { } }
+    public static partial class Time { }
+    public static partial class Application { }
+    public static partial class Debug { }
+    public static partial class Resources { }
+    public static partial class PlayerPrefs { }
+    public sealed partial class WWW : IDisposable { public void Dispose() { } }
 }

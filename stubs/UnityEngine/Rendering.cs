@@ -2,33 +2,33 @@
 using System;
 namespace UnityEngine
 {
-    public class Renderer : Component { }
-    public class MeshRenderer : Renderer { }
-    public class SkinnedMeshRenderer : Renderer { }
-    public class TrailRenderer : Renderer { }
-    public class Material : Object { }
-    public class Shader : Object { }
-    public class Texture : Object { }
-    public class Texture2D : Texture { }
-    public class RenderTexture : Texture { }
-    public class MovieTexture : Texture { }
-    public class Font : Object { }
-    public class Mesh : Object { }
-    public class Camera : Behaviour { }
-    public class ParticleSystem : Component { }
-    public class Animation : Behaviour { }
-    public class AnimationState { }
-    public class AnimationCurve { }
+    public partial class Renderer : Component { }
+    public partial class MeshRenderer : Renderer { }
+    public partial class SkinnedMeshRenderer : Renderer { }
+    public partial class TrailRenderer : Renderer { }
+    public partial class Material : Object { }
+    public partial class Shader : Object { }
+    public partial class Texture : Object { }
+    public partial class Texture2D : Texture { }
+    public partial class RenderTexture : Texture { }
+    public partial class MovieTexture : Texture { }
+    public partial class Font : Object { }
+    public partial class Mesh : Object { }
+    public partial class Camera : Behaviour { }
+    public partial class ParticleSystem : Component { }
+    public partial class Animation : Behaviour { }
+    public partial class AnimationState { }
+    public partial class AnimationCurve { }
     public enum PlayMode { StopSameLayer, StopAll }
     public enum QueueMode { CompleteOthers, PlayNow }
-    public static class Gizmos { }
-    public static class Cursor { }
+    public static partial class Gizmos { }
+    public static partial class Cursor { }
     public enum CursorMode { Auto, ForceSoftware }
-    public static class QualitySettings { }
-    public static class Screen { }
-    public class GUIElement : Behaviour { }
-    public class GUITexture : GUIElement { }
-    public class GUIText : GUIElement { }
-    public class AudioSource : Behaviour { }
-    public class AudioClip : Object { }
+    public static partial class QualitySettings { }
+    public static partial class Screen { }
+    public partial class GUIElement : Behaviour { }
+    public partial class GUITexture : GUIElement { }
+    public partial class GUIText : GUIElement { }
+    public partial class AudioSource : Behaviour { }
+    public partial class AudioClip : Object { }
 }
