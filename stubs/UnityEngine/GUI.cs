@@ -2,7 +2,11 @@
 using System;
 namespace UnityEngine
 {
-    public static partial class GUI { }
+    public static partial class GUI
+    {
+        // Called by the frame loop before each OnGUI pass (GUI owner implements: clears the recorded screen).
+        internal static void BeginOnGUI() { }
+    }
     public static partial class GUILayout { }
     public partial class GUIStyle { }
     public partial class GUIContent { }

@@ -13,5 +13,9 @@ namespace UnityEngine
     public partial class Collision { }
     public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
     public enum CollisionFlags { None, Sides, Above, Below }
-    public static partial class Physics { }
+    public static partial class Physics
+    {
+        // Called by the frame loop once a fixed step: sends OnTriggerEnter/Stay/Exit (Physics owner implements).
+        internal static void UpdateTriggers() { }
+    }
 }
