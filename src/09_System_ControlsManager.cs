@@ -18,7 +18,7 @@ public static class ControlsManager
 		s_joystickOneControls	= new Dictionary<ControlsType, ButtonType> ();
 		s_joystickTwoControls	= new Dictionary<ControlsType, ButtonType> ();
 		
-		for( int i = (int)ControlsType.CONTROLS_None + 1; i < (int)ControlsType.CONTROLS_Max; ++i )
+		for( int i = (int)ControlsType.CONTROLS_Invalid + 1; i < (int)ControlsType.CONTROLS_Max; ++i )
 		{
 			s_keyboardControls.Add 		( (ControlsType)i, PersistentManager.GetControls ( (ControlsType)i, InputType.INPUT_Keyboard ) );
 			s_joystickOneControls.Add 	( (ControlsType)i, PersistentManager.GetControls ( (ControlsType)i, InputType.INPUT_JoystickOne ) );
@@ -28,7 +28,7 @@ public static class ControlsManager
 	
 	public static void SaveControls ()
 	{
-		for( int i = (int)ControlsType.CONTROLS_None + 1; i < (int)ControlsType.CONTROLS_Max; ++i )
+		for( int i = (int)ControlsType.CONTROLS_Invalid + 1; i < (int)ControlsType.CONTROLS_Max; ++i )
 		{
 			PersistentManager.SetControls ( (ControlsType)i, InputType.INPUT_Keyboard, KeyboardControls [ (ControlsType)i ] );
 			PersistentManager.SetControls ( (ControlsType)i, InputType.INPUT_JoystickOne, JoystickOneControls [ (ControlsType)i ] );

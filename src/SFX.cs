@@ -19,7 +19,7 @@ public class SFX
 
 		public static void LoadAll()
 		{
-				List<string> soundFiles = ResourcePaths.FilepathsInDirectoryRecursive(SFX_ROOT);
+				List<string> soundFiles = new List<string>(ResourcePaths.FilepathsInDirectoryRecursive(SFX_ROOT));
 
 				foreach(string file in soundFiles)
 				{

@@ -348,7 +348,7 @@ public class TutorialAspectsSpiritsBreaths : RoomEvent
             {
                 if (l_playerAspect != null)
                 {
-                    if (l_playerAspect.Type != Aspect.AspectType.ASPECT_None)
+                    if (l_playerAspect.Type != Aspect.AspectType.ASPECT_Invalid)
                     {
                         ++l_numEquippedAspects;
                     }
@@ -358,7 +358,7 @@ public class TutorialAspectsSpiritsBreaths : RoomEvent
             {
                 if (l_weaponAspect != null)
                 {
-                    if (l_weaponAspect.Type != Aspect.AspectType.ASPECT_None)
+                    if (l_weaponAspect.Type != Aspect.AspectType.ASPECT_Invalid)
                     {
                         ++l_numEquippedAspects;
                     }
@@ -368,7 +368,7 @@ public class TutorialAspectsSpiritsBreaths : RoomEvent
             {
                 if (l_spellAspect != null)
                 {
-                    if (l_spellAspect.Type != Aspect.AspectType.ASPECT_None)
+                    if (l_spellAspect.Type != Aspect.AspectType.ASPECT_Invalid)
                     {
                         ++l_numEquippedAspects;
                     }

@@ -203,7 +203,7 @@ public class CasinoRoom : RoomEvent
 					}
 				}
 			}
-			while ( m_favorableLoot[_index] == LootType.LOOT_None );
+			while ( m_favorableLoot[_index] == LootType.LOOT_Invalid );
 			# endregion Get unique loot
 
 			#region Spawn actual loot
@@ -296,7 +296,7 @@ public class CasinoRoom : RoomEvent
 
 			if ( _unfavoredTrapInstance.GetComponentInChildren<Fly>() != null )
 			{
-				GameObject[] _players = GameObject.FindGameObjectsWithTag( "Player" );
+				_players = GameObject.FindGameObjectsWithTag( "Player" );
 				_players.Shuffle();
 				for ( int i = 0; i < _players.Length; ++i )
 				{

@@ -620,7 +620,7 @@ public class Module
 	                }
 
 					// Check the enemy could be seen as one of the players
-					if(m_enemyList[i].GetComponent<Character>().Faction != Character.FactionType.FACTION_Player)
+					if(m_enemyList[i].GetComponent<Character>().Faction != (int)Character.FactionType.FACTION_Player)
 					{
                         // However all of the enemies need to be dead
 						m_canExit = false;
@@ -1054,7 +1054,7 @@ public class Module
 			{
 				if(spawnPoints.m_controlDirection == Direction.DIRECTION_Forward)
                 {
-                    if (spawnPoints.m_transitionType == ExitPoints.TransitionType.TRANSITION__Room2Room || spawnPoints.m_transitionType == ExitPoints.TransitionType.TRANSITION_Astral)
+                    if (spawnPoints.m_transitionType == ExitPoints.TransitionType.TRANSITION_Normal || spawnPoints.m_transitionType == ExitPoints.TransitionType.TRANSITION_Astral)
                     {
                         return new Vector3(spawnPoints.transform.position.x, spawnPoints.collider.bounds.max.y, 0.0f);
                     }
@@ -1069,7 +1069,7 @@ public class Module
 			{
 				if(spawnPoints.m_controlDirection == Direction.DIRECTION_Back)
 				{
-                    if (spawnPoints.m_transitionType == ExitPoints.TransitionType.TRANSITION__Room2Room || spawnPoints.m_transitionType == ExitPoints.TransitionType.TRANSITION_Astral)
+                    if (spawnPoints.m_transitionType == ExitPoints.TransitionType.TRANSITION_Normal || spawnPoints.m_transitionType == ExitPoints.TransitionType.TRANSITION_Astral)
                     {
 						return new Vector3(spawnPoints.transform.position.x, spawnPoints.collider.bounds.max.y, 0.0f);
 					}
@@ -1084,7 +1084,7 @@ public class Module
 			{
 				if(spawnPoints.m_controlDirection == Direction.DIRECTION_Right)
 				{
-                    if (spawnPoints.m_transitionType == ExitPoints.TransitionType.TRANSITION__Room2Room || spawnPoints.m_transitionType == ExitPoints.TransitionType.TRANSITION_Astral)
+                    if (spawnPoints.m_transitionType == ExitPoints.TransitionType.TRANSITION_Normal || spawnPoints.m_transitionType == ExitPoints.TransitionType.TRANSITION_Astral)
                     {
 						return new Vector3(spawnPoints.collider.bounds.min.x, spawnPoints.collider.bounds.max.y, 0.0f);
 					}
@@ -1099,7 +1099,7 @@ public class Module
 			{
 				if(spawnPoints.m_controlDirection == Direction.DIRECTION_Left)
                 {
-                    if (spawnPoints.m_transitionType == ExitPoints.TransitionType.TRANSITION__Room2Room || spawnPoints.m_transitionType == ExitPoints.TransitionType.TRANSITION_Astral)
+                    if (spawnPoints.m_transitionType == ExitPoints.TransitionType.TRANSITION_Normal || spawnPoints.m_transitionType == ExitPoints.TransitionType.TRANSITION_Astral)
                     {
 						return new Vector3(spawnPoints.collider.bounds.max.x, spawnPoints.collider.bounds.max.y, 0.0f);
 					}
@@ -1112,7 +1112,7 @@ public class Module
 
 			foreach (ExitPoints exit in exitPoints)
 			{
-				if ((exit.m_transitionType != ExitPoints.TransitionType.TRANSITION__Room2Room))
+				if ((exit.m_transitionType != ExitPoints.TransitionType.TRANSITION_Normal))
 				{
 					return exit.transform.position;
 				}
@@ -1182,7 +1182,7 @@ public class Module
             Pickup pickup = a_object.GetComponentInChildren<Pickup>();
             if (pickup != null)
             {
-                if (pickup.Type == Pickup.PickupType.TYPE_None)
+                if (pickup.Type == Pickup.PickupType.PICKUP_Invalid)
                 {
                     Debug.Log("Pickup Type Not Set For " + a_object);
                 }

@@ -86,7 +86,7 @@ public class GameOverScreen : MonoBehaviour
 			}
             else if (m_canChangeLevel && (InputManager.PressingAcceptAny() || InputManager.PressingStartAny()))
             {
-                if (!m_drawUnlocks && (UnlockManager.Unlocks.Count > 0 || UnlockManager.LockedCharacter != UnlockType.UNLOCK_None))
+                if (!m_drawUnlocks && (UnlockManager.Unlocks.Count > 0 || UnlockManager.LockedCharacter != UnlockType.UNLOCK_Invalid))
                 {
                     StartCoroutine("LoopUnlocks");
                 }
@@ -142,7 +142,7 @@ public class GameOverScreen : MonoBehaviour
 
             if (GUI.Button(new Rect(0.2f * Screen.width, (.915f * Screen.height), .3f * Screen.width, (.05f * Screen.height)), new GUIContent(Localize.String("退出"), "Quit"), m_textStyle))
             {
-                if (!m_drawUnlocks && (UnlockManager.Unlocks.Count > 0 || UnlockManager.LockedCharacter != UnlockType.UNLOCK_None))
+                if (!m_drawUnlocks && (UnlockManager.Unlocks.Count > 0 || UnlockManager.LockedCharacter != UnlockType.UNLOCK_Invalid))
                 {
                     StartCoroutine("LoopUnlocks");
                 }
@@ -168,7 +168,7 @@ public class GameOverScreen : MonoBehaviour
 
             if (GUI.Button(new Rect(0.5f * Screen.width, (.915f * Screen.height), .3f * Screen.width, (.05f * Screen.height)), new GUIContent(Localize.String("Restart"),"Restart"), m_textStyle))
             {
-                if (!m_drawUnlocks && (UnlockManager.Unlocks.Count > 0 || UnlockManager.LockedCharacter != UnlockType.UNLOCK_None))
+                if (!m_drawUnlocks && (UnlockManager.Unlocks.Count > 0 || UnlockManager.LockedCharacter != UnlockType.UNLOCK_Invalid))
                 {
                     StartCoroutine("LoopUnlocks");
                 }
@@ -430,7 +430,7 @@ public class GameOverScreen : MonoBehaviour
         SoundManager.PlayBGMAudio(SoundType.SOUND_UnlockNoise, false, false);
         m_drawUnlocks = true;
 
-        if (UnlockManager.LockedCharacter != UnlockType.UNLOCK_None)
+        if (UnlockManager.LockedCharacter != UnlockType.UNLOCK_Invalid)
         {
             m_drawLocks = true;
             m_unlockIndex = -1;

@@ -149,7 +149,7 @@ public class TiamatAltar : MonoBehaviour
     {
         m_gameManager.EquippedWeaponThisRun = true;
         Weapon m_oldWeapon = a_player.EquippedMeleeWeapon;
-        GameObject m_newWeapon = ((Weapon)LootManager.GetWeapon(m_gameManager.LevelNum, new Vector3(50000, 0, 50000))).transform.root.gameObject;
+        GameObject m_newWeapon = (LootManager.GetWeapon(m_gameManager.LevelNum, new Vector3(50000, 0, 50000))).transform.root.gameObject;
 
         yield return null;
 
@@ -165,7 +165,7 @@ public class TiamatAltar : MonoBehaviour
     {
         m_gameManager.EquippedSpellThisRun = true;
         Spell m_oldSpell = a_player.EquippedSpell;
-        GameObject m_newSpell = ((Spell)LootManager.GetSpell(m_gameManager.LevelNum, new Vector3(50000, 0, 50000))).transform.root.gameObject;
+        GameObject m_newSpell = (LootManager.GetSpell(m_gameManager.LevelNum, new Vector3(50000, 0, 50000))).transform.root.gameObject;
 
         yield return null;
 

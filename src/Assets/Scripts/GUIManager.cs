@@ -758,7 +758,7 @@ public class GUIManager : MonoBehaviour
     }
 
     // SettingsHUD
-    public void ActivateSettingsHUD(Player a_player, bool a_cameFromPause)
+    public void ActivateSettingsHUD(Player a_player = null, bool a_cameFromPause = false)
     {
         m_gameManager.State = GameManager.GameState.STATE_ActiveHUD;
         if (a_cameFromPause)
@@ -812,7 +812,7 @@ public class GUIManager : MonoBehaviour
     }
 
     // ControlsHUD
-    public void ActivateControlsHUD(InputType a_type, bool a_fromPauseMenu, Player a_player)
+    public void ActivateControlsHUD(InputType a_type, bool a_fromPauseMenu, Player a_player = null)
     {
         m_gameManager.State = GameManager.GameState.STATE_ActiveHUD;
         if (a_fromPauseMenu)

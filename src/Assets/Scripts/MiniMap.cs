@@ -114,7 +114,7 @@ public class MiniMap : MonoBehaviour
             GUI.Label(  new Rect(   a_leftXPosition + ( ( m_horizontalRoomSize - m_playerIconSize ) / 2.0f ), a_topYPosition + ( ( m_verticalRoomSize - m_playerIconSize ) / 2.0f ), m_playerIconSize, m_playerIconSize ), string.Empty, m_playerLocationStyle );
         }
         //Draw All other Specific Rooms
-        else if( m_levelManager.Modules[ a_xIndex, a_yIndex ].Type != Module.ModuleType.NULL_ROOM )
+        else if( m_levelManager.Modules[ a_xIndex, a_yIndex ].Type != Module.ModuleType.MODULE_None )
         {
             m_playerLocationStyle.normal.background = m_playerLocationTex;
             //DRAW ROOMS

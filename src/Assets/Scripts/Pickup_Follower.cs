@@ -25,7 +25,7 @@ public class Pickup_Follower : Pickup
 	protected override void Start() {
 		base.Start();
 
-		m_followerCharacter.Faction = Faction.FACTION_AI_ONE;
+		m_followerCharacter.Faction = FactionManager.EnemyFaction;
 		m_followerCharacter.StateMachine.ChangeState(CharacterStateMachine.CharacterState.STATE_Disabled);
 		m_followerCharacter.collider.enabled = false;
 	}

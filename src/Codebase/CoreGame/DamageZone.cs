@@ -84,7 +84,7 @@ public class DamageZone : MonoBehaviour
                 if (i < m_affectedCharacters.Count && m_affectedCharacters[i] != null  && !m_affectedCharacters[i].IsInvulnerable && FactionManager.IsEnemy(m_damageZoneFaction, m_affectedCharacters[i].Faction))
                 {
                     // If we have a sound to play, play it.
-                    if (m_hitSound != SoundType.SOUND_NONE)
+                    if (m_hitSound != SoundType.SOUND_Invalid)
                     {
                         if (!(m_affectedCharacters[i] is Player) || !(m_affectedCharacters[i] as Player).IsParryInvulnerable)
                         {

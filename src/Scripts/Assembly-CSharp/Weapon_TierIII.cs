@@ -94,16 +94,16 @@ public class Weapon_TierIII : Weapon
 				}
 				while (attachmentType == WeaponAttachment.AttachmentType.ATTACHMENT_None || attachmentType2 == WeaponAttachment.AttachmentType.ATTACHMENT_None || attachmentType == WeaponAttachment.AttachmentType.ATTACHMENT_Max || attachmentType2 == WeaponAttachment.AttachmentType.ATTACHMENT_Max);
 			}
-			while (attachmentType >= WeaponAttachment.AttachmentType.FIRST_SUFFIX_PRIMARY && attachmentType <= WeaponAttachment.AttachmentType.LAST_SUFFIX_EPIC);
+			while (attachmentType >= WeaponAttachment.AttachmentType.ATTACHMENT_UnlockableStart && attachmentType <= WeaponAttachment.AttachmentType.ATTACHMENT_UnlockableEnd);
 		}
-		while (attachmentType2 >= WeaponAttachment.AttachmentType.FIRST_SUFFIX_PRIMARY && attachmentType2 <= WeaponAttachment.AttachmentType.LAST_SUFFIX_EPIC || !PersistentManager.GetSpiritUnlocked(attachmentType) || !PersistentManager.GetSpiritUnlocked(attachmentType2) || attachmentType == attachmentType2 || PersistentManager.WeaponTierThreeUsedAttachments.Contains(pair));
+		while (attachmentType2 >= WeaponAttachment.AttachmentType.ATTACHMENT_UnlockableStart && attachmentType2 <= WeaponAttachment.AttachmentType.ATTACHMENT_UnlockableEnd || !PersistentManager.GetSpiritUnlocked(attachmentType) || !PersistentManager.GetSpiritUnlocked(attachmentType2) || attachmentType == attachmentType2 || PersistentManager.WeaponTierThreeUsedAttachments.Contains(pair));
 		WeaponAttachment weaponAttachment = null;
 		WeaponAttachment weaponAttachment2 = null;
 		try
 		{
-			Type type = Type.GetType("Of" + attachmentType.ToString().Substring("ATTACHMENT_".Length));
+			Type type = System.Type.GetType("Of" + attachmentType.ToString().Substring("ATTACHMENT_".Length));
 			weaponAttachment = (WeaponAttachment)Activator.CreateInstance(type);
-			Type type2 = Type.GetType("Of" + attachmentType2.ToString().Substring("ATTACHMENT_".Length));
+			Type type2 = System.Type.GetType("Of" + attachmentType2.ToString().Substring("ATTACHMENT_".Length));
 			weaponAttachment2 = (WeaponAttachment)Activator.CreateInstance(type2);
 			PersistentManager.AddPairToTierThreeUsedAttachments(pair);
 		}

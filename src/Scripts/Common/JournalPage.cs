@@ -70,7 +70,7 @@ public static class JournalCategoryExtensions
 		switch( a_type )
 		{
 		case JournalCategory.CATEGORY_Aspect:
-			for( int i = (int)JournalPage.PAGE_AspectOfAgni; i <= (int)JournalPage.PAGE_Aura; i++ )
+			for( int i = (int)JournalPage.PAGE_AspectOfAgni; i < (int)JournalPage.PAGE_AspectEnd; i++ )
 			{
 				if( ( (JournalPage)i ).Discovered() && ( ( (JournalPage)i ).GetViewed() == false ) )
 				{
@@ -80,7 +80,7 @@ public static class JournalCategoryExtensions
 			return false;
 			
 		case JournalCategory.CATEGORY_Breath:
-			for( int i = (int)JournalPage.PAGE_BreathOfAgni; i <= (int)JournalPage.PAGE_Raiment; i++ )
+			for( int i = (int)JournalPage.PAGE_BreathOfAgni; i < (int)JournalPage.PAGE_BreathEnd; i++ )
 			{
 				if( ( (JournalPage)i ).Discovered() && ( ( (JournalPage)i ).GetViewed() == false ) )
 				{
@@ -90,7 +90,7 @@ public static class JournalCategoryExtensions
 			return false;
 			
 		case JournalCategory.CATEGORY_Spirit:
-			for( int i = (int)JournalPage.PAGE_SpiritOfTheSwift; i <= (int)JournalPage.PAGE_Avinov; i++ )
+			for( int i = (int)JournalPage.PAGE_SpiritOfTheSwift; i < (int)JournalPage.PAGE_SpiritEnd; i++ )
 			{
 				if( ( (JournalPage)i ).Discovered() && ( ( (JournalPage)i ).GetViewed() == false ) )
 				{
@@ -100,7 +100,7 @@ public static class JournalCategoryExtensions
 			return false;
 			
 		case JournalCategory.CATEGORY_Weapon:
-			for( int i = (int)JournalPage.PAGE_Razor; i <= (int)JournalPage.PAGE_Ineptitude; i++ )
+			for( int i = (int)JournalPage.PAGE_Razor; i < (int)JournalPage.PAGE_WeaponEnd; i++ )
 			{
 				if( ( (JournalPage)i ).Discovered() && ( ( (JournalPage)i ).GetViewed() == false ) )
 				{
@@ -110,7 +110,7 @@ public static class JournalCategoryExtensions
 			return false;
 			
 		case JournalCategory.CATEGORY_Spell:
-			for( int i = (int)JournalPage.PAGE_SoulShard; i <= (int)JournalPage.PAGE_Collapse; i++ )
+			for( int i = (int)JournalPage.PAGE_SoulShard; i < (int)JournalPage.PAGE_SpellEnd; i++ )
 			{
 				if( ( (JournalPage)i ).Discovered() && ( ( (JournalPage)i ).GetViewed() == false ) )
 				{

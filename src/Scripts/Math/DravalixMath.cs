@@ -90,7 +90,7 @@ public static class DravalixMath
 		return UnityEngine.Random.Range(0f, 1f);
 	}
 
-	public static Vector3 ZeroZ(Vector3 a_vector)
+	public static Vector3 ZeroZ(this Vector3 a_vector)
 	{
 		return Vector3.Scale(a_vector, new Vector3(1,1,0));
 	}

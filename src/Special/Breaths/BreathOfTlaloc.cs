@@ -28,7 +28,7 @@ public class BreathOfTlaloc : Breath
     {
         if (a_character != null)
         {
-            TlalocWeaponRain _storm = (Instantiate(s_storm, a_character.transform.position + (Vector3.up * (0.5f * STORM_SIZE.y)), Quaternion.identity) as GameObject).GetComponent<TlalocWeaponRain>();
+            TlalocWeaponRain _storm = (Object.Instantiate(s_storm, a_character.transform.position + (Vector3.up * (0.5f * STORM_SIZE.y)), Quaternion.identity) as GameObject).GetComponent<TlalocWeaponRain>();
             _storm.Initialize(a_character, STORM_LIFETIME, STORM_DAMAGE, STORM_SIZE);
         }
     }

@@ -13,6 +13,7 @@ public partial class AI_SuicideGrunt : EnemyAI
 	}
 	
 	public Texture m_astralEmissive;
+	public float FollowDistance = 10.0f;
 
     #region Private Variables
     private GruntAIState m_aiState;
@@ -168,6 +169,31 @@ public partial class AI_SuicideGrunt : EnemyAI
 		}
 		m_prevGrounded = m_movement.Controller.isGrounded;
 	}
+    private void FollowLeader()
+    {
+        if (m_character.Leader == null || m_character.Leader.collider == null)
+        {
+            m_character.Leader = null;
+            ResetState();
+        }
+        else if (SearchForEnemies())
+        {
+            m_aiState = GruntAIState.AI_Chase;
+        }
+        else if (Vector3.Distance(transform.position, m_character.Leader.transform.position) > FollowDistance || !m_movement.Controller.isGrounded)
+        {
+            // path to the leader as Chase paths to the target
+            if (m_prevGrounded == false && m_movement.Controller.isGrounded || !m_PathAgent.HasPath)
+                m_PathAgent.SetTarget(m_character.Leader.transform.position);
+            else
+                m_PathAgent.ExecutePath();
+            m_prevGrounded = m_movement.Controller.isGrounded;
+        }
+        else
+        {
+            m_movement.ForwardInput = 0.0f;
+        }
+    }
     private void Attack()
     {
 		m_character.MeleeAttack();

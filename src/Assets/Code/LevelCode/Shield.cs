@@ -60,7 +60,7 @@ public class Shield : MonoBehaviour
 		}
 	}
 		
-		public bool ShieldHit(Player a_player, SpellMovement a_spell)
+		public bool ShieldHit(Player a_player, SpellMovement a_spell = null)
 	{
 			
 		// Hit from a player

@@ -563,7 +563,7 @@ public class Snail : Enemy
 		float _xRight = m_rightRainBoundary.x;
 		float _y = m_leftRainBoundary.y;
 		int _rocks = Mathf.FloorToInt(m_rainLength / m_timeBetweenRainRocks);
-		Camera.main.GetComponent<CameraFollow>().InitializeCameraShake(m_rainLength);
+		Camera.main.GetComponent<CameraFollow>().InitializeCameraShake(m_rainLength, 1.8f);
 		SoundManager.PlayOneShotAudioClip(SoundType.SOUND_BossPlayerGilgameshEarthquake);
 		for (int i = 0; i < _rocks; i++)
 		{

@@ -138,7 +138,7 @@ public class BossTheseus : BossPlayer
         }
 
         m_food = EnemyType.ENEMY_ShieldGrunt.Spawn(new Vector3(UnityEngine.Random.Range(m_leftFirePosition, m_rightFirePosition), transform.position.y + 1.0f, 0.0f));
-        m_food.MoveToOptimalPosition(Direction.DIRECTION_None);
+        m_food.MoveToOptimalPosition(m_food.transform.position, Direction.DIRECTION_None);
         ParticleManager.SpawnEnemyPoofParticle(m_food.collider.bounds.center);
         SoundManager.PlayOneShotAudioClip(SoundType.SOUND_EnemyPoofIn);
 

@@ -1863,13 +1863,13 @@ public static class LootManager
 			Player player = p.GetComponent<Player>();
 			if(player != null && player.SpiritBuffsEnabled)
 			{
-				WeaponAttachment[] atts = player.EquippedMeleeWeapon.Attachments;
+				WeaponAttachment[] atts = player.EquippedMeleeWeapon.Attachments.ToArray();
 				for(int i = 0; i < atts.Length; ++i)
 				{
 					val += atts[i].HeartRateBuff();
 				}
 
-				Spirit[] spirits = player.ConsumedSpirits;
+				Spirit[] spirits = player.ConsumedSpirits.ToArray();
 				for(int i = 0; i < spirits.Length; ++i)
 				{
 					val += spirits[i].Attachment.HeartRateBuff();
@@ -1894,13 +1894,13 @@ public static class LootManager
 			Player player = p.GetComponent<Player>();
 			if(player != null && player.SpiritBuffsEnabled)
 			{
-				WeaponAttachment[] atts = player.EquippedMeleeWeapon.Attachments;
+				WeaponAttachment[] atts = player.EquippedMeleeWeapon.Attachments.ToArray();
 				for(int i = 0; i < atts.Length; ++i)
 				{
 					val += atts[i].PotDropRateBuff();
 				}
 
-				Spirit[] spirits = player.ConsumedSpirits;
+				Spirit[] spirits = player.ConsumedSpirits.ToArray();
 				for(int i = 0; i < spirits.Length; ++i)
 				{
 					val += spirits[i].Attachment.PotDropRateBuff();

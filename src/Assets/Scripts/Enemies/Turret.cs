@@ -7,7 +7,8 @@ public class Turret : Enemy
 	public enum TurretMode
 	{
 		MODE_Ground,
-		MODE_Roof
+		MODE_Roof,
+		MODE_RedFire
 	}
 
 	public float m_shieldActiveTime = 8f;

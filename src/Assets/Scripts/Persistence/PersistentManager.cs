@@ -382,9 +382,9 @@ public static class PersistentManager
     {
         switch (a_inputType)
         {
-            case InputType.INPUT_Keyboard: return (ButtonType) PlayerPrefs.GetInt(KEYBOARD_CONTROLS_BUTTON_MOVEUP, (int)ButtonType.BUTTON_KeyboardUp);
-            case InputType.INPUT_JoystickOne: return (ButtonType)PlayerPrefs.GetInt(JOYSTICK_ONE_CONTROLS_BUTTON_MOVEUP, (int)ButtonType.BUTTON_KeyboardUp);
-            case InputType.INPUT_JoystickTwo: return (ButtonType)PlayerPrefs.GetInt(JOYSTICK_TWO_CONTROLS_BUTTON_MOVEUP, (int)ButtonType.BUTTON_KeyboardUp);
+            case InputType.INPUT_Keyboard: return (ButtonType) PlayerPrefs.GetInt(KEYBOARD_CONTROLS_BUTTON_MOVEUP, (int)ButtonType.BUTTON_Keyboard_UpArrow);
+            case InputType.INPUT_JoystickOne: return (ButtonType)PlayerPrefs.GetInt(JOYSTICK_ONE_CONTROLS_BUTTON_MOVEUP, (int)ButtonType.BUTTON_Keyboard_UpArrow);
+            case InputType.INPUT_JoystickTwo: return (ButtonType)PlayerPrefs.GetInt(JOYSTICK_TWO_CONTROLS_BUTTON_MOVEUP, (int)ButtonType.BUTTON_Keyboard_UpArrow);
 
             default: throw new System.Exception("No Move Up Button Defined For: " + a_inputType);
         }
@@ -394,9 +394,9 @@ public static class PersistentManager
     {
         switch (a_inputType)
         {
-            case InputType.INPUT_Keyboard: return (ButtonType)PlayerPrefs.GetInt(KEYBOARD_CONTROLS_BUTTON_MOVEDOWN, (int)ButtonType.BUTTON_KeyboardDown);
-            case InputType.INPUT_JoystickOne: return (ButtonType)PlayerPrefs.GetInt(JOYSTICK_ONE_CONTROLS_BUTTON_MOVEDOWN, (int)ButtonType.BUTTON_KeyboardDown);
-            case InputType.INPUT_JoystickTwo: return (ButtonType)PlayerPrefs.GetInt(JOYSTICK_TWO_CONTROLS_BUTTON_MOVEDOWN, (int)ButtonType.BUTTON_KeyboardDown);
+            case InputType.INPUT_Keyboard: return (ButtonType)PlayerPrefs.GetInt(KEYBOARD_CONTROLS_BUTTON_MOVEDOWN, (int)ButtonType.BUTTON_Keyboard_DownArrow);
+            case InputType.INPUT_JoystickOne: return (ButtonType)PlayerPrefs.GetInt(JOYSTICK_ONE_CONTROLS_BUTTON_MOVEDOWN, (int)ButtonType.BUTTON_Keyboard_DownArrow);
+            case InputType.INPUT_JoystickTwo: return (ButtonType)PlayerPrefs.GetInt(JOYSTICK_TWO_CONTROLS_BUTTON_MOVEDOWN, (int)ButtonType.BUTTON_Keyboard_DownArrow);
 
             default: throw new System.Exception("No Move Down Button Defined For: " + a_inputType);
         }
@@ -406,9 +406,9 @@ public static class PersistentManager
     {
         switch (a_inputType)
         {
-            case InputType.INPUT_Keyboard: return (ButtonType)PlayerPrefs.GetInt(KEYBOARD_CONTROLS_BUTTON_MOVELEFT, (int)ButtonType.BUTTON_KeyboardLeft);
-            case InputType.INPUT_JoystickOne: return (ButtonType)PlayerPrefs.GetInt(JOYSTICK_ONE_CONTROLS_BUTTON_MOVELEFT, (int)ButtonType.BUTTON_KeyboardLeft);
-            case InputType.INPUT_JoystickTwo: return (ButtonType)PlayerPrefs.GetInt(JOYSTICK_TWO_CONTROLS_BUTTON_MOVELEFT, (int)ButtonType.BUTTON_KeyboardLeft);
+            case InputType.INPUT_Keyboard: return (ButtonType)PlayerPrefs.GetInt(KEYBOARD_CONTROLS_BUTTON_MOVELEFT, (int)ButtonType.BUTTON_Keyboard_LeftArrow);
+            case InputType.INPUT_JoystickOne: return (ButtonType)PlayerPrefs.GetInt(JOYSTICK_ONE_CONTROLS_BUTTON_MOVELEFT, (int)ButtonType.BUTTON_Keyboard_LeftArrow);
+            case InputType.INPUT_JoystickTwo: return (ButtonType)PlayerPrefs.GetInt(JOYSTICK_TWO_CONTROLS_BUTTON_MOVELEFT, (int)ButtonType.BUTTON_Keyboard_LeftArrow);
 
             default: throw new System.Exception("No Move Left Defined For: " + a_inputType);
         }
@@ -418,9 +418,9 @@ public static class PersistentManager
     {
         switch (a_inputType)
         {
-            case InputType.INPUT_Keyboard: return (ButtonType)PlayerPrefs.GetInt(KEYBOARD_CONTROLS_BUTTON_MOVERIGHT, (int)ButtonType.BUTTON_KeyboardRight);
-            case InputType.INPUT_JoystickOne: return (ButtonType)PlayerPrefs.GetInt(JOYSTICK_ONE_CONTROLS_BUTTON_MOVERIGHT, (int)ButtonType.BUTTON_KeyboardRight);
-            case InputType.INPUT_JoystickTwo: return (ButtonType)PlayerPrefs.GetInt(JOYSTICK_TWO_CONTROLS_BUTTON_MOVERIGHT, (int)ButtonType.BUTTON_KeyboardRight);
+            case InputType.INPUT_Keyboard: return (ButtonType)PlayerPrefs.GetInt(KEYBOARD_CONTROLS_BUTTON_MOVERIGHT, (int)ButtonType.BUTTON_Keyboard_RightArrow);
+            case InputType.INPUT_JoystickOne: return (ButtonType)PlayerPrefs.GetInt(JOYSTICK_ONE_CONTROLS_BUTTON_MOVERIGHT, (int)ButtonType.BUTTON_Keyboard_RightArrow);
+            case InputType.INPUT_JoystickTwo: return (ButtonType)PlayerPrefs.GetInt(JOYSTICK_TWO_CONTROLS_BUTTON_MOVERIGHT, (int)ButtonType.BUTTON_Keyboard_RightArrow);
 
             default: throw new System.Exception("No Move Right Defined For: " + a_inputType);
         }
@@ -430,9 +430,9 @@ public static class PersistentManager
     {
         switch (a_inputType)
         {
-            case InputType.INPUT_Keyboard: return (ButtonType)PlayerPrefs.GetInt(KEYBOARD_CONTROLS_BUTTON_MELEE, (int)ButtonType.BUTTON_KeyboardY);
-            case InputType.INPUT_JoystickOne: return (ButtonType)PlayerPrefs.GetInt(JOYSTICK_ONE_CONTROLS_BUTTON_MELEE, (int)ButtonType.BUTTON_JoystickX);
-            case InputType.INPUT_JoystickTwo: return (ButtonType)PlayerPrefs.GetInt(JOYSTICK_TWO_CONTROLS_BUTTON_MELEE, (int)ButtonType.BUTTON_JoystickTwoX);
+            case InputType.INPUT_Keyboard: return (ButtonType)PlayerPrefs.GetInt(KEYBOARD_CONTROLS_BUTTON_MELEE, (int)ButtonType.BUTTON_Keyboard_Y);
+            case InputType.INPUT_JoystickOne: return (ButtonType)PlayerPrefs.GetInt(JOYSTICK_ONE_CONTROLS_BUTTON_MELEE, (int)ButtonType.BUTTON_Joystick_1_Button_2);
+            case InputType.INPUT_JoystickTwo: return (ButtonType)PlayerPrefs.GetInt(JOYSTICK_TWO_CONTROLS_BUTTON_MELEE, (int)ButtonType.BUTTON_Joystick_2_Button_2);
             
             default: throw new System.Exception("No Melee Button Defined For: " + a_inputType);
         }
@@ -442,9 +442,9 @@ public static class PersistentManager
     {   
         switch (a_inputType)
         {
-            case InputType.INPUT_Keyboard: return (ButtonType)PlayerPrefs.GetInt(KEYBOARD_CONTROLS_BUTTON_LAUNCH, (int)ButtonType.BUTTON_KeyboardZ);
-            case InputType.INPUT_JoystickOne: return (ButtonType)PlayerPrefs.GetInt(JOYSTICK_ONE_CONTROLS_BUTTON_LAUNCH, (int)ButtonType.BUTTON_JoystickY);
-            case InputType.INPUT_JoystickTwo: return (ButtonType)PlayerPrefs.GetInt(JOYSTICK_TWO_CONTROLS_BUTTON_LAUNCH, (int)ButtonType.BUTTON_JoystickTwoY);
+            case InputType.INPUT_Keyboard: return (ButtonType)PlayerPrefs.GetInt(KEYBOARD_CONTROLS_BUTTON_LAUNCH, (int)ButtonType.BUTTON_Keyboard_Z);
+            case InputType.INPUT_JoystickOne: return (ButtonType)PlayerPrefs.GetInt(JOYSTICK_ONE_CONTROLS_BUTTON_LAUNCH, (int)ButtonType.BUTTON_Joystick_1_Button_3);
+            case InputType.INPUT_JoystickTwo: return (ButtonType)PlayerPrefs.GetInt(JOYSTICK_TWO_CONTROLS_BUTTON_LAUNCH, (int)ButtonType.BUTTON_Joystick_2_Button_3);
 
             default: throw new System.Exception("No Launch Button Defined For: " + a_inputType);
         }
@@ -454,9 +454,9 @@ public static class PersistentManager
     {
         switch (a_inputType)
         {
-            case InputType.INPUT_Keyboard: return (ButtonType)PlayerPrefs.GetInt(KEYBOARD_CONTROLS_BUTTON_JUMP, (int)ButtonType.BUTTON_KeyboardLeftShift);
-            case InputType.INPUT_JoystickOne: return (ButtonType)PlayerPrefs.GetInt(JOYSTICK_ONE_CONTROLS_BUTTON_JUMP, (int)ButtonType.BUTTON_JoystickA);
-            case InputType.INPUT_JoystickTwo: return (ButtonType)PlayerPrefs.GetInt(JOYSTICK_TWO_CONTROLS_BUTTON_JUMP, (int)ButtonType.BUTTON_JoystickTwoA);
+            case InputType.INPUT_Keyboard: return (ButtonType)PlayerPrefs.GetInt(KEYBOARD_CONTROLS_BUTTON_JUMP, (int)ButtonType.BUTTON_Keyboard_LeftShift);
+            case InputType.INPUT_JoystickOne: return (ButtonType)PlayerPrefs.GetInt(JOYSTICK_ONE_CONTROLS_BUTTON_JUMP, (int)ButtonType.BUTTON_Joystick_1_Button_0);
+            case InputType.INPUT_JoystickTwo: return (ButtonType)PlayerPrefs.GetInt(JOYSTICK_TWO_CONTROLS_BUTTON_JUMP, (int)ButtonType.BUTTON_Joystick_2_Button_0);
 
             default: throw new System.Exception("No Jump Button Defined For: " + a_inputType);
         }
@@ -466,9 +466,9 @@ public static class PersistentManager
     {
         switch (a_inputType)
         {
-            case InputType.INPUT_Keyboard: return (ButtonType)PlayerPrefs.GetInt(KEYBOARD_CONTROLS_BUTTON_PARRY, (int)ButtonType.BUTTON_KeyboardA);
-            case InputType.INPUT_JoystickOne: return (ButtonType)PlayerPrefs.GetInt(JOYSTICK_ONE_CONTROLS_BUTTON_PARRY, (int)ButtonType.BUTTON_JoystickB);
-            case InputType.INPUT_JoystickTwo: return (ButtonType)PlayerPrefs.GetInt(JOYSTICK_TWO_CONTROLS_BUTTON_PARRY, (int)ButtonType.BUTTON_JoystickTwoB);
+            case InputType.INPUT_Keyboard: return (ButtonType)PlayerPrefs.GetInt(KEYBOARD_CONTROLS_BUTTON_PARRY, (int)ButtonType.BUTTON_Keyboard_A);
+            case InputType.INPUT_JoystickOne: return (ButtonType)PlayerPrefs.GetInt(JOYSTICK_ONE_CONTROLS_BUTTON_PARRY, (int)ButtonType.BUTTON_Joystick_1_Button_1);
+            case InputType.INPUT_JoystickTwo: return (ButtonType)PlayerPrefs.GetInt(JOYSTICK_TWO_CONTROLS_BUTTON_PARRY, (int)ButtonType.BUTTON_Joystick_2_Button_1);
 
             default: throw new System.Exception("No Parry Button Defined For: " + a_inputType);
         }
@@ -478,9 +478,9 @@ public static class PersistentManager
     {
         switch (a_inputType)
         {
-            case InputType.INPUT_Keyboard: return (ButtonType)PlayerPrefs.GetInt(KEYBOARD_CONTROLS_BUTTON_LEFTDASH, (int)ButtonType.BUTTON_KeyboardW);
-            case InputType.INPUT_JoystickOne: return (ButtonType)PlayerPrefs.GetInt(JOYSTICK_ONE_CONTROLS_BUTTON_LEFTDASH, (int)ButtonType.BUTTON_JoystickLBumper);
-            case InputType.INPUT_JoystickTwo: return (ButtonType)PlayerPrefs.GetInt(JOYSTICK_TWO_CONTROLS_BUTTON_LEFTDASH, (int)ButtonType.BUTTON_JoystickTwoLBumper);
+            case InputType.INPUT_Keyboard: return (ButtonType)PlayerPrefs.GetInt(KEYBOARD_CONTROLS_BUTTON_LEFTDASH, (int)ButtonType.BUTTON_Keyboard_W);
+            case InputType.INPUT_JoystickOne: return (ButtonType)PlayerPrefs.GetInt(JOYSTICK_ONE_CONTROLS_BUTTON_LEFTDASH, (int)ButtonType.BUTTON_Joystick_1_Button_4);
+            case InputType.INPUT_JoystickTwo: return (ButtonType)PlayerPrefs.GetInt(JOYSTICK_TWO_CONTROLS_BUTTON_LEFTDASH, (int)ButtonType.BUTTON_Joystick_2_Button_4);
 
             default: throw new System.Exception("No Left Dash Button Defined For: " + a_inputType);
         }
@@ -490,9 +490,9 @@ public static class PersistentManager
     {
         switch (a_inputType)
         {
-            case InputType.INPUT_Keyboard: return (ButtonType)PlayerPrefs.GetInt(KEYBOARD_CONTROLS_BUTTON_RIGHTDASH, (int)ButtonType.BUTTON_KeyboardR);
-            case InputType.INPUT_JoystickOne: return (ButtonType)PlayerPrefs.GetInt(JOYSTICK_ONE_CONTROLS_BUTTON_RIGHTDASH, (int)ButtonType.BUTTON_JoystickRBumper);
-            case InputType.INPUT_JoystickTwo: return (ButtonType)PlayerPrefs.GetInt(JOYSTICK_TWO_CONTROLS_BUTTON_RIGHTDASH, (int)ButtonType.BUTTON_JoystickTwoRBumper);
+            case InputType.INPUT_Keyboard: return (ButtonType)PlayerPrefs.GetInt(KEYBOARD_CONTROLS_BUTTON_RIGHTDASH, (int)ButtonType.BUTTON_Keyboard_R);
+            case InputType.INPUT_JoystickOne: return (ButtonType)PlayerPrefs.GetInt(JOYSTICK_ONE_CONTROLS_BUTTON_RIGHTDASH, (int)ButtonType.BUTTON_Joystick_1_Button_5);
+            case InputType.INPUT_JoystickTwo: return (ButtonType)PlayerPrefs.GetInt(JOYSTICK_TWO_CONTROLS_BUTTON_RIGHTDASH, (int)ButtonType.BUTTON_Joystick_2_Button_5);
 
             default: throw new System.Exception("No Right Dash Button Defined For: " + a_inputType);
         }
@@ -502,9 +502,9 @@ public static class PersistentManager
     {
         switch (a_inputType)
         {
-            case InputType.INPUT_Keyboard: return (ButtonType)PlayerPrefs.GetInt(KEYBOARD_CONTROLS_BUTTON_SPELLSTANCE, (int)ButtonType.BUTTON_KeyboardV);
-            case InputType.INPUT_JoystickOne: return (ButtonType)PlayerPrefs.GetInt(JOYSTICK_ONE_CONTROLS_BUTTON_SPELLSTANCE, (int)ButtonType.BUTTON_JoystickLStick);
-            case InputType.INPUT_JoystickTwo: return (ButtonType)PlayerPrefs.GetInt(JOYSTICK_TWO_CONTROLS_BUTTON_SPELLSTANCE, (int)ButtonType.BUTTON_JoystickTwoLStick);
+            case InputType.INPUT_Keyboard: return (ButtonType)PlayerPrefs.GetInt(KEYBOARD_CONTROLS_BUTTON_SPELLSTANCE, (int)ButtonType.BUTTON_Keyboard_V);
+            case InputType.INPUT_JoystickOne: return (ButtonType)PlayerPrefs.GetInt(JOYSTICK_ONE_CONTROLS_BUTTON_SPELLSTANCE, (int)ButtonType.BUTTON_Joystick_1_Button_8);
+            case InputType.INPUT_JoystickTwo: return (ButtonType)PlayerPrefs.GetInt(JOYSTICK_TWO_CONTROLS_BUTTON_SPELLSTANCE, (int)ButtonType.BUTTON_Joystick_2_Button_8);
 
             default: throw new System.Exception("No Spell Stance Button Defined For: " + a_inputType);
         }
@@ -514,9 +514,9 @@ public static class PersistentManager
     {
         switch (a_inputType)
         {
-            case InputType.INPUT_Keyboard: return (ButtonType)PlayerPrefs.GetInt(KEYBOARD_CONTROLS_BUTTON_USEITEM, (int)ButtonType.BUTTON_KeyboardT);
-            case InputType.INPUT_JoystickOne: return (ButtonType)PlayerPrefs.GetInt(JOYSTICK_ONE_CONTROLS_BUTTON_USEITEM, (int)ButtonType.BUTTON_JoystickRStick);
-            case InputType.INPUT_JoystickTwo: return (ButtonType)PlayerPrefs.GetInt(JOYSTICK_TWO_CONTROLS_BUTTON_USEITEM, (int)ButtonType.BUTTON_JoystickTwoRStick);
+            case InputType.INPUT_Keyboard: return (ButtonType)PlayerPrefs.GetInt(KEYBOARD_CONTROLS_BUTTON_USEITEM, (int)ButtonType.BUTTON_Keyboard_T);
+            case InputType.INPUT_JoystickOne: return (ButtonType)PlayerPrefs.GetInt(JOYSTICK_ONE_CONTROLS_BUTTON_USEITEM, (int)ButtonType.BUTTON_Joystick_1_Button_9);
+            case InputType.INPUT_JoystickTwo: return (ButtonType)PlayerPrefs.GetInt(JOYSTICK_TWO_CONTROLS_BUTTON_USEITEM, (int)ButtonType.BUTTON_Joystick_2_Button_9);
 
             default: throw new System.Exception("No Spell Stance Button Defined For: " + a_inputType);
         }
@@ -526,9 +526,9 @@ public static class PersistentManager
     {
         switch (a_inputType)
         {
-            case InputType.INPUT_Keyboard: return (ButtonType)PlayerPrefs.GetInt(KEYBOARD_CONTROLS_BUTTON_MAP, (int)ButtonType.BUTTON_KeyboardP);
-            case InputType.INPUT_JoystickOne: return (ButtonType)PlayerPrefs.GetInt(JOYSTICK_ONE_CONTROLS_BUTTON_MAP, (int)ButtonType.BUTTON_JoystickBack);
-            case InputType.INPUT_JoystickTwo: return (ButtonType)PlayerPrefs.GetInt(JOYSTICK_TWO_CONTROLS_BUTTON_MAP, (int)ButtonType.BUTTON_JoystickTwoBack);
+            case InputType.INPUT_Keyboard: return (ButtonType)PlayerPrefs.GetInt(KEYBOARD_CONTROLS_BUTTON_MAP, (int)ButtonType.BUTTON_Keyboard_P);
+            case InputType.INPUT_JoystickOne: return (ButtonType)PlayerPrefs.GetInt(JOYSTICK_ONE_CONTROLS_BUTTON_MAP, (int)ButtonType.BUTTON_Joystick_1_Button_6);
+            case InputType.INPUT_JoystickTwo: return (ButtonType)PlayerPrefs.GetInt(JOYSTICK_TWO_CONTROLS_BUTTON_MAP, (int)ButtonType.BUTTON_Joystick_2_Button_6);
 
             default: throw new System.Exception("No Map Button Defined For: " + a_inputType);
         }
@@ -538,9 +538,9 @@ public static class PersistentManager
     {
         switch (a_inputType)
         {
-            case InputType.INPUT_Keyboard: return (ButtonType)PlayerPrefs.GetInt(KEYBOARD_CONTROLS_BUTTON_PAUSE, (int)ButtonType.BUTTON_KeyboardEscape);
-            case InputType.INPUT_JoystickOne: return (ButtonType)PlayerPrefs.GetInt(JOYSTICK_ONE_CONTROLS_BUTTON_PAUSE, (int)ButtonType.BUTTON_JoystickStart);
-            case InputType.INPUT_JoystickTwo: return (ButtonType)PlayerPrefs.GetInt(JOYSTICK_TWO_CONTROLS_BUTTON_PAUSE, (int)ButtonType.BUTTON_JoystickTwoStart);
+            case InputType.INPUT_Keyboard: return (ButtonType)PlayerPrefs.GetInt(KEYBOARD_CONTROLS_BUTTON_PAUSE, (int)ButtonType.BUTTON_Keyboard_Esc);
+            case InputType.INPUT_JoystickOne: return (ButtonType)PlayerPrefs.GetInt(JOYSTICK_ONE_CONTROLS_BUTTON_PAUSE, (int)ButtonType.BUTTON_Joystick_1_Button_7);
+            case InputType.INPUT_JoystickTwo: return (ButtonType)PlayerPrefs.GetInt(JOYSTICK_TWO_CONTROLS_BUTTON_PAUSE, (int)ButtonType.BUTTON_Joystick_2_Button_7);
 
             default: throw new System.Exception("No Pause Button Defined For: " + a_inputType);
         }
@@ -550,9 +550,9 @@ public static class PersistentManager
     {
         switch (a_inputType)
         {
-            case InputType.INPUT_Keyboard: return (ButtonType)PlayerPrefs.GetInt(KEYBOARD_CONTROLS_BUTTON_ACCEPT, (int)ButtonType.BUTTON_KeyboardLeftShift);
-            case InputType.INPUT_JoystickOne: return (ButtonType)PlayerPrefs.GetInt(JOYSTICK_ONE_CONTROLS_BUTTON_ACCEPT, (int)ButtonType.BUTTON_JoystickA);
-            case InputType.INPUT_JoystickTwo: return (ButtonType)PlayerPrefs.GetInt(JOYSTICK_TWO_CONTROLS_BUTTON_ACCEPT, (int)ButtonType.BUTTON_JoystickTwoA);
+            case InputType.INPUT_Keyboard: return (ButtonType)PlayerPrefs.GetInt(KEYBOARD_CONTROLS_BUTTON_ACCEPT, (int)ButtonType.BUTTON_Keyboard_LeftShift);
+            case InputType.INPUT_JoystickOne: return (ButtonType)PlayerPrefs.GetInt(JOYSTICK_ONE_CONTROLS_BUTTON_ACCEPT, (int)ButtonType.BUTTON_Joystick_1_Button_0);
+            case InputType.INPUT_JoystickTwo: return (ButtonType)PlayerPrefs.GetInt(JOYSTICK_TWO_CONTROLS_BUTTON_ACCEPT, (int)ButtonType.BUTTON_Joystick_2_Button_0);
 
             default: throw new System.Exception("No Accept Button Defined For: " + a_inputType);
         }
@@ -562,9 +562,9 @@ public static class PersistentManager
     {
         switch (a_inputType)
         {
-            case InputType.INPUT_Keyboard: return (ButtonType)PlayerPrefs.GetInt(KEYBOARD_CONTROLS_BUTTON_CANCEL, (int)ButtonType.BUTTON_KeyboardEscape);
-            case InputType.INPUT_JoystickOne: return (ButtonType)PlayerPrefs.GetInt(JOYSTICK_ONE_CONTROLS_BUTTON_CANCEL, (int)ButtonType.BUTTON_JoystickB);
-            case InputType.INPUT_JoystickTwo: return (ButtonType)PlayerPrefs.GetInt(JOYSTICK_TWO_CONTROLS_BUTTON_CANCEL, (int)ButtonType.BUTTON_JoystickTwoB);
+            case InputType.INPUT_Keyboard: return (ButtonType)PlayerPrefs.GetInt(KEYBOARD_CONTROLS_BUTTON_CANCEL, (int)ButtonType.BUTTON_Keyboard_Esc);
+            case InputType.INPUT_JoystickOne: return (ButtonType)PlayerPrefs.GetInt(JOYSTICK_ONE_CONTROLS_BUTTON_CANCEL, (int)ButtonType.BUTTON_Joystick_1_Button_1);
+            case InputType.INPUT_JoystickTwo: return (ButtonType)PlayerPrefs.GetInt(JOYSTICK_TWO_CONTROLS_BUTTON_CANCEL, (int)ButtonType.BUTTON_Joystick_2_Button_1);
 
             default: throw new System.Exception("No Cancel Button Defined For: " + a_inputType);
         }

@@ -24,10 +24,10 @@ public class TheTwig : Weapon
 					attach.First = type1;
 					attach.Second = type2;
 				} while (type1 == WeaponAttachment.AttachmentType.ATTACHMENT_None || type2 == WeaponAttachment.AttachmentType.ATTACHMENT_None || type1 == WeaponAttachment.AttachmentType.ATTACHMENT_Max || type2 == WeaponAttachment.AttachmentType.ATTACHMENT_Max);
-			} while ((type1 >= WeaponAttachment.AttachmentType.ATTACHMENT_ShieldUp1 && 
-			          type1 <= WeaponAttachment.AttachmentType.ATTACHMENT_ShieldDown3) || 
-			         (type2 >= WeaponAttachment.AttachmentType.ATTACHMENT_ShieldUp1 && 
-			          type2 <= WeaponAttachment.AttachmentType.ATTACHMENT_ShieldDown3));
+			} while ((type1 >= WeaponAttachment.AttachmentType.ATTACHMENT_UnlockableStart && 
+			          type1 <= WeaponAttachment.AttachmentType.ATTACHMENT_UnlockableEnd) || 
+			         (type2 >= WeaponAttachment.AttachmentType.ATTACHMENT_UnlockableStart && 
+			          type2 <= WeaponAttachment.AttachmentType.ATTACHMENT_UnlockableEnd));
 		} while (!PersistentManager.GetSpiritUnlocked(type1) || !PersistentManager.GetSpiritUnlocked(type2) ||
 		         type1 == type2 || PersistentManager.WeaponTierThreeUsedAttachments.Contains(attach));
 
@@ -36,9 +36,9 @@ public class TheTwig : Weapon
 		WeaponAttachment attachment2 = null;
 		try
 		{
-			Type myType = Type.GetType("Of" + type1.ToString().Substring("ATTACHMENT_".Length));
+			Type myType = System.Type.GetType("Of" + type1.ToString().Substring("ATTACHMENT_".Length));
 			attachment1 = (WeaponAttachment)Activator.CreateInstance(myType);
-			Type myType2 = Type.GetType("Of" + type2.ToString().Substring("ATTACHMENT_".Length));
+			Type myType2 = System.Type.GetType("Of" + type2.ToString().Substring("ATTACHMENT_".Length));
 			attachment2 = (WeaponAttachment)Activator.CreateInstance(myType2);
 			PersistentManager.AddPairToTierThreeUsedAttachments(attach);
 		}

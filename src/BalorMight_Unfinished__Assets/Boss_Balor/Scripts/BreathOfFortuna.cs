@@ -37,7 +37,7 @@ public class BreathOfFortuna : Breath
             // 加载并保存类型。
             try
             {
-                Type breathType = Type.GetType("BreathOf" + 
+                Type breathType = System.Type.GetType("BreathOf" + 
                     nextBreath.ToString().Substring("BREATH_".Length));
                 Breath breath = Activator.CreateInstance(breathType) as Breath;
                 breath.UseItem(a_character);

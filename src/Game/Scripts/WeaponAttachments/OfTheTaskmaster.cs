@@ -77,8 +77,8 @@ public class OfTheTaskmaster : WeaponAttachment
 						a_hitCharacter.GetComponent<EnemyAI>().ClearTarget();
 						if (a_hitCharacter.GetComponentInChildren<Fire>() != null)
 						{
-							Destroy(a_hitCharacter.GetComponentInChildren<Fire>().transform.parent.FindChild("FX_Firefly").gameObject);
-							Destroy(a_hitCharacter.GetComponentInChildren<Fire>().gameObject);
+							Object.Destroy(a_hitCharacter.GetComponentInChildren<Fire>().transform.parent.FindChild("FX_Firefly").gameObject);
+							Object.Destroy(a_hitCharacter.GetComponentInChildren<Fire>().gameObject);
 						}
 						a_hitCharacter.tag = "CleanUp";
 						GameObject.FindWithTag("GameManager").GetComponent<GameManager>().Level.CurrentModule.UpdateCurrentEnemyRoomCount();
@@ -111,8 +111,8 @@ public class OfTheTaskmaster : WeaponAttachment
 						a_hitCharacter.GetComponent<EnemyAI>().ClearTarget();
 						if (a_hitCharacter.GetComponentInChildren<Fire>() != null)
 						{
-							Destroy(a_hitCharacter.GetComponentInChildren<Fire>().transform.parent.FindChild("FX_Firefly").gameObject);
-							Destroy(a_hitCharacter.GetComponentInChildren<Fire>().gameObject);
+							Object.Destroy(a_hitCharacter.GetComponentInChildren<Fire>().transform.parent.FindChild("FX_Firefly").gameObject);
+							Object.Destroy(a_hitCharacter.GetComponentInChildren<Fire>().gameObject);
 						}
 						a_hitCharacter.tag = "CleanUp";
 						GameObject.FindWithTag("GameManager").GetComponent<GameManager>().Level.CurrentModule.UpdateCurrentEnemyRoomCount();

@@ -24,8 +24,8 @@ public class ItzliDagger : Weapon
 			secondAttachment == WeaponAttachment.AttachmentType.ATTACHMENT_None || 
 			firstAttachment == WeaponAttachment.AttachmentType.ATTACHMENT_Max || 
 			secondAttachment == WeaponAttachment.AttachmentType.ATTACHMENT_Max || 
-			(firstAttachment >= WeaponAttachment.AttachmentType.ATTACHMENT_OmniscentEarMax && firstAttachment <= WeaponAttachment.AttachmentType.ATTACHMENT_OmniscentEarMin) || 
-			(secondAttachment >= WeaponAttachment.AttachmentType.ATTACHMENT_OmniscentEarMax && secondAttachment <= WeaponAttachment.AttachmentType.ATTACHMENT_OmniscentEarMin) || 
+			(firstAttachment >= WeaponAttachment.AttachmentType.ATTACHMENT_UnlockableStart && firstAttachment <= WeaponAttachment.AttachmentType.ATTACHMENT_UnlockableEnd) || 
+			(secondAttachment >= WeaponAttachment.AttachmentType.ATTACHMENT_UnlockableStart && secondAttachment <= WeaponAttachment.AttachmentType.ATTACHMENT_UnlockableEnd) || 
 			!PersistentManager.GetSpiritUnlocked(firstAttachment) || 
 			!PersistentManager.GetSpiritUnlocked(secondAttachment) || 
 			firstAttachment == secondAttachment ||

@@ -25,7 +25,7 @@ public class KeySword : Weapon
 	protected override void GiveAttachment()
 	{
 		//give the first mod
-		m_attachments.Add((WeaponAttachment)Activator.CreateInstance(Type.GetType("OfTheThief")));
+		m_attachments.Add((WeaponAttachment)Activator.CreateInstance(System.Type.GetType("OfTheThief")));
 
 		WeaponAttachment.AttachmentType firstAttachment	= WeaponAttachment.AttachmentType.ATTACHMENT_None;
 		WeaponAttachment.AttachmentType secondAttachment = WeaponAttachment.AttachmentType.ATTACHMENT_None;
@@ -43,8 +43,8 @@ public class KeySword : Weapon
 			secondAttachment == WeaponAttachment.AttachmentType.ATTACHMENT_Max || 
 			firstAttachment == WeaponAttachment.AttachmentType.ATTACHMENT_TheThief || 
 			secondAttachment == WeaponAttachment.AttachmentType.ATTACHMENT_TheThief || 
-			(firstAttachment >= WeaponAttachment.AttachmentType.ATTACHMENT_OmniscentEarMax && firstAttachment <= WeaponAttachment.AttachmentType.ATTACHMENT_OmniscentEarMin) || 
-			(secondAttachment >= WeaponAttachment.AttachmentType.ATTACHMENT_OmniscentEarMax && secondAttachment <= WeaponAttachment.AttachmentType.ATTACHMENT_OmniscentEarMin) || 
+			(firstAttachment >= WeaponAttachment.AttachmentType.ATTACHMENT_UnlockableStart && firstAttachment <= WeaponAttachment.AttachmentType.ATTACHMENT_UnlockableEnd) || 
+			(secondAttachment >= WeaponAttachment.AttachmentType.ATTACHMENT_UnlockableStart && secondAttachment <= WeaponAttachment.AttachmentType.ATTACHMENT_UnlockableEnd) || 
 			!PersistentManager.GetSpiritUnlocked(firstAttachment) || 
 			!PersistentManager.GetSpiritUnlocked(secondAttachment) || 
 			firstAttachment == secondAttachment || 
@@ -55,9 +55,9 @@ public class KeySword : Weapon
 		
 		try
 		{
-			Type t = Type.GetType("Of" + firstAttachment.ToString().Substring("ATTACHMENT_".Length));
+			Type t = System.Type.GetType("Of" + firstAttachment.ToString().Substring("ATTACHMENT_".Length));
 			firstMod = (WeaponAttachment)Activator.CreateInstance(t);
-			Type t2 = Type.GetType("Of" + secondAttachment.ToString().Substring("ATTACHMENT_".Length));
+			Type t2 = System.Type.GetType("Of" + secondAttachment.ToString().Substring("ATTACHMENT_".Length));
 			secondMod = (WeaponAttachment)Activator.CreateInstance(t2);
 			PersistentManager.AddPairToTierThreeUsedAttachments(attached);
 			

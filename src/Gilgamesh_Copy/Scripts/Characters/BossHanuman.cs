@@ -337,7 +337,7 @@ public class BossHanuman : BossPlayer
 		while(!StateMachine.IsIdle) yield return null;
 		
 		m_theseusFood = EnemyTypeExtensions.Spawn(EnemyType.ENEMY_ShieldGrunt, new Vector3(Random.Range(m_leftFirePosition,m_rightFirePosition), transform.position.y + 1f, 0f));
-		m_theseusFood.MoveToOptimalPosition(Direction.DIRECTION_None);
+		m_theseusFood.MoveToOptimalPosition(m_theseusFood.transform.position, Direction.DIRECTION_None);
 		ParticleManager.SpawnEnemyPoofParticle(m_theseusFood.collider.bounds.center);
 		SoundManager.PlayOneShotAudioClip(SoundType.SOUND_EnemyPoofIn);
 		m_theseusFood.DifficultyLevel = 5;

@@ -97,7 +97,7 @@ public class Fire : MonoBehaviour
 			
 			if (m_isFireflyAura == true && transform.root.GetComponent<Character>() != null)
 			{
-				if (player != null && transform.root.GetComponent<Character>().Faction != Character.FactionType.FACTION_Player)
+				if (player != null && transform.root.GetComponent<Character>().Faction != (int)Character.FactionType.FACTION_Player)
 					player.TakeDamage(this, DamageType.DAMAGE_FireAura, m_damage);
 			}
 			else
@@ -116,7 +116,7 @@ public class Fire : MonoBehaviour
 			
 			if (m_isFireflyAura == true && transform.root.GetComponent<Character>() != null)
 			{
-				if (player != null && transform.root.GetComponent<Character>().Faction != Character.FactionType.FACTION_Player)
+				if (player != null && transform.root.GetComponent<Character>().Faction != (int)Character.FactionType.FACTION_Player)
 					player.TakeDamage(this, DamageType.DAMAGE_FireAura, m_damage);
 			}
 			else

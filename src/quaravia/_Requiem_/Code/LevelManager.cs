@@ -725,7 +725,7 @@ public class LevelManager
                 Mathf.Abs(connection.x2 - externalX) + Mathf.Abs(connection.z2 - externalZ) > 3)
             {
                 internalConnections.Add(connection);
-                m_levelModules[connection.x2, connection.z2].Type = (Module.ModuleType)((int)(Module.ModuleType.MODULE_Shop1x + m_currentLevel) - 1);
+                m_levelModules[connection.x2, connection.z2].Type = (Module.ModuleType)((int)(Module.ModuleType.MODULE_BossLevelOne + m_currentLevel) - 1);
                 shopX = connection.x2;
                 shopZ = connection.z2;
                 roomCounter++;
@@ -743,7 +743,7 @@ public class LevelManager
                     Mathf.Abs(connection.x2 - externalX) + Mathf.Abs(connection.z2 - externalZ) > 3)
                 {
                     internalConnections.Add(connection);
-                    m_levelModules[connection.x2, connection.z2].Type = (Module.ModuleType)((int)(Module.ModuleType.MODULE_Shop1x + m_currentLevel) - 1);
+                    m_levelModules[connection.x2, connection.z2].Type = (Module.ModuleType)((int)(Module.ModuleType.MODULE_BossLevelOne + m_currentLevel) - 1);
                     shopX = connection.x2;
                     shopZ = connection.z2;
                     roomCounter++;

@@ -18,7 +18,7 @@ public class IceAlchemist : Alchemist
         m_equippedSpell.Type = Spell.SpellType.SPELL_IceAlchemistPot;
         try
         {
-            Type aspect = Type.GetType("AspectOfSkadi");
+            Type aspect = System.Type.GetType("AspectOfSkadi");
             m_spellAspects[0] = (Aspect)Activator.CreateInstance(aspect);
         } catch {}
     }

@@ -75,6 +75,82 @@ public class ControlsHUD : MonoBehaviour
 		m_fromPauseMenu = false;
 	}
 
+	//handles the HUD's input each frame
+	public void UpdateHUD()
+	{
+		if (!m_acceptingInput)
+		{
+			return;
+		}
+
+		if (m_bindingKeys)
+		{
+			// Bind the first key, button or trigger pressed to the control being bound, then go on to the next control
+			ButtonType _first = ButtonType.BUTTON_KeyboardStart + 1;
+			ButtonType _last = ButtonType.BUTTON_KeyboardEnd - 1;
+			bool _axisDown = false;
+			if (m_inputType == InputType.INPUT_JoystickOne)
+			{
+				_first = ButtonType.BUTTON_Joystick_1_Button_0;
+				_last = ButtonType.BUTTON_Joystick_1_Button_19;
+				_axisDown = CheckAxisBinding(ButtonType.BUTTON_Joystick_1_Trigger_Left, _axisDown);
+				_axisDown = CheckAxisBinding(ButtonType.BUTTON_Joystick_1_Trigger_Right, _axisDown);
+			}
+			else if (m_inputType == InputType.INPUT_JoystickTwo)
+			{
+				_first = ButtonType.BUTTON_Joystick_2_Button_0;
+				_last = ButtonType.BUTTON_Joystick_2_Button_19;
+				_axisDown = CheckAxisBinding(ButtonType.BUTTON_Joystick_2_Trigger_Left, _axisDown);
+				_axisDown = CheckAxisBinding(ButtonType.BUTTON_Joystick_2_Trigger_Right, _axisDown);
+			}
+			m_axesUp = !_axisDown;
+
+			for (ButtonType _button = _first; _button <= _last; ++_button)
+			{
+				if (Input.GetKeyDown(_button.ToKeyCode()))
+				{
+					ControlsManager.SetControl(m_currentlyBinding, m_inputType, _button);
+					m_currentlyBinding = m_currentlyBinding + 1;
+					m_bindingKeys = (m_currentlyBinding != ControlsType.CONTROLS_Max);
+					PlaySoundTick();
+					break;
+				}
+			}
+			return;
+		}
+
+		if (InputManager.PressingCancel(m_inputType))
+		{
+			PlaySoundCancel();
+			DeactivateHUD();
+		}
+		else if (InputManager.PressingLeftRaw(m_inputType) || InputManager.PressingRightRaw(m_inputType))
+		{
+			m_currentSelection = (m_currentSelection == Selection.SELECTION_Rebind) ? Selection.SELECTION_Restore : Selection.SELECTION_Rebind;
+			PlaySoundTick();
+		}
+		else if (InputManager.PressingAccept(m_inputType))
+		{
+			if (m_currentSelection == Selection.SELECTION_Rebind)
+			{
+				m_bindingKeys = true;
+				m_currentlyBinding = ControlsType.CONTROLS_MoveUp;
+			}
+			else
+			{
+				RestoreDefaults(m_inputType);
+			}
+		}
+		else
+		{
+			return;
+		}
+
+		// Wait for the input to settle before taking the next one
+		m_acceptingInput = false;
+		StartCoroutine("AcceptInput");
+	}
+
 	private bool CheckAxisBinding(ButtonType a_type, bool a_axisAlreadyDown)
 	{
 		if(a_axisAlreadyDown)

@@ -434,7 +434,7 @@ public class AI_Fly : EnemyAI
 
     public override void SetAttackTarget(Character a_target)
     {
-        if (m_Fly.Faction == Faction.TYPE_SimonSays && a_target is Fly)
+        if (m_Fly.Faction == FactionManager.PlayerOneFaction && a_target is Fly)
         {
             return;
         }

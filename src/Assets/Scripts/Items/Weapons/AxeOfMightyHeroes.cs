@@ -34,7 +34,7 @@ public class AxeOfMightyHeroes : Weapon
         Vector3 spawnPosition = GameObject.FindGameObjectWithTag("Player").transform.position;
         Enemy enkidu = ((GameObject)Instantiate(s_enkidu, spawnPosition, Quaternion.identity)).GetComponent<Enemy>();
         enkidu.tag = "CleanUp";
-        enkidu.Faction = (int)CharacterConstants.FactionID.PLAYERS;
+        enkidu.Faction = FactionManager.PlayerOneFaction;
         enkidu.MinimapIconObject.GetComponent<MinimapIcon>().Type = MinimapIcon.IconType.ICON_Ally;
         enkidu.DifficultyLevel = 8;
 
@@ -89,9 +89,9 @@ public class AxeOfMightyHeroes : Weapon
 				}
 				while (firstType == WeaponAttachment.AttachmentType.ATTACHMENT_None || secondType == WeaponAttachment.AttachmentType.ATTACHMENT_None || firstType == WeaponAttachment.AttachmentType.ATTACHMENT_Max || secondType == WeaponAttachment.AttachmentType.ATTACHMENT_Max);
 			}
-			while (firstType >= WeaponAttachment.AttachmentType.ATTACHMENT_VengefulSpirit && firstType <= WeaponAttachment.AttachmentType.ATTACHMENT_TrueGrit);
+			while (firstType >= WeaponAttachment.AttachmentType.ATTACHMENT_UnlockableStart && firstType <= WeaponAttachment.AttachmentType.ATTACHMENT_UnlockableEnd);
 		}
-		while (secondType >= WeaponAttachment.AttachmentType.ATTACHMENT_VengefulSpirit && secondType <= WeaponAttachment.AttachmentType.ATTACHMENT_TrueGrit);
+		while (secondType >= WeaponAttachment.AttachmentType.ATTACHMENT_UnlockableStart && secondType <= WeaponAttachment.AttachmentType.ATTACHMENT_UnlockableEnd);
         }
         while (!PersistentManager.GetSpiritUnlocked(firstType) || !PersistentManager.GetSpiritUnlocked(secondType) || firstType == secondType || PersistentManager.WeaponTierThreeUsedAttachments.Contains(attachmentPair));
 

@@ -47,9 +47,9 @@ public class HandOfHumbaba : Weapon
 				}
 				while (firstType == WeaponAttachment.AttachmentType.ATTACHMENT_None || secondType == WeaponAttachment.AttachmentType.ATTACHMENT_None || firstType == WeaponAttachment.AttachmentType.ATTACHMENT_Max || secondType == WeaponAttachment.AttachmentType.ATTACHMENT_Max);
 			}
-			while (firstType >= WeaponAttachment.AttachmentType.ATTACHMENT_VengefulSpirit && firstType <= WeaponAttachment.AttachmentType.ATTACHMENT_TrueGrit);
+			while (firstType >= WeaponAttachment.AttachmentType.ATTACHMENT_UnlockableStart && firstType <= WeaponAttachment.AttachmentType.ATTACHMENT_UnlockableEnd);
 		}
-		while (secondType >= WeaponAttachment.AttachmentType.ATTACHMENT_VengefulSpirit && secondType <= WeaponAttachment.AttachmentType.ATTACHMENT_TrueGrit);
+		while (secondType >= WeaponAttachment.AttachmentType.ATTACHMENT_UnlockableStart && secondType <= WeaponAttachment.AttachmentType.ATTACHMENT_UnlockableEnd);
         }
         while (!PersistentManager.GetSpiritUnlocked(firstType) || !PersistentManager.GetSpiritUnlocked(secondType) || firstType == secondType || PersistentManager.WeaponTierThreeUsedAttachments.Contains(attachmentPair));
 

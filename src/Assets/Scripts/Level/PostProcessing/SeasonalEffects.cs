@@ -107,7 +107,7 @@ public class SeasonalEffects : MonoBehaviour
 	public void EnableWinterEffects()
 	{
 		// Turn all of these on
-		if(SettingsManager.GetPostProcessingLevel() > PostProcessing.PP_Disabled)
+		if(SettingsManager.GetPostProcessingLevel() > SettingsManager.PostProcessingLevel.LEVEL_Off)
 		{	
 			if(m_bloom != null)
 				m_bloom.enabled = true;
@@ -121,7 +121,7 @@ public class SeasonalEffects : MonoBehaviour
 			if(m_glow != null)
 				m_glow.glowIntensity = 1.25f;
 				
-			if(SettingsManager.GetPostProcessingLevel() > PostProcessing.PP_Simple)
+			if(SettingsManager.GetPostProcessingLevel() > SettingsManager.PostProcessingLevel.LEVEL_Low)
 			{
 				if(m_backgroundBlur != null)
 					m_backgroundBlur.enabled = true;
@@ -134,7 +134,7 @@ public class SeasonalEffects : MonoBehaviour
 	/// </summary>
     public void EnableSpringEffects()
     {
-		if(SettingsManager.GetPostProcessingLevel() > PostProcessing.PP_Disabled)
+		if(SettingsManager.GetPostProcessingLevel() > SettingsManager.PostProcessingLevel.LEVEL_Off)
 		{
 			if(m_overlay != null)
 				m_overlay.enabled = true;
@@ -145,7 +145,7 @@ public class SeasonalEffects : MonoBehaviour
 			if(m_sunShafts != null)
 				m_sunShafts.enabled = true;
 				
-			if(SettingsManager.GetPostProcessingLevel() > PostProcessing.PP_Simple)
+			if(SettingsManager.GetPostProcessingLevel() > SettingsManager.PostProcessingLevel.LEVEL_Low)
 			{
 				if(m_midgroundBlur != null)
 					m_midgroundBlur.enabled = true;
@@ -165,7 +165,7 @@ public class SeasonalEffects : MonoBehaviour
 	/// </summary>
 	public void EnableSummerEffects()
 	{
-		if(SettingsManager.GetPostProcessingLevel() > PostProcessing.PP_Disabled)
+		if(SettingsManager.GetPostProcessingLevel() > SettingsManager.PostProcessingLevel.LEVEL_Off)
 		{
 			if(m_globalFog != null)
 				m_globalFog.enabled = true;
@@ -176,7 +176,7 @@ public class SeasonalEffects : MonoBehaviour
 			if(m_sunShafts != null)
 				m_sunShafts.enabled = true;
 				
-			if(SettingsManager.GetPostProcessingLevel() > PostProcessing.PP_Simple)
+			if(SettingsManager.GetPostProcessingLevel() > SettingsManager.PostProcessingLevel.LEVEL_Low)
 			{
 				if(m_backgroundBlur != null)
 					m_backgroundBlur.enabled = true;
@@ -193,7 +193,7 @@ public class SeasonalEffects : MonoBehaviour
 	/// </summary>
 	public void EnableFallEffects()
 	{
-		if(SettingsManager.GetPostProcessingLevel() > PostProcessing.PP_Disabled)
+		if(SettingsManager.GetPostProcessingLevel() > SettingsManager.PostProcessingLevel.LEVEL_Off)
 		{
 			if(m_bloom != null)
 				m_bloom.enabled = true;
@@ -201,7 +201,7 @@ public class SeasonalEffects : MonoBehaviour
 			if(m_colorCorrectionEffect != null)
 				m_colorCorrectionEffect.enabled = true;
 				
-			if(SettingsManager.GetPostProcessingLevel() > PostProcessing.PP_Simple)
+			if(SettingsManager.GetPostProcessingLevel() > SettingsManager.PostProcessingLevel.LEVEL_Low)
 			{
 				if(m_midgroundBlur != null)
 					m_midgroundBlur.enabled = true;
@@ -217,7 +217,7 @@ public class SeasonalEffects : MonoBehaviour
 	/// </summary>
 	public void EnableAstralEffects()
 	{
-		if(SettingsManager.GetPostProcessingLevel() > PostProcessing.PP_Disabled)
+		if(SettingsManager.GetPostProcessingLevel() > SettingsManager.PostProcessingLevel.LEVEL_Off)
 		{
 			if(m_colorCorrectionEffect != null)
 				m_colorCorrectionEffect.enabled = true;

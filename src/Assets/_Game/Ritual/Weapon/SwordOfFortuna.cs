@@ -20,8 +20,8 @@ public class SwordOfFortuna : Weapon
 		       eAttachmentTypeAfter == WeaponAttachment.AttachmentType.ATTACHMENT_None ||
 		       eAttachmentTypeBefore == WeaponAttachment.AttachmentType.ATTACHMENT_Max || // Max
 		       eAttachmentTypeAfter == WeaponAttachment.AttachmentType.ATTACHMENT_Max || 
-		       (eAttachmentTypeBefore >= WeaponAttachment.AttachmentType.T3_ATTACHMENT_LiferateRegen && eAttachmentTypeBefore <= WeaponAttachment.AttachmentType.T3_ATTACHMENT_HPBonus) || // prevent giving spirit or tier III attachments thru T3
-		       (eAttachmentTypeAfter >= WeaponAttachment.AttachmentType.T3_ATTACHMENT_LiferateRegen && eAttachmentTypeAfter <= WeaponAttachment.AttachmentType.T3_ATTACHMENT_HPBonus) || // prevent giving spirit or tier III attachments thru T3
+		       (eAttachmentTypeBefore >= WeaponAttachment.AttachmentType.ATTACHMENT_UnlockableStart && eAttachmentTypeBefore <= WeaponAttachment.AttachmentType.ATTACHMENT_UnlockableEnd) || // prevent giving spirit or tier III attachments thru T3
+		       (eAttachmentTypeAfter >= WeaponAttachment.AttachmentType.ATTACHMENT_UnlockableStart && eAttachmentTypeAfter <= WeaponAttachment.AttachmentType.ATTACHMENT_UnlockableEnd) || // prevent giving spirit or tier III attachments thru T3
 		       !PersistentManager.GetSpiritUnlocked(eAttachmentTypeBefore) || 
 		       !PersistentManager.GetSpiritUnlocked(eAttachmentTypeAfter) || 
 		       eAttachmentTypeBefore == eAttachmentTypeAfter ||
@@ -38,9 +38,9 @@ public class SwordOfFortuna : Weapon
 		WeaponAttachment attachmentSuf = null;
 		try
 		{
-			Type typeBefore = Type.GetType("Of"+eAttachmentTypeBefore.ToString().Substring("ATTACHMENT_".Length));
+			Type typeBefore = System.Type.GetType("Of"+eAttachmentTypeBefore.ToString().Substring("ATTACHMENT_".Length));
 			attachmentPre = (WeaponAttachment) Activator.CreateInstance(typeBefore);
-			Type typeAfter = Type.GetType("Of" + eAttachmentTypeAfter.ToString().Substring("ATTACHMENT_".Length));
+			Type typeAfter = System.Type.GetType("Of" + eAttachmentTypeAfter.ToString().Substring("ATTACHMENT_".Length));
 			attachmentSuf = (WeaponAttachment) Activator.CreateInstance(typeAfter);
 			
 			PersistentManager.AddPairToTierThreeUsedAttachments(eAttachmentPair);

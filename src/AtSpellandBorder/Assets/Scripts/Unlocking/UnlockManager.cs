@@ -21,12 +21,12 @@ public static class UnlockManager
 
     private static void CheckMissedUnlocks()
     {
-        for (int i = (int)UnlockType.BEGIN_PLAYER_UNLOCKS+1; i < (int)UnlockType.END_PLAYER_UNLOCKS; ++i)
+        for (int i = (int)UnlockType.UNLOCK_CharacterStart+1; i < (int)UnlockType.UNLOCK_CharacterEnd; ++i)
         {
             UnlockPlayer((UnlockType)i);
         }
 
-        for (int i = (int)UnlockType.BEGIN_PLAYER_UNLOCKS + 1; i < (int)UnlockType.END_PLAYER_UNLOCKS; ++i)
+        for (int i = (int)UnlockType.UNLOCK_CharacterStart + 1; i < (int)UnlockType.UNLOCK_CharacterEnd; ++i)
         {
             LockPlayer((UnlockType)i);
         }
@@ -36,17 +36,17 @@ public static class UnlockManager
             CheckAspectDefinitionCount(i);
         }
 
-        for (int i = (int)UnlockType.BEGIN_SPIRIT_UNLOCKS+1; i < (int)UnlockType.END_SPIRIT_UNLOCKS; ++i)
+        for (int i = (int)UnlockType.UNLOCK_SpiritStart+1; i < (int)UnlockType.UNLOCK_SpiritEnd; ++i)
         {
             UnlockSpirit((UnlockType)i);
         }
 
-        for (int i = (int)UnlockType.BEGIN_WEAPON_UNLOCKS + 1; i < (int)UnlockType.END_WEAPON_UNLOCKS; ++i)
+        for (int i = (int)UnlockType.UNLOCK_WeaponStart + 1; i < (int)UnlockType.UNLOCK_WeaponEnd; ++i)
         {
             UnlockWeapon((UnlockType)i);
         }
 
-        for (int i = (int)UnlockType.BEGIN_SPELL_UNLOCKS + 1; i < (int)UnlockType.END_SPELL_UNLOCKS; ++i)
+        for (int i = (int)UnlockType.UNLOCK_SpellStart + 1; i < (int)UnlockType.UNLOCK_SpellEnd; ++i)
         {
             UnlockSpell((UnlockType)i);
         }
@@ -83,7 +83,7 @@ public static class UnlockManager
 
     public static void LockPlayer(UnlockType a_type)
     {
-        if (a_type > UnlockType.BEGIN_PLAYER_UNLOCKS && a_type < UnlockType.END_PLAYER_UNLOCKS_NOMIDAS)
+        if (a_type > UnlockType.UNLOCK_CharacterStart && a_type < UnlockType.UNLOCK_Midas)
         {
             if (StoryManager.GetAstralBoss().ConvertToUnlockType() == a_type
                 &&
@@ -96,7 +96,7 @@ public static class UnlockManager
 
     public static void UnlockPlayer(UnlockType a_type)
     {
-        if (a_type > UnlockType.BEGIN_PLAYER_UNLOCKS && a_type < UnlockType.END_PLAYER_UNLOCKS)
+        if (a_type > UnlockType.UNLOCK_CharacterStart && a_type < UnlockType.UNLOCK_CharacterEnd)
         {
             switch (a_type)
             {
@@ -233,7 +233,7 @@ public static class UnlockManager
             {
                 if (a_amount % AMOUNT_TO_UNLOCK_ASPECT_I == 0)
                 {
-                    AddUnlock(UnlockType.BEGIN_BLESSING_UNLOCKS +(a_amount / AMOUNT_TO_UNLOCK_ASPECT_I));
+                    AddUnlock(UnlockType.UNLOCK_AspectStart +(a_amount / AMOUNT_TO_UNLOCK_ASPECT_I));
                 }
             }
             //next six aspects at 4 points each
@@ -244,7 +244,7 @@ public static class UnlockManager
                 if (aspectIndex > 0 && aspectIndex % AMOUNT_TO_UNLOCK_ASPECT_II == 0)
                 {
                    
-                    AddUnlock(UnlockType.BEGIN_BLESSING_UNLOCKS + 6 + (aspectIndex / AMOUNT_TO_UNLOCK_ASPECT_II));
+                    AddUnlock(UnlockType.UNLOCK_AspectStart + 6 + (aspectIndex / AMOUNT_TO_UNLOCK_ASPECT_II));
                 }
             }
             else if (a_amount <= 57)
@@ -252,7 +252,7 @@ public static class UnlockManager
                 int aspectIndex = a_amount - TOTAL_POINTS_ON_ASPECT_I - TOTAL_POINTS_ON_ASPECT_II;
                 if (aspectIndex > 0 && aspectIndex % AMOUNT_TO_UNLOCK_ASPECT_III == 0)
                 {
-                    AddUnlock(UnlockType.BEGIN_BLESSING_UNLOCKS + 6 + 6 + (aspectIndex / AMOUNT_TO_UNLOCK_ASPECT_III));
+                    AddUnlock(UnlockType.UNLOCK_AspectStart + 6 + 6 + (aspectIndex / AMOUNT_TO_UNLOCK_ASPECT_III));
                     if (a_amount >= 57)
                     {
                         Achievements.SetAchievementUnlocked(AchievementType.ACHIEVEMENT_ACH_UNLOCK_BLESSINGS);
@@ -264,7 +264,7 @@ public static class UnlockManager
 
     public static void UnlockSpirit(UnlockType a_type)
     {
-        if(a_type > UnlockType.BEGIN_SPIRIT_UNLOCKS && a_type < UnlockType.END_SPIRIT_UNLOCKS)
+        if(a_type > UnlockType.UNLOCK_SpiritStart && a_type < UnlockType.UNLOCK_SpiritEnd)
         {
             switch(a_type)
             {
@@ -393,7 +393,7 @@ public static class UnlockManager
 
     public static void UnlockWeapon(UnlockType a_type)
     {
-        if (a_type > UnlockType.BEGIN_WEAPON_UNLOCKS && a_type < UnlockType.END_WEAPON_UNLOCKS)
+        if (a_type > UnlockType.UNLOCK_WeaponStart && a_type < UnlockType.UNLOCK_WeaponEnd)
         {
             switch (a_type)
             {
@@ -455,7 +455,7 @@ public static class UnlockManager
 
     public static void UnlockSpell(UnlockType a_type)
     {
-        if (a_type > UnlockType.BEGIN_SPELL_UNLOCKS && a_type < UnlockType.END_SPELL_UNLOCKS)
+        if (a_type > UnlockType.UNLOCK_SpellStart && a_type < UnlockType.UNLOCK_SpellEnd)
         {
             switch (a_type)
             {
@@ -508,19 +508,19 @@ public static class UnlockManager
 
     public static int DefinitionCountToUnlock(UnlockType a_type)
     {
-        if (a_type > UnlockType.BEGIN_BLESSING_UNLOCKS && a_type < UnlockType.END_BLESSING_UNLOCKS)
+        if (a_type > UnlockType.UNLOCK_AspectStart && a_type < UnlockType.UNLOCK_AspectEnd)
         {
-            if (a_type <= (UnlockType.BEGIN_BLESSING_UNLOCKS + 6))
+            if (a_type <= (UnlockType.UNLOCK_AspectStart + 6))
             {
-                return (int)(a_type - UnlockType.BEGIN_BLESSING_UNLOCKS) * AMOUNT_TO_UNLOCK_ASPECT_I;
+                return (int)(a_type - UnlockType.UNLOCK_AspectStart) * AMOUNT_TO_UNLOCK_ASPECT_I;
             }
-            else if (a_type <= (UnlockType.BEGIN_BLESSING_UNLOCKS + 6 + 6))
+            else if (a_type <= (UnlockType.UNLOCK_AspectStart + 6 + 6))
             {
-                return TOTAL_POINTS_ON_ASPECT_I + (int)(a_type - (UnlockType.BEGIN_BLESSING_UNLOCKS + 6)) * AMOUNT_TO_UNLOCK_ASPECT_II;
+                return TOTAL_POINTS_ON_ASPECT_I + (int)(a_type - (UnlockType.UNLOCK_AspectStart + 6)) * AMOUNT_TO_UNLOCK_ASPECT_II;
             }
             else
             {
-                return TOTAL_POINTS_ON_ASPECT_I + TOTAL_POINTS_ON_ASPECT_II + (int)(a_type - (UnlockType.BEGIN_BLESSING_UNLOCKS + 12)) * AMOUNT_TO_UNLOCK_ASPECT_III;
+                return TOTAL_POINTS_ON_ASPECT_I + TOTAL_POINTS_ON_ASPECT_II + (int)(a_type - (UnlockType.UNLOCK_AspectStart + 12)) * AMOUNT_TO_UNLOCK_ASPECT_III;
             }
         }
         return 0;

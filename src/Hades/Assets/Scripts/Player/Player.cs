@@ -2165,7 +2165,7 @@ public abstract class Player : Character
             SpawnProjectileParameter _equippedParam = new SpawnProjectileParameter(a_direction, Vector3.zero, false, true);
             StartCoroutine("SpawnSpellProjectiles", _equippedParam);
 
-            if (m_equippedSpell.Type > Spell.SpellType.SPELL_Invalid && m_equippedSpell.Type < Spell.SpellType.SPELL_Max_Innate)
+            if (m_equippedSpell.Type > Spell.SpellType.SPELL_CustomStart && m_equippedSpell.Type < Spell.SpellType.SPELL_CustomEnd)
             {
                 Destroy(m_equippedSpell.gameObject);
             }
@@ -2182,7 +2182,7 @@ public abstract class Player : Character
         SpawnProjectileParameter _equippedParam = new SpawnProjectileParameter(a_direction, Vector3.zero, false, true);
         StartCoroutine("SpawnSpellProjectiles", _equippedParam);
 
-        if (m_equippedSpell.Type > Spell.SpellType.SPELL_Invalid && m_equippedSpell.Type < Spell.SpellType.SPELL_Max_Innate)
+        if (m_equippedSpell.Type > Spell.SpellType.SPELL_CustomStart && m_equippedSpell.Type < Spell.SpellType.SPELL_CustomEnd)
         {
             Destroy(m_equippedSpell.gameObject);
         }

@@ -280,7 +280,7 @@ public class BloodCasinoRoom : RoomEvent
 
             if (enemy.GetComponentInChildren<Fly>() != null)
             {
-                GameObject[] players = GameObject.FindGameObjectsWithTag("Player");
+                players = GameObject.FindGameObjectsWithTag("Player");
                 players.Shuffle();
                 for (int i = 0; i < players.Length; ++i)
                 {

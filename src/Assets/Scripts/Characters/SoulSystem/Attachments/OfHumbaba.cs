@@ -62,14 +62,14 @@ public class OfHumbaba : WeaponAttachment
     {
         if (a_source != null && a_hitCharacter != null && FactionManager.IsEnemy(a_source, a_hitCharacter) && Random.Range(0.0f, 1.0f) <= CHANCE_TO_SPAWN)
         {
-            FrozenOrb orb = ((GameObject)Instantiate(s_orb, a_hitCharacter.collider.bounds.max + Vector3.up, Quaternion.identity)).GetComponent<FrozenOrb>();
-            Destroy(orb.gameObject, ORB_LIFETIME);
+            FrozenOrb orb = ((GameObject)Object.Instantiate(s_orb, a_hitCharacter.collider.bounds.max + Vector3.up, Quaternion.identity)).GetComponent<FrozenOrb>();
+            Object.Destroy(orb.gameObject, ORB_LIFETIME);
 
             if (orb.m_startSpell != null && orb.m_startSpell.GetComponent<Spell>() != null)
             {
                 orb.m_startSpell.GetComponent<Spell>().m_spellDamage = 200;
             }
-            orb.Faction = (int)CharacterConstants.FactionID.PLAYERS;
+            orb.Faction = FactionManager.PlayerOneFaction;
             orb.MinimapIconObject.GetComponent<MinimapIcon>().Type = MinimapIcon.IconType.ICON_Ally;
             orb.tag = "CleanUp";
         }
@@ -79,14 +79,14 @@ public class OfHumbaba : WeaponAttachment
     {
         if (a_source != null && a_hitCharacter != null && FactionManager.IsEnemy(a_source, a_hitCharacter) && Random.Range(0.0f, 1.0f) <= CHANCE_TO_SPAWN)
         {
-            FrozenOrb orb = ((GameObject)Instantiate(s_orb, a_hitCharacter.collider.bounds.max + Vector3.up, Quaternion.identity)).GetComponent<FrozenOrb>();
-            Destroy(orb.gameObject, ORB_LIFETIME);
+            FrozenOrb orb = ((GameObject)Object.Instantiate(s_orb, a_hitCharacter.collider.bounds.max + Vector3.up, Quaternion.identity)).GetComponent<FrozenOrb>();
+            Object.Destroy(orb.gameObject, ORB_LIFETIME);
 
             if (orb.m_startSpell != null && orb.m_startSpell.GetComponent<Spell>() != null)
             {
                 orb.m_startSpell.GetComponent<Spell>().m_spellDamage = 200;
             }
-            orb.Faction = (int)CharacterConstants.FactionID.PLAYERS;
+            orb.Faction = FactionManager.PlayerOneFaction;
             orb.MinimapIconObject.GetComponent<MinimapIcon>().Type = MinimapIcon.IconType.ICON_Ally;
             orb.tag = "CleanUp";
         }

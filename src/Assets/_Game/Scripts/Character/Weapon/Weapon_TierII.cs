@@ -87,7 +87,7 @@ public class Weapon_TierII : Weapon {
 		WeaponAttachment.AttachmentType[] allAttachmentValues = (WeaponAttachment.AttachmentType[])Enum.GetValues(typeof(WeaponAttachment.AttachmentType));
 		while (eAttachmentType == WeaponAttachment.AttachmentType.ATTACHMENT_None || // None
 		       eAttachmentType == WeaponAttachment.AttachmentType.ATTACHMENT_Max || // Max
-		       (eAttachmentType >= WeaponAttachment.AttachmentType.T3_ATTACHMENT_LiferateRegen && eAttachmentType <= WeaponAttachment.AttachmentType.T3_ATTACHMENT_HPBonus) || // prevent giving spirit or tier III attachments thru T2
+		       (eAttachmentType >= WeaponAttachment.AttachmentType.ATTACHMENT_UnlockableStart && eAttachmentType <= WeaponAttachment.AttachmentType.ATTACHMENT_UnlockableEnd) || // prevent giving spirit or tier III attachments thru T2
 		       !PersistentManager.GetSpiritUnlocked(eAttachmentType) ||
 		       PersistentManager.WeaponTierTwoUsedAttachments.Contains(eAttachmentType))
 		{
@@ -97,7 +97,7 @@ public class Weapon_TierII : Weapon {
 		WeaponAttachment attachment = null;
 		try
 		{
-			Type type = Type.GetType("Of"+eAttachmentType.ToString().Substring("ATTACHMENT_".Length));
+			Type type = System.Type.GetType("Of"+eAttachmentType.ToString().Substring("ATTACHMENT_".Length));
 			attachment = (WeaponAttachment) Activator.CreateInstance(type);
 			PersistentManager.AddTypeToTierTwoUsedAttachments(eAttachmentType);
 		}

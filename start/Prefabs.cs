@@ -1,0 +1,91 @@
+// The prefabs the Unity project would hold, where the game's code looks for a component on what
+// it loads or instantiates: built from the game's own components, with blank art.
+using System;
+using UnityEngine;
+
+public static class Prefabs
+{
+    // Resource folders (ResourcePaths, the game's index of Resources/) holding art other than prefabs
+    private static readonly string[] TEXTURES = { "AspectIcons", "BreathIcons", "CharacterPortraits", "ControllerIcons", "RandomIcons", "SeasonTitles", "SpellIcons", "SpiritIcons", "WeaponIcons", "Particle/Textures", "SeasonalAssets/Textures", "Minimap/MinimapIcons/" };
+
+    public static void Register()
+    {
+        foreach (string folder in TEXTURES)
+        {
+            Blanks(folder, typeof(Texture2D));
+        }
+        Blanks("Audio", typeof(AudioClip));
+        Blanks("Minimap/Materials", typeof(Material));
+        Host.RegisterResource("Minimap/MinimapIcons/MinimapIcon", Prefab("MinimapIcon", typeof(MinimapIcon)));
+    }
+
+    private static void Blanks(string a_folder, Type a_type)
+    {
+        foreach (string path in ResourcePaths.FilepathsInDirectoryRecursive(a_folder))
+        {
+            Host.RegisterResource(path, Resources.Load(path, a_type));
+        }
+    }
+
+    public static GameObject Prefab(string a_name, params Type[] a_components)
+    {
+        GameObject prefab = Host.CreatePrefab(a_name);
+        foreach (Type type in a_components)
+        {
+            Scenes.Blank(prefab.AddComponent(type));
+        }
+        return prefab;
+    }
+
+    public static GameObject Child(GameObject a_parent, string a_name, params Type[] a_components)
+    {
+        GameObject child = Scenes.Child(a_parent, a_name);
+        foreach (Type type in a_components)
+        {
+            Scenes.Blank(child.AddComponent(type));
+        }
+        return child;
+    }
+
+    // A hero: its Player class with the CharacterController, Movement and InputManager it needs,
+    // the child points the code reads, and a start weapon and spell.
+    public static GameObject Hero(Type a_heroType)
+    {
+        GameObject hero = Prefab(a_heroType.Name, typeof(CharacterController), a_heroType, typeof(Movement), typeof(InputManager));
+        hero.tag = "Player";
+        // The game takes the transform as the feet
+        CharacterController controller = hero.GetComponent<CharacterController>();
+        controller.center = new Vector3(0.0f, controller.height / 2.0f, 0.0f);
+        Child(hero, "Renderer", typeof(SkinnedMeshRenderer));
+        GameObject castPoint = Child(hero, "SpellCastPoint");
+        GameObject indicator = Child(hero, "Indicator", typeof(MeshRenderer), typeof(Indicator));
+        indicator.tag = "Indicator";
+        Player player = hero.GetComponent<Player>();
+        player.m_leftHand = Child(hero, "LeftHand").transform;
+        InputManager input = hero.GetComponent<InputManager>();
+        input.m_castDirectionArrow = Child(hero, "CastDirectionArrow", typeof(MeshRenderer));
+        input.m_spellCastPoint = castPoint;
+        Weapon.WeaponType weaponType;
+        Enum.TryParse("TYPE_" + (a_heroType == typeof(Gilgamesh) ? "Gil" : a_heroType.Name), out weaponType);
+        player.m_startWeapon = Weapon(weaponType);
+        player.m_startSpell = Spell(typeof(Spell_Bullet));
+        return hero;
+    }
+
+    public static GameObject Weapon(Weapon.WeaponType a_type)
+    {
+        GameObject weapon = Prefab("Weapon_" + a_type, typeof(BoxCollider), typeof(Weapon));
+        weapon.GetComponent<Collider>().isTrigger = true;
+        weapon.GetComponent<Weapon>().m_weaponType = a_type;
+        return weapon;
+    }
+
+    public static GameObject Spell(Type a_spellType)
+    {
+        GameObject spell = Prefab(a_spellType.Name, a_spellType);
+        GameObject projectile = Prefab(a_spellType.Name + "Projectile", typeof(SphereCollider), typeof(SpellMovement));
+        projectile.GetComponent<Collider>().isTrigger = true;
+        spell.GetComponent<Spell>().m_spellProjectile = projectile;
+        return spell;
+    }
+}

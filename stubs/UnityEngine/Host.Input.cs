@@ -1,0 +1,57 @@
+// A stand-in for the Unity engine: the host side of input and of the recorded GUI screen.
+using System.Collections.Generic;
+using System.Text;
+namespace UnityEngine
+{
+    public static partial class Host
+    {
+        // Held from the next frame on until released.
+        public static void SetKey(KeyCode a_key, bool a_down)
+        {
+            Input.SetKey(a_key, a_down);
+        }
+
+        // A named axis as Input.GetAxis/GetAxisRaw read it (e.g. "Joystick_1_Axis_X", "Keyboard_Q").
+        public static void SetAxis(string a_axis, float a_value)
+        {
+            Input.SetAxis(a_axis, a_value);
+        }
+
+        public static void SetJoystickNames(params string[] a_names)
+        {
+            Input.SetJoystickNames(a_names);
+        }
+
+        // A left click at a GUI screen position (top-left origin) during the next frame.
+        public static void Click(float a_x, float a_y)
+        {
+            Input.Click(a_x, a_y);
+        }
+
+        // Releases every key, axis and pending click.
+        public static void ReleaseAllInput()
+        {
+            Input.ReleaseAll();
+        }
+
+        // What the last OnGUI pass showed, in drawing order.
+        public static List<GuiItem> ScreenItems
+        {
+            get { return GUI.recordedItems; }
+        }
+
+        // The texts of the last OnGUI pass, one per line, skipping empty ones.
+        public static string ScreenText()
+        {
+            StringBuilder _text = new StringBuilder();
+            foreach (GuiItem _item in GUI.recordedItems)
+            {
+                if (!string.IsNullOrEmpty(_item.Text))
+                {
+                    _text.AppendLine(_item.Text);
+                }
+            }
+            return _text.ToString();
+        }
+    }
+}

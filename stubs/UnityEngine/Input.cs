@@ -1,0 +1,126 @@
+// A stand-in for the Unity engine: only the members the game, the start and the tests call.
+using System;
+using System.Collections.Generic;
+namespace UnityEngine
+{
+    // Answers the keys, axes, joysticks and mouse the host sets; Down/Up are edges between the
+    // previous frame and this one.
+    public static partial class Input
+    {
+        // Keys held as the host set them, and as seen in this frame and the previous one.
+        private static readonly HashSet<KeyCode> s_setKeys = new HashSet<KeyCode>();
+        private static HashSet<KeyCode> s_frameKeys = new HashSet<KeyCode>();
+        private static HashSet<KeyCode> s_lastFrameKeys = new HashSet<KeyCode>();
+        private static readonly Dictionary<string, float> s_axes = new Dictionary<string, float>();
+        private static string[] s_joystickNames = new string[0];
+        // Mouse position in GUI coordinates (top-left origin); off screen until the host clicks.
+        private static Vector2 s_mouse = new Vector2(-1f, -1f);
+        private static bool s_clickPending;
+        private static bool s_clickThisFrame;
+
+        // Called by the frame loop at the start of each frame (Input owner implements: down/up edges).
+        internal static void NextFrame()
+        {
+            s_lastFrameKeys = s_frameKeys;
+            s_frameKeys = new HashSet<KeyCode>(s_setKeys);
+            // A scripted click holds the left button for one frame.
+            s_clickThisFrame = s_clickPending;
+            s_clickPending = false;
+            if (s_clickThisFrame)
+            {
+                s_frameKeys.Add(KeyCode.Mouse0);
+            }
+        }
+
+        internal static void SetKey(KeyCode a_key, bool a_down)
+        {
+            if (a_down)
+            {
+                s_setKeys.Add(a_key);
+            }
+            else
+            {
+                s_setKeys.Remove(a_key);
+            }
+        }
+
+        internal static void SetAxis(string a_axis, float a_value)
+        {
+            s_axes[a_axis] = a_value;
+        }
+
+        internal static void SetJoystickNames(string[] a_names)
+        {
+            s_joystickNames = (string[])a_names.Clone();
+        }
+
+        internal static void Click(float a_x, float a_y)
+        {
+            s_mouse = new Vector2(a_x, a_y);
+            s_clickPending = true;
+        }
+
+        internal static void ReleaseAll()
+        {
+            s_setKeys.Clear();
+            s_axes.Clear();
+            s_clickPending = false;
+        }
+
+        // The GUI side: where a click of this frame landed, if any (GUI coordinates).
+        internal static bool GuiClick(out Vector2 a_position)
+        {
+            a_position = s_mouse;
+            return s_clickThisFrame;
+        }
+
+        internal static Vector2 guiMousePosition { get { return s_mouse; } }
+
+        public static bool GetKey(KeyCode a_key)
+        {
+            return s_frameKeys.Contains(a_key);
+        }
+
+        public static bool GetKeyDown(KeyCode a_key)
+        {
+            return s_frameKeys.Contains(a_key) && !s_lastFrameKeys.Contains(a_key);
+        }
+
+        public static bool GetKeyUp(KeyCode a_key)
+        {
+            return !s_frameKeys.Contains(a_key) && s_lastFrameKeys.Contains(a_key);
+        }
+
+        public static bool GetMouseButtonDown(int a_button)
+        {
+            return GetKeyDown(KeyCode.Mouse0 + a_button);
+        }
+
+        public static bool GetMouseButtonUp(int a_button)
+        {
+            return GetKeyUp(KeyCode.Mouse0 + a_button);
+        }
+
+        public static float GetAxis(string a_axisName)
+        {
+            float _value;
+            return s_axes.TryGetValue(a_axisName, out _value) ? _value : 0f;
+        }
+
+        public static float GetAxisRaw(string a_axisName)
+        {
+            return GetAxis(a_axisName);
+        }
+
+        public static string[] GetJoystickNames()
+        {
+            return (string[])s_joystickNames.Clone();
+        }
+
+        // Screen pixels with the origin at the bottom left.
+        public static Vector3 mousePosition
+        {
+            get { return new Vector3(s_mouse.x, Screen.height - s_mouse.y, 0f); }
+        }
+    }
+}
