@@ -16,7 +16,8 @@ public static class Prefabs
         }
         Blanks("Audio", typeof(AudioClip));
         Blanks("Minimap/Materials", typeof(Material));
-        Host.RegisterResource("Minimap/MinimapIcons/MinimapIcon", Prefab("MinimapIcon", typeof(MinimapIcon)));
+        Host.RegisterResource("AspectObjects/EyeOfBalor", Prefab("EyeOfBalor", typeof(MeshRenderer), typeof(EyeOfBalor)));
+        Host.RegisterResource("Minimap/MinimapIcons/MinimapIcon", Prefab("MinimapIcon", typeof(GUITexture), typeof(MinimapIcon)));
     }
 
     private static void Blanks(string a_folder, Type a_type)
@@ -56,7 +57,7 @@ public static class Prefabs
         // The game takes the transform as the feet
         CharacterController controller = hero.GetComponent<CharacterController>();
         controller.center = new Vector3(0.0f, controller.height / 2.0f, 0.0f);
-        Child(hero, "Renderer", typeof(SkinnedMeshRenderer));
+        Child(Child(hero, "mesh"), "Renderer", typeof(SkinnedMeshRenderer));
         GameObject castPoint = Child(hero, "SpellCastPoint");
         GameObject indicator = Child(hero, "Indicator", typeof(MeshRenderer), typeof(Indicator));
         indicator.tag = "Indicator";
@@ -72,17 +73,22 @@ public static class Prefabs
         return hero;
     }
 
-    public static GameObject Weapon(Weapon.WeaponType a_type)
+    // A weapon as the loot holds it: the pickup beside the weapon under one root
+    public static GameObject Weapon(Weapon.WeaponType a_type, Type a_weaponClass = null)
     {
-        GameObject weapon = Prefab("Weapon_" + a_type, typeof(BoxCollider), typeof(Weapon));
+        GameObject root = Prefab("Weapon_" + a_type);
+        Child(root, "PickupCollider", typeof(SphereCollider), typeof(Pickup_Weapon)).GetComponent<Collider>().isTrigger = true;
+        GameObject weapon = Child(root, "Weapon", typeof(BoxCollider), a_weaponClass ?? typeof(Weapon), typeof(MeshRenderer));
         weapon.GetComponent<Collider>().isTrigger = true;
         weapon.GetComponent<Weapon>().m_weaponType = a_type;
-        return weapon;
+        return root;
     }
 
+    // A spell as the loot holds it: the spell with its scroll pickup, and its projectile
     public static GameObject Spell(Type a_spellType)
     {
         GameObject spell = Prefab(a_spellType.Name, a_spellType);
+        Child(spell, "SPELL_Scroll", typeof(SphereCollider), typeof(MeshRenderer), typeof(Pickup_Spell)).GetComponent<Collider>().isTrigger = true;
         GameObject projectile = Prefab(a_spellType.Name + "Projectile", typeof(SphereCollider), typeof(SpellMovement));
         projectile.GetComponent<Collider>().isTrigger = true;
         spell.GetComponent<Spell>().m_spellProjectile = projectile;

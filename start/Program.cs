@@ -28,7 +28,9 @@ public static class Program
             }
         }
 
-        Host.LogSink = a_line => Console.WriteLine("[log] " + a_line);
+        // Each distinct log entry is printed once
+        HashSet<string> logged = new HashSet<string>();
+        Host.LogSink = a_line => { if (logged.Add(a_line)) Console.WriteLine("[log] " + a_line); };
         Scenes.Register();
         Script script = new Script(keys, clicks);
 

@@ -14,14 +14,26 @@ public static class Scenes
 
     public static void Register()
     {
-        Host.RegisterScene(SPLASH, () => { Persistent(); Camera(false); Root("SplashScreen").AddComponent<SplashScreen>(); });
-        Host.RegisterScene("Title", () => { Persistent(); Camera(false); Title(); });
-        Host.RegisterScene("Tutorial", () => { Persistent(); Camera(true); });
-        Host.RegisterScene("GameLevel", () => { Persistent(); Camera(true); MinimapCamera(); });
-        Host.RegisterScene("GameOver", () => { Persistent(); Camera(false); GameOver(); });
-        Host.RegisterScene("Victory", () => { Persistent(); Camera(false); });
-        Host.RegisterScene("BattleRoom", () => { Persistent(); Camera(true); BattleRoom(); });
+        Host.RegisterScene(SPLASH, () => { Camera(false); Persistent(); Root("SplashScreen").AddComponent<SplashScreen>(); });
+        Host.RegisterScene("Title", () => { Camera(false); Persistent(); Title(); });
+        Host.RegisterScene("Tutorial", () => { Camera(true); Persistent(); });
+        Host.RegisterScene("GameLevel", () => { Camera(true); Persistent(); MinimapCamera(); });
+        Host.RegisterScene("GameOver", () => { Camera(false); Persistent(); GameOver(); });
+        Host.RegisterScene("Victory", () => { Camera(false); Persistent(); });
+        Host.RegisterScene("BattleRoom", () => { Camera(true); Persistent(); BattleRoom(); });
         Prefabs.Register();
+        // The project's Input Manager: an axis for each button, named as InputManager reads it
+        foreach (ButtonType button in Enum.GetValues(typeof(ButtonType)))
+        {
+            try
+            {
+                Host.BindAxis(button.ToString().Substring("BUTTON_".Length), button.ToKeyCode());
+            }
+            catch (Exception)
+            {
+                // Analog axes and triggers are set by the host as values
+            }
+        }
     }
 
     public static GameObject Root(string a_name, string a_tag = null)
@@ -62,11 +74,26 @@ public static class Scenes
             {
                 field.SetValue(a_component, new GUIStyle());
             }
-            else if (typeof(UnityEngine.Object).IsAssignableFrom(field.FieldType) && !typeof(Component).IsAssignableFrom(field.FieldType) && field.FieldType != typeof(GameObject))
+            else if (IsArt(field.FieldType))
             {
                 field.SetValue(a_component, Resources.Load("Blank/" + field.Name, field.FieldType));
             }
+            else if (field.FieldType.IsArray && IsArt(field.FieldType.GetElementType()))
+            {
+                // Art arrays (hearts, bars, pot looks): eight blanks
+                Array art = Array.CreateInstance(field.FieldType.GetElementType(), 8);
+                for (int i = 0; i < art.Length; ++i)
+                {
+                    art.SetValue(Resources.Load("Blank/" + field.Name + i, field.FieldType.GetElementType()), i);
+                }
+                field.SetValue(a_component, art);
+            }
         }
+    }
+
+    private static bool IsArt(Type a_type)
+    {
+        return typeof(UnityEngine.Object).IsAssignableFrom(a_type) && !typeof(Component).IsAssignableFrom(a_type) && a_type != typeof(GameObject);
     }
 
     // The "GameManager"-tagged root, kept by DontDestroyOnLoad; only the first scene holds it.

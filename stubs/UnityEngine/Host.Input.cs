@@ -17,6 +17,12 @@ namespace UnityEngine
             Input.SetAxis(a_axis, a_value);
         }
 
+        // An Input Manager entry of the project: the axis reads 1 while the key is held.
+        public static void BindAxis(string a_axis, KeyCode a_positive)
+        {
+            Input.BindAxis(a_axis, a_positive);
+        }
+
         public static void SetJoystickNames(params string[] a_names)
         {
             Input.SetJoystickNames(a_names);

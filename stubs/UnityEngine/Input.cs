@@ -12,6 +12,8 @@ namespace UnityEngine
         private static HashSet<KeyCode> s_frameKeys = new HashSet<KeyCode>();
         private static HashSet<KeyCode> s_lastFrameKeys = new HashSet<KeyCode>();
         private static readonly Dictionary<string, float> s_axes = new Dictionary<string, float>();
+        // The project's Input Manager entries: an axis that reads 1 while its key is held.
+        private static readonly Dictionary<string, KeyCode> s_axisKeys = new Dictionary<string, KeyCode>();
         private static string[] s_joystickNames = new string[0];
         // Mouse position in GUI coordinates (top-left origin); off screen until the host clicks.
         private static Vector2 s_mouse = new Vector2(-1f, -1f);
@@ -47,6 +49,11 @@ namespace UnityEngine
         internal static void SetAxis(string a_axis, float a_value)
         {
             s_axes[a_axis] = a_value;
+        }
+
+        internal static void BindAxis(string a_axis, KeyCode a_positive)
+        {
+            s_axisKeys[a_axis] = a_positive;
         }
 
         internal static void SetJoystickNames(string[] a_names)
@@ -103,6 +110,11 @@ namespace UnityEngine
 
         public static float GetAxis(string a_axisName)
         {
+            KeyCode _key;
+            if (s_axisKeys.TryGetValue(a_axisName, out _key) && s_frameKeys.Contains(_key))
+            {
+                return 1f;
+            }
             float _value;
             return s_axes.TryGetValue(a_axisName, out _value) ? _value : 0f;
         }
