@@ -6,7 +6,7 @@ using UnityEngine;
 public static class Prefabs
 {
     // Resource folders (ResourcePaths, the game's index of Resources/) holding art other than prefabs
-    private static readonly string[] TEXTURES = { "AspectIcons", "BreathIcons", "CharacterPortraits", "ControllerIcons", "RandomIcons", "SeasonTitles", "SpellIcons", "SpiritIcons", "WeaponIcons", "Particle/Textures", "SeasonalAssets/Textures", "Minimap/MinimapIcons/" };
+    private static readonly string[] TEXTURES = { "AspectIcons", "BreathIcons", "CharacterPortraits", "ControllerIcons", "RandomIcons", "SpellIcons", "SpiritIcons", "WeaponIcons", "Particle/Textures", "SeasonalAssets/Textures", "Minimap/MinimapIcons/" };
 
     public static void Register()
     {

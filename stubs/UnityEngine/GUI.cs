@@ -65,7 +65,7 @@ namespace UnityEngine
         internal static bool ClickedIn(Rect a_screenRect)
         {
             Vector2 _click;
-            return Input.GuiClick(out _click) && a_screenRect.Contains(_click);
+            return Input.GuiMouseUp(out _click) && a_screenRect.Contains(_click);
         }
 
         public static void Label(Rect a_position, string a_text)
@@ -113,12 +113,12 @@ namespace UnityEngine
             Record("Texture", a_position, null, null);
         }
 
-        // A click in the bar moves the value to the clicked place.
+        // Pressing the mouse in the bar moves the value to the pressed place.
         public static float HorizontalSlider(Rect a_position, float a_value, float a_leftValue, float a_rightValue, GUIStyle a_slider, GUIStyle a_thumb)
         {
             Rect _screen = Record("Slider", a_position, null, null);
             Vector2 _click;
-            if (Input.GuiClick(out _click) && _screen.Contains(_click) && _screen.width > 0f)
+            if (Input.GuiMouseDown(out _click) && _screen.Contains(_click) && _screen.width > 0f)
             {
                 return a_leftValue + (a_rightValue - a_leftValue) * (_click.x - _screen.xMin) / _screen.width;
             }

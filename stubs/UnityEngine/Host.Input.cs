@@ -28,7 +28,8 @@ namespace UnityEngine
             Input.SetJoystickNames(a_names);
         }
 
-        // A left click at a GUI screen position (top-left origin) during the next frame.
+        // A left click at a GUI screen position (top-left origin): in the next frame the mouse moves
+        // there and presses (hover and GetMouseButtonDown), in the one after it releases (GUI.Button fires).
         public static void Click(float a_x, float a_y)
         {
             Input.Click(a_x, a_y);

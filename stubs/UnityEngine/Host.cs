@@ -32,6 +32,7 @@ namespace UnityEngine
             {
                 s_persistentDataPath = value;
                 PlayerPrefs.Unload();
+            Screen.Reset();
             }
         }
 
@@ -84,6 +85,7 @@ namespace UnityEngine
             Application.s_loadedLevel = -1;
             OpenedUrls.Clear();
             PlayerPrefs.Unload();
+            Screen.Reset();
         }
     }
 }

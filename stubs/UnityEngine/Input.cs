@@ -18,18 +18,23 @@ namespace UnityEngine
         // Mouse position in GUI coordinates (top-left origin); off screen until the host clicks.
         private static Vector2 s_mouse = new Vector2(-1f, -1f);
         private static bool s_clickPending;
-        private static bool s_clickThisFrame;
+        private static Vector2 s_clickPosition;
+        // A scripted click takes two frames, as in the engine: the mouse moves there and the left
+        // button goes down (the GUI sees the hover), then the button goes up (GUI.Button fires).
+        private static bool s_mouseDownFrame;
+        private static bool s_mouseUpFrame;
 
         // Called by the frame loop at the start of each frame (Input owner implements: down/up edges).
         internal static void NextFrame()
         {
             s_lastFrameKeys = s_frameKeys;
             s_frameKeys = new HashSet<KeyCode>(s_setKeys);
-            // A scripted click holds the left button for one frame.
-            s_clickThisFrame = s_clickPending;
-            s_clickPending = false;
-            if (s_clickThisFrame)
+            s_mouseUpFrame = s_mouseDownFrame;
+            s_mouseDownFrame = !s_mouseUpFrame && s_clickPending;
+            if (s_mouseDownFrame)
             {
+                s_clickPending = false;
+                s_mouse = s_clickPosition;
                 s_frameKeys.Add(KeyCode.Mouse0);
             }
         }
@@ -63,7 +68,7 @@ namespace UnityEngine
 
         internal static void Click(float a_x, float a_y)
         {
-            s_mouse = new Vector2(a_x, a_y);
+            s_clickPosition = new Vector2(a_x, a_y);
             s_clickPending = true;
         }
 
@@ -74,11 +79,17 @@ namespace UnityEngine
             s_clickPending = false;
         }
 
-        // The GUI side: where a click of this frame landed, if any (GUI coordinates).
-        internal static bool GuiClick(out Vector2 a_position)
+        // The GUI side: where the left button went down or up in this frame, if it did (GUI coordinates).
+        internal static bool GuiMouseDown(out Vector2 a_position)
         {
             a_position = s_mouse;
-            return s_clickThisFrame;
+            return s_mouseDownFrame;
+        }
+
+        internal static bool GuiMouseUp(out Vector2 a_position)
+        {
+            a_position = s_mouse;
+            return s_mouseUpFrame;
         }
 
         internal static Vector2 guiMousePosition { get { return s_mouse; } }
