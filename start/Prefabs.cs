@@ -3,7 +3,7 @@
 using System;
 using UnityEngine;
 
-public static class Prefabs
+public static partial class Prefabs
 {
     // Resource folders (ResourcePaths, the game's index of Resources/) holding art other than prefabs
     private static readonly string[] TEXTURES = { "AspectIcons", "BreathIcons", "CharacterPortraits", "ControllerIcons", "RandomIcons", "SpellIcons", "SpiritIcons", "WeaponIcons", "Particle/Textures", "SeasonalAssets/Textures", "Minimap/MinimapIcons/" };
@@ -16,9 +16,25 @@ public static class Prefabs
         }
         Blanks("Audio", typeof(AudioClip));
         Blanks("Minimap/Materials", typeof(Material));
+        RegisterFrontEnd();
+        RegisterLevel();
+        RegisterCombat();
+        RegisterLoot();
+        RegisterRooms();
+        RegisterSummary();
+        RegisterTools();
         Host.RegisterResource("AspectObjects/EyeOfBalor", Prefab("EyeOfBalor", typeof(MeshRenderer), typeof(EyeOfBalor)));
         Host.RegisterResource("Minimap/MinimapIcons/MinimapIcon", Prefab("MinimapIcon", typeof(GUITexture), typeof(MinimapIcon)));
     }
+
+    // Each area's prefabs, in its own file (Prefabs.<Area>.cs)
+    static partial void RegisterFrontEnd();
+    static partial void RegisterLevel();
+    static partial void RegisterCombat();
+    static partial void RegisterLoot();
+    static partial void RegisterRooms();
+    static partial void RegisterSummary();
+    static partial void RegisterTools();
 
     private static void Blanks(string a_folder, Type a_type)
     {

@@ -7,7 +7,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public static class Play
+public static partial class Play
 {
     private static bool s_registered;
 
