@@ -68,17 +68,24 @@ public static partial class Prefabs
     // the child points the code reads, and a start weapon and spell.
     public static GameObject Hero(Type a_heroType)
     {
-        GameObject hero = Prefab(a_heroType.Name, typeof(CharacterController), a_heroType, typeof(Movement), typeof(InputManager));
+        GameObject hero = Prefab(a_heroType.Name, typeof(CharacterController), a_heroType, typeof(Movement), typeof(InputManager), typeof(Animation));
         hero.tag = "Player";
         // The game takes the transform as the feet
         CharacterController controller = hero.GetComponent<CharacterController>();
         controller.center = new Vector3(0.0f, controller.height / 2.0f, 0.0f);
         Child(Child(hero, "mesh"), "Renderer", typeof(SkinnedMeshRenderer));
+        // The bones a taken pickup floats to: over the head, then into the hips
+        Child(hero, "head").transform.localPosition = new Vector3(0.0f, 3.0f, 0.0f);
+        Child(hero, "Hips").transform.localPosition = new Vector3(0.0f, 1.0f, 0.0f);
         GameObject castPoint = Child(hero, "SpellCastPoint");
+        // The casting hand, high enough that a spell aimed up starts above the floor
+        castPoint.transform.localPosition = new Vector3(0.0f, controller.height, 0.0f);
         GameObject indicator = Child(hero, "Indicator", typeof(MeshRenderer), typeof(Indicator));
         indicator.tag = "Indicator";
         Player player = hero.GetComponent<Player>();
         player.m_leftHand = Child(hero, "LeftHand").transform;
+        player.m_weaponEquipPoint = Child(hero, "WeaponEquipPoint").transform;
+        player.m_headPoint = Child(hero, "HeadPoint").transform;
         InputManager input = hero.GetComponent<InputManager>();
         input.m_castDirectionArrow = Child(hero, "CastDirectionArrow", typeof(MeshRenderer));
         input.m_spellCastPoint = castPoint;
@@ -86,6 +93,7 @@ public static partial class Prefabs
         Enum.TryParse("TYPE_" + (a_heroType == typeof(Gilgamesh) ? "Gil" : a_heroType.Name), out weaponType);
         player.m_startWeapon = Weapon(weaponType);
         player.m_startSpell = Spell(typeof(Spell_Bullet));
+        Arm(player);
         return hero;
     }
 
@@ -93,7 +101,7 @@ public static partial class Prefabs
     public static GameObject Weapon(Weapon.WeaponType a_type, Type a_weaponClass = null)
     {
         GameObject root = Prefab("Weapon_" + a_type);
-        Child(root, "PickupCollider", typeof(SphereCollider), typeof(Pickup_Weapon)).GetComponent<Collider>().isTrigger = true;
+        PickupTrigger(Child(root, "PickupCollider", typeof(SphereCollider), typeof(Pickup_Weapon)));
         GameObject weapon = Child(root, "Weapon", typeof(BoxCollider), a_weaponClass ?? typeof(Weapon), typeof(MeshRenderer));
         weapon.GetComponent<Collider>().isTrigger = true;
         weapon.GetComponent<Weapon>().m_weaponType = a_type;
@@ -104,9 +112,11 @@ public static partial class Prefabs
     public static GameObject Spell(Type a_spellType)
     {
         GameObject spell = Prefab(a_spellType.Name, a_spellType);
-        Child(spell, "SPELL_Scroll", typeof(SphereCollider), typeof(MeshRenderer), typeof(Pickup_Spell)).GetComponent<Collider>().isTrigger = true;
+        PickupTrigger(Child(spell, "SPELL_Scroll", typeof(SphereCollider), typeof(MeshRenderer), typeof(Pickup_Spell)));
         GameObject projectile = Prefab(a_spellType.Name + "Projectile", typeof(SphereCollider), typeof(SpellMovement));
         projectile.GetComponent<Collider>().isTrigger = true;
+        // Layer.SpellProjectiles, which the projectiles' own casts leave out
+        projectile.layer = 9;
         spell.GetComponent<Spell>().m_spellProjectile = projectile;
         return spell;
     }

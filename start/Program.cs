@@ -56,6 +56,12 @@ public static class Program
                     Console.WriteLine("   | " + line);
                 }
             }
+            // The player hands an opened URL on to the system's browser
+            foreach (string url in Host.OpenedUrls)
+            {
+                Console.WriteLine("-- frame " + frame + ": open URL " + url);
+            }
+            Host.OpenedUrls.Clear();
         }
         Console.WriteLine(Host.QuitRequested ? "== the game quit" : "== stopped after " + frames + " frames");
         return 0;
@@ -63,7 +69,7 @@ public static class Program
 }
 
 // Scripted input: keys "FRAME:Key" (a tap: down one frame, up the next) or "FRAME:Key*N" (held N
-// frames); clicks "FRAME:X:Y" (a left click at that screen point).
+// frames), where Key may be a pad button's axis such as Joystick_1_Button_7; clicks "FRAME:X:Y" (a left click at that screen point).
 public class Script
 {
     private readonly Dictionary<int, List<Action>> m_actions = new Dictionary<int, List<Action>>();
@@ -75,8 +81,16 @@ public class Script
             string[] parts = entry.Split(':');
             int frame = int.Parse(parts[0], CultureInfo.InvariantCulture);
             string[] keyAndLength = parts[1].Split('*');
-            KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), keyAndLength[0], true);
             int length = keyAndLength.Length > 1 ? int.Parse(keyAndLength[1], CultureInfo.InvariantCulture) : 1;
+            // A pad's button is an axis of the project's Input Manager (e.g. Joystick_1_Button_7)
+            string axis = keyAndLength[0];
+            if (axis.StartsWith("Joystick_", StringComparison.Ordinal))
+            {
+                At(frame, () => Host.SetAxis(axis, 1.0f));
+                At(frame + length, () => Host.SetAxis(axis, 0.0f));
+                continue;
+            }
+            KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), keyAndLength[0], true);
             At(frame, () => Host.SetKey(key, true));
             At(frame + length, () => Host.SetKey(key, false));
         }

@@ -21,6 +21,7 @@ public static class Scenes
         Host.RegisterScene("GameOver", () => { Camera(false); Persistent(); GameOver(); });
         Host.RegisterScene("Victory", () => { Camera(false); Persistent(); });
         Host.RegisterScene("BattleRoom", () => { Camera(true); Persistent(); BattleRoom(); });
+        Host.RegisterScene("iTweenSample", Prefabs.ITweenSample);
         Prefabs.Register();
         // The project's Input Manager: an axis for each button, named as InputManager reads it
         foreach (ButtonType button in Enum.GetValues(typeof(ButtonType)))
@@ -186,6 +187,8 @@ public static class Scenes
         screen.m_characterUnlockedIcons = Icons("Unlocked");
         screen.m_characterLockedIcons = Icons("Locked");
         screen.m_characterSelectorIcons = Icons("Selector");
+        // The credits movie: blank, two minutes long
+        screen.m_creditsMovie = Host.MakeMovie("Credits", 120.0f);
         title.SetActive(true);
     }
 
@@ -216,7 +219,7 @@ public static class Scenes
         Child(room, "TopBoundary", "TopCameraBoundary");
         Child(room, "LeftBoundary", "LeftCameraBoundary");
         Child(room, "RightBoundary", "RightCameraBoundary");
-        Add<BattleRoomGUI>(room);
+        Prefabs.FillBattleRoom(Add<BattleRoomGUI>(room));
         room.SetActive(true);
     }
 }

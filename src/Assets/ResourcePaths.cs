@@ -299,7 +299,7 @@ public static class ResourcePaths
 		{"Modules/BossRooms/Level_6", new string[]{"SnailBoss"}},
 		{"Modules/BossRooms/Level_7", new string[]{"BruteKing", "FlySisters", "Kamikaze", "Tremors"}},
 		{"Modules/BossRooms/Level_8", new string[]{"BossStalker", "BruteBoss", "BruteKing", "FinalBoss", "FlySisters", "HumbabaBoss", "Kamikaze", "PlayerBoss", "SnailBoss", "Tremors", "WormBoss"}},
-		{"Modules/BossRooms", new string[]{"Alchemist", "Automaton", "Burrower", "Grunty", "Hermit", "Humbaba", "Maw", "Player", "姐妹", "SonOfGrunty"}},
+		{"Modules/BossRooms", new string[]{"Alchemist", "Automaton", "Burrower", "Grunty", "Hermit", "Humbaba", "Maw", "Player", "Sisters", "SonOfGrunty"}},
 		{"Modules/CutsceneRooms", new string[]{"PlayerBossCutscene"}},
 		{"Modules/E1_B", new string[]{"B_1", "B_10", "B_2", "B_3", "B_4", "B_5", "B_6", "B_7", "B_8", "B_9"}},
 		{"Modules/E1_F", new string[]{"F_1", "F_10", "F_2", "F_3", "F_4", "F_5", "F_6", "F_7", "F_8", "F_9"}},

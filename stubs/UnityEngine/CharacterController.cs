@@ -5,9 +5,9 @@ namespace UnityEngine
 {
     public partial class CharacterController : Collider
     {
-        private Vector3 m_center = Vector3.zero;
-        private float m_radius = 0.5f;
-        private float m_height = 2f;
+        [SerializeField] private Vector3 m_center = Vector3.zero;
+        [SerializeField] private float m_radius = 0.5f;
+        [SerializeField] private float m_height = 2f;
         private CollisionFlags m_collisionFlags = CollisionFlags.None;
         private Vector3 m_velocity = Vector3.zero;
 

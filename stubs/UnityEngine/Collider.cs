@@ -4,8 +4,8 @@ namespace UnityEngine
 {
     public partial class Collider : Component
     {
-        private bool m_enabled = true;
-        private bool m_isTrigger;
+        [SerializeField] private bool m_enabled = true;
+        [SerializeField] private bool m_isTrigger;
 
         public bool enabled { get { return m_enabled; } set { m_enabled = value; } }
         public bool isTrigger { get { return m_isTrigger; } set { m_isTrigger = value; } }
@@ -65,8 +65,8 @@ namespace UnityEngine
 
     public partial class BoxCollider : Collider
     {
-        private Vector3 m_center = Vector3.zero;
-        private Vector3 m_size = Vector3.one;
+        [SerializeField] private Vector3 m_center = Vector3.zero;
+        [SerializeField] private Vector3 m_size = Vector3.one;
 
         public Vector3 center { get { return m_center; } set { m_center = value; } }
         public Vector3 size { get { return m_size; } set { m_size = value; } }
@@ -84,8 +84,8 @@ namespace UnityEngine
 
     public partial class SphereCollider : Collider
     {
-        private Vector3 m_center = Vector3.zero;
-        private float m_radius = 0.5f;
+        [SerializeField] private Vector3 m_center = Vector3.zero;
+        [SerializeField] private float m_radius = 0.5f;
 
         public Vector3 center { get { return m_center; } set { m_center = value; } }
         public float radius { get { return m_radius; } set { m_radius = value; } }
@@ -110,10 +110,10 @@ namespace UnityEngine
 
     public partial class CapsuleCollider : Collider
     {
-        private Vector3 m_center = Vector3.zero;
-        private float m_radius = 0.5f;
-        private float m_height = 2f;
-        private int m_direction = 1;
+        [SerializeField] private Vector3 m_center = Vector3.zero;
+        [SerializeField] private float m_radius = 0.5f;
+        [SerializeField] private float m_height = 2f;
+        [SerializeField] private int m_direction = 1;
 
         public Vector3 center { get { return m_center; } set { m_center = value; } }
         public float radius { get { return m_radius; } set { m_radius = value; } }

@@ -86,6 +86,8 @@ namespace UnityEngine
             OpenedUrls.Clear();
             PlayerPrefs.Unload();
             Screen.Reset();
+            // Nothing on screen until the next OnGUI pass
+            GUI.BeginOnGUI();
         }
     }
 }

@@ -188,15 +188,18 @@ namespace UnityEngine
         }
 
         // Sends Awake/OnEnable or OnDisable where being in the scene and active has changed; the
-        // whole tree changes state before the first message is sent.
-        internal static void UpdateLive(GameObject a_root)
+        // whole trees (a loaded scene's roots all at once) change state before the first message is sent.
+        internal static void UpdateLive(params GameObject[] a_roots)
         {
             if (s_building)
             {
                 return;
             }
             List<GameObject> _tree = new List<GameObject>();
-            CollectTree(a_root, _tree);
+            foreach (GameObject _root in a_roots)
+            {
+                CollectTree(_root, _tree);
+            }
             List<KeyValuePair<GameObject, bool>> _changed = new List<KeyValuePair<GameObject, bool>>();
             foreach (GameObject _go in _tree)
             {
@@ -454,13 +457,7 @@ namespace UnityEngine
             {
                 s_building = false;
             }
-            foreach (GameObject _go in s_objects.ToArray())
-            {
-                if (_go.m_transform.m_parent == null)
-                {
-                    UpdateLive(_go);
-                }
-            }
+            UpdateLive(s_objects.FindAll(a_go => a_go.m_transform.m_parent == null).ToArray());
             SendToAll("OnLevelWasLoaded", _index);
         }
 

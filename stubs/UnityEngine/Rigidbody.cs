@@ -29,11 +29,11 @@ namespace UnityEngine
         // Accelerations from Force and Acceleration modes, applied at the next step.
         private Vector3 m_acceleration = Vector3.zero;
         private Vector3 m_angularAcceleration = Vector3.zero;
-        private float m_mass = 1f;
-        private bool m_useGravity = true;
-        private bool m_isKinematic;
+        [SerializeField] private float m_mass = 1f;
+        [SerializeField] private bool m_useGravity = true;
+        [SerializeField] private bool m_isKinematic;
         private bool m_sleeping;
-        private RigidbodyConstraints m_constraints = RigidbodyConstraints.None;
+        [SerializeField] private RigidbodyConstraints m_constraints = RigidbodyConstraints.None;
 
         public Vector3 velocity { get { return m_velocity; } set { m_velocity = value; } }
         public float mass { get { return m_mass; } set { m_mass = value; } }

@@ -30,6 +30,7 @@ public static partial class Play
         }
         UnityEngine.Random.seed = 12345;
         Host.LoadScene(Scenes.SPLASH);
+        NewRun();
         Assert.True(Until(() => Host.ScreenText().Contains("开始游戏")), "the title menu did not show");
     }
 

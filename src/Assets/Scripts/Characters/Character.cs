@@ -40,6 +40,7 @@ public class Character : MonoBehaviour
 
     private const int ASPECT_ARRAY_SIZE = 3;
     private const int HEALTH_PER_HEART = 100;
+    private const int HEARTS_PER_ROW = 7;
     private const int MANA_PER_BOOST = 10;
     private const float PERCENT_PER_STAT = 0.05f;
     private const float SPEED_PER_MELEE_SPEED = 0.025f;
@@ -342,6 +343,12 @@ public class Character : MonoBehaviour
 
         if (a_damageAmount > 0)
         {
+            // The run summary's damage stats of the hero who dealt it
+            if (_attacker != null)
+            {
+                GameStats.SetDamageDealt(_attacker.PlayerNum - 1, Mathf.Min(m_currentHealth + m_currentArmorHealth, a_damageAmount));
+                GameStats.SetHighestDamage(_attacker.PlayerNum - 1, a_damageAmount);
+            }
             int _damageLeft = a_damageAmount;
             if (m_currentArmorHealth > 0)
             {
@@ -704,9 +711,10 @@ public class Character : MonoBehaviour
         }
     }
 
+    // Armour hearts cover the health hearts, no more of them
     public void AdjustArmoredHealth(int a_amount)
     {
-        m_currentArmorHealth = Mathf.Max(0, m_currentArmorHealth + a_amount);
+        m_currentArmorHealth = Mathf.Clamp(m_currentArmorHealth + a_amount, 0, GetTotalMaxHealth());
     }
 
     public void SetHealthTo(int a_health)
@@ -719,10 +727,16 @@ public class Character : MonoBehaviour
         m_currentArmorHealth = Mathf.Max(0, a_armor);
     }
 
-    // Players ragdoll in their own Killed
+    // Players ragdoll in their own Killed; an enemy's killer (whose aspects and weapon its death and
+    // loot go by) is the hero who hurt it last
     private void Die(Vector3 a_momentum)
     {
         m_currentHealth = 0;
+        Enemy _enemy = this as Enemy;
+        if (_enemy != null && _enemy.KilledBy == null)
+        {
+            _enemy.KilledBy = m_lastDamageTakenBy;
+        }
         if (Killed(a_momentum) && m_characterType != CharacterType.TYPE_Player)
         {
             Ragdoll(a_momentum);
@@ -733,9 +747,11 @@ public class Character : MonoBehaviour
     // Stats: base values plus stat boosts (5% a point), spirits and aspects
     //-------------------------------------------------------------------------------
 
+    // Two rows of seven hearts at most (PlayerHUD); Hanuman never more than seven
     public virtual int GetTotalMaxHealth()
     {
-        return m_maxHealth + HEALTH_PER_HEART * SumStatBoosts(a_boost => a_boost.MaxHealthStatBoost());
+        int _cap = HEALTH_PER_HEART * HEARTS_PER_ROW * (this is Hanuman ? 1 : 2);
+        return Mathf.Min(_cap, m_maxHealth + HEALTH_PER_HEART * SumStatBoosts(a_boost => a_boost.MaxHealthStatBoost()));
     }
 
     public int GetTotalMaxMana()
@@ -1192,8 +1208,8 @@ public class Character : MonoBehaviour
                 return;
             }
             m_consumedStatBoosts.Add(_boost);
-            m_currentHealth += HEALTH_PER_HEART * _boost.MaxHealthStatBoost();
-            m_currentMana += MANA_PER_BOOST * _boost.MaxManaStatBoost();
+            m_currentHealth = Mathf.Min(GetTotalMaxHealth(), m_currentHealth + HEALTH_PER_HEART * _boost.MaxHealthStatBoost());
+            m_currentMana = Mathf.Min(GetTotalMaxMana(), m_currentMana + MANA_PER_BOOST * _boost.MaxManaStatBoost());
         }
     }
 

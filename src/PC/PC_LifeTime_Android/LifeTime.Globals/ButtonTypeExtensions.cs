@@ -399,6 +399,38 @@ public static class ButtonTypeExtensions
             }
             return s_buttonTextures[(int)ButtonType.BUTTON_Keyboard_F12];
         }
+        case ButtonType.BUTTON_Keyboard_LeftArrow:
+        {
+            if (s_buttonTextures[(int)ButtonType.BUTTON_Keyboard_LeftArrow] == null)
+            {
+                s_buttonTextures[(int)ButtonType.BUTTON_Keyboard_LeftArrow] = Resources.Load<Texture2D>(KEYBOARD_PATH + "Arrow_Left");
+            }
+            return s_buttonTextures[(int)ButtonType.BUTTON_Keyboard_LeftArrow];
+        }
+        case ButtonType.BUTTON_Keyboard_RightArrow:
+        {
+            if (s_buttonTextures[(int)ButtonType.BUTTON_Keyboard_RightArrow] == null)
+            {
+                s_buttonTextures[(int)ButtonType.BUTTON_Keyboard_RightArrow] = Resources.Load<Texture2D>(KEYBOARD_PATH + "Arrow_Right");
+            }
+            return s_buttonTextures[(int)ButtonType.BUTTON_Keyboard_RightArrow];
+        }
+        case ButtonType.BUTTON_Keyboard_UpArrow:
+        {
+            if (s_buttonTextures[(int)ButtonType.BUTTON_Keyboard_UpArrow] == null)
+            {
+                s_buttonTextures[(int)ButtonType.BUTTON_Keyboard_UpArrow] = Resources.Load<Texture2D>(KEYBOARD_PATH + "Arrow_Up");
+            }
+            return s_buttonTextures[(int)ButtonType.BUTTON_Keyboard_UpArrow];
+        }
+        case ButtonType.BUTTON_Keyboard_DownArrow:
+        {
+            if (s_buttonTextures[(int)ButtonType.BUTTON_Keyboard_DownArrow] == null)
+            {
+                s_buttonTextures[(int)ButtonType.BUTTON_Keyboard_DownArrow] = Resources.Load<Texture2D>(KEYBOARD_PATH + "Arrow_Down");
+            }
+            return s_buttonTextures[(int)ButtonType.BUTTON_Keyboard_DownArrow];
+        }
         case ButtonType.BUTTON_Keyboard_Esc:
         {
             if (s_buttonTextures[(int)ButtonType.BUTTON_Keyboard_Esc] == null)

@@ -1163,6 +1163,12 @@ public class LevelManager
             }
             return false;
         }
+
+        // A reversed connection is equal, so it hashes alike (Distinct relies on it)
+        public override int GetHashCode()
+        {
+            return x1 ^ x2 ^ z1 ^ z2;
+        }
     }
 
     private void AddRoomConnections(int a_roomX, int a_roomZ, List<RoomConnection> a_externalConnections, List<RoomConnection> a_internalConnections, List<RoomConnection> a_holeConnections, List<Coordinate> a_holes, bool a_forceLeaf = false)

@@ -83,7 +83,7 @@ public static class UnlockManager
 
     public static void LockPlayer(UnlockType a_type)
     {
-        if (a_type > UnlockType.UNLOCK_CharacterStart && a_type < UnlockType.UNLOCK_Midas)
+        if (a_type > UnlockType.UNLOCK_CharacterStart && a_type < UnlockType.UNLOCK_CharacterEnd && a_type != UnlockType.UNLOCK_Midas)
         {
             if (StoryManager.GetAstralBoss().ConvertToUnlockType() == a_type
                 &&

@@ -1,0 +1,187 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class RoomsTests
+{
+    // J19: walking into Agni's altar burns 100 health for 40 influence; the first visit marks the
+    // Agni room (bit 1<<1) in the event rooms visited
+    [Fact]
+    public void AgniAltarTradesHealthForInfluence()
+    {
+        Play.StartRun();
+        Module room = Play.EnterEventRoom("Agni");
+        Assert.True(room.IsEventRoom);
+        Assert.Equal(1 << 1, PlayerPrefs.GetInt("ERVK") & (1 << 1));
+        Player hero = Play.Hero();
+        hero.MaxHealth = 1000;
+        hero.CurrentHealth = 1000;
+        Play.WalkTo(Prefabs.EVENT_X, () => Player.CurrentInfluence > 0);
+        Assert.Equal(40, Player.CurrentInfluence);
+        Assert.Equal(900, hero.CurrentHealth);
+        Assert.Contains("阿格尼很高兴", Host.ScreenText());
+        // Thrown back, the hero walks in again: the influence stops at 999
+        Player.CurrentInfluence = 980;
+        Play.Frames(60);
+        Play.WalkTo(Prefabs.EVENT_X, () => Player.CurrentInfluence > 980);
+        Assert.Equal(999, Player.CurrentInfluence);
+        Assert.Equal(800, hero.CurrentHealth);
+    }
+
+    // J19: Lugh's altar heals 300 once, then closes (bit 1<<10 marks the room visited)
+    [Fact]
+    public void LughAltarHealsOnce()
+    {
+        Play.StartRun();
+        Play.EnterEventRoom("Lugh");
+        Assert.True(PersistentManager.GetEventRoomVisited(EventType.EVENT_Lugh));
+        Player hero = Play.Hero();
+        hero.MaxHealth = 1000;
+        hero.CurrentHealth = 100;
+        LughAltar altar = Object.FindObjectOfType<LughAltar>();
+        Play.WalkTo(Prefabs.EVENT_X, () => hero.CurrentHealth > 100);
+        Assert.Equal(400, hero.CurrentHealth);
+        Assert.True(Play.Until(() => !altar.gameObject.activeSelf, 5));
+        Assert.Contains("你的一些伤口愈合了", Host.ScreenText());
+    }
+
+    // J20: a pull at the slot machine with 20 influence costs 5; when the reels stop, a pickup
+    // appears at the machine's loot point or a trap enemy joins the room
+    [Fact]
+    public void CasinoPullCostsFiveAndPaysOut()
+    {
+        Play.StartRun();
+        Module room = Play.EnterEventRoom("CasinoRoom");
+        Assert.True(PersistentManager.GetEventRoomVisited(EventType.EVENT_Casino));
+        Player.CurrentInfluence = 20;
+        int pickups = Object.FindObjectsOfType<Pickup>().Length;
+        int enemies = room.EnemyCount;
+        Play.WalkTo(Prefabs.EVENT_X);
+        Assert.True(Play.TapUntil(KeyCode.Y, () => Player.CurrentInfluence == 15));
+        Assert.True(Play.Until(() => Object.FindObjectsOfType<Pickup>().Length > pickups || room.EnemyCount > enemies, 150));
+        Assert.Equal(15, Player.CurrentInfluence);
+    }
+
+    // Below 5 influence the machine refuses: the fail sound, no charge and nothing comes out
+    [Fact]
+    public void CasinoRefusesBelowFiveInfluence()
+    {
+        Play.StartRun();
+        Module room = Play.EnterEventRoom("CasinoRoom");
+        Player.CurrentInfluence = 4;
+        int pickups = Object.FindObjectsOfType<Pickup>().Length;
+        Play.WalkTo(Prefabs.EVENT_X);
+        Assert.True(Play.TapUntil(KeyCode.Y, () => Play.SoundGiven(SoundType.SOUND_Fail)));
+        Play.Frames(150);
+        Assert.Equal(4, Player.CurrentInfluence);
+        Assert.Equal(pickups, Object.FindObjectsOfType<Pickup>().Length);
+        Assert.Equal(0, room.EnemyCount);
+    }
+
+    // J20: in the three-chest room, opening one chest takes the other two away
+    [Fact]
+    public void ThreeChestRoomKeepsOnlyTheChosenChest()
+    {
+        Play.StartRun();
+        Play.EnterEventRoom("ThreeChest");
+        Assert.True(PersistentManager.GetEventRoomVisited(EventType.EVENT_ToadRoom));
+        Chest[] chests = Object.FindObjectsOfType<GenericRoomLootChest>();
+        Assert.Equal(3, chests.Length);
+        Chest chosen = chests.OrderBy(a_chest => a_chest.transform.position.x).Last();
+        Play.WalkTo(chosen.transform.position.x);
+        Play.Tap(KeyCode.Y);
+        Assert.True(chosen.IsOpening());
+        Play.Frames(2);
+        Assert.Equal(new[] { chosen }, Object.FindObjectsOfType<GenericRoomLootChest>());
+    }
+
+    // J18: in the floor's shop a melee press at an altar buys its item: with 50 influence the
+    // 60-price heart is refused (SOUND_NoMoney), with 100 it is bought, leaving 40 and 60 spent
+    [Fact]
+    public void ShopAltarSellsForInfluence()
+    {
+        Play.StartRun();
+        Play.UseShop("RealShop");
+        Play.EnterShop();
+        Assert.Equal(4, Object.FindObjectsOfType<Pickup>().Count(a_pickup => a_pickup.ForSale));
+        Pickup heart = Play.ForSale(1);
+        Assert.IsType<Pickup_Health>(heart);
+        heart.m_price = 60;
+        Player.CurrentInfluence = 50;
+        int spent = GameStats.GetInfluenceSpentAsInt();
+        Play.WalkTo(heart.transform.position.x);
+        Assert.True(Play.TapUntil(KeyCode.Y, () => Play.SoundGiven(SoundType.SOUND_NoMoney)));
+        Assert.Equal(50, Player.CurrentInfluence);
+        Assert.True(heart.ForSale);
+        Player.CurrentInfluence = 100;
+        Assert.True(Play.TapUntil(KeyCode.Y, () => heart.Bought));
+        Assert.Equal(40, Player.CurrentInfluence);
+        Assert.Equal(spent + 60, GameStats.GetInfluenceSpentAsInt());
+    }
+
+    // The shop is stocked on the first visit only: back through the entrance, the unsold items
+    // are where they were, still for sale on their altars
+    [Fact]
+    public void ShopIsStockedOnlyOnce()
+    {
+        Play.StartRun();
+        Play.UseShop("RealShop");
+        Module shop = Play.EnterShop();
+        Pickup[] stock = Object.FindObjectsOfType<Pickup>().Where(a_pickup => a_pickup.ForSale).ToArray();
+        Assert.True(Play.UseAltarExit(ExitPoints.TransitionType.TRANSITION_Return).IsShopRoomEntrance);
+        Assert.Same(shop, Play.UseAltarExit(ExitPoints.TransitionType.TRANSITION_Shop));
+        Pickup[] again = Object.FindObjectsOfType<Pickup>().Where(a_pickup => a_pickup.ForSale).ToArray();
+        Assert.Equal(stock.OrderBy(a_pickup => a_pickup.GetInstanceID()), again.OrderBy(a_pickup => a_pickup.GetInstanceID()));
+        // Their altars hold them again (an altar takes its pickup's collider off)
+        Assert.All(again, a_pickup => Assert.False(a_pickup.collider.enabled));
+    }
+
+    // J18: a blood shop's altar takes the price in health and counts the item bought
+    [Fact]
+    public void BloodShopAltarTakesHealth()
+    {
+        Play.StartRun();
+        Play.UseShop("BloodShop");
+        Play.EnterShop();
+        Pickup item = Play.ForSale(2);
+        item.m_bloodPrice = 100;
+        Player hero = Play.Hero();
+        int health = hero.CurrentHealth;
+        Play.WalkTo(item.transform.position.x);
+        Assert.True(Play.TapUntil(KeyCode.Y, () => item.Bought));
+        Assert.Equal(health - 100, hero.CurrentHealth);
+        Assert.False(item.ForBloodSale);
+        Assert.Equal(1, Object.FindObjectOfType<BloodShopRoom>().NumItemsBought);
+    }
+
+    // The jackpot room's two chests: the winning one doubles the influence (one round: with the
+    // blessing of Fortuna), the other takes it all; without influence no chests come
+    [Fact]
+    public void JackpotDoublesOrTakesAll()
+    {
+        Play.StartRun();
+        Player.CurrentInfluence = 50;
+        Play.EnterEventRoom("Jackpot");
+        Chest[] chests = Object.FindObjectsOfType<Chest>().OrderBy(a_chest => a_chest.transform.position.x).ToArray();
+        Assert.Equal(2, chests.Length);
+        Play.WalkTo(chests[1].transform.position.x);
+        Play.Tap(KeyCode.Y);
+        Assert.True(chests[1].IsOpening());
+        Play.Frames(2);
+        bool won = Player.CurrentInfluence == 100;
+        Assert.True(won || Player.CurrentInfluence == 0);
+        Assert.Equal(won, Object.FindObjectsOfType<Pickup_Aspect>().Any(a_aspect => a_aspect.m_aspectType == Aspect.AspectType.ASPECT_Fortuna));
+        Assert.Contains(won ? "Jackpot!" : "下次好运", Host.ScreenText());
+        Assert.Single(Object.FindObjectsOfType<Chest>());
+    }
+
+    [Fact]
+    public void JackpotWantsInfluence()
+    {
+        Play.StartRun();
+        Play.EnterEventRoom("Jackpot");
+        Play.Frames(10);
+        Assert.Empty(Object.FindObjectsOfType<Chest>());
+        Assert.Contains("你有影响力时再回来", Host.ScreenText());
+    }
+}
