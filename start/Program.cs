@@ -14,6 +14,7 @@ public static class Program
         int frames = 1200;
         var keys = new List<string>();
         var clicks = new List<string>();
+        int? seed = null;
         for (int i = 0; i + 1 < a_args.Length; i += 2)
         {
             string value = a_args[i + 1];
@@ -24,6 +25,7 @@ public static class Program
                 case "--keys": keys.AddRange(value.Split(',', StringSplitOptions.RemoveEmptyEntries)); break;
                 case "--click": clicks.AddRange(value.Split(',', StringSplitOptions.RemoveEmptyEntries)); break;
                 case "--data": Host.PersistentDataPath = value; break;
+                case "--seed": seed = int.Parse(value, CultureInfo.InvariantCulture); break;
                 default: Console.Error.WriteLine("unknown option " + a_args[i]); return 2;
             }
         }
@@ -33,6 +35,11 @@ public static class Program
         Host.LogSink = a_line => { if (logged.Add(a_line)) Console.WriteLine("[log] " + a_line); };
         Scenes.Register();
         Script script = new Script(keys, clicks);
+        // Unity seeds Random from the clock; a given seed makes the floors of a run repeat
+        if (seed.HasValue)
+        {
+            UnityEngine.Random.seed = seed.Value;
+        }
 
         string shownScene = null;
         string shownScreen = null;

@@ -44,11 +44,11 @@ namespace UnityEngine
             Loop.s_scenes.Add(new KeyValuePair<string, Action>(a_name, a_build));
         }
 
-        // Loads now, as Application.LoadLevel does at the end of a frame.
+        // Loads the first scene now, as the player does at launch (no OnLevelWasLoaded).
         public static void LoadScene(string a_name)
         {
             Loop.s_pendingLoad = null;
-            Loop.LoadScene(a_name);
+            Loop.LoadScene(a_name, false);
         }
 
         public static void Step()

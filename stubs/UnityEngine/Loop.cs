@@ -428,8 +428,8 @@ namespace UnityEngine
         }
 
         // Destroys the roots not kept by DontDestroyOnLoad, builds the scene, wakes its objects,
-        // sends OnLevelWasLoaded.
-        internal static void LoadScene(string a_name)
+        // sends OnLevelWasLoaded (not for the first scene, which the player loads at launch).
+        internal static void LoadScene(string a_name, bool a_sendLoaded = true)
         {
             int _index = SceneIndex(a_name);
             if (_index < 0)
@@ -458,7 +458,10 @@ namespace UnityEngine
                 s_building = false;
             }
             UpdateLive(s_objects.FindAll(a_go => a_go.m_transform.m_parent == null).ToArray());
-            SendToAll("OnLevelWasLoaded", _index);
+            if (a_sendLoaded)
+            {
+                SendToAll("OnLevelWasLoaded", _index);
+            }
         }
 
         // ---- coroutines ----
