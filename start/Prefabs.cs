@@ -23,6 +23,7 @@ public static partial class Prefabs
         RegisterRooms();
         RegisterSummary();
         RegisterTools();
+        RegisterTutorial();
         Host.RegisterResource("AspectObjects/EyeOfBalor", Prefab("EyeOfBalor", typeof(MeshRenderer), typeof(EyeOfBalor)));
         Host.RegisterResource("Minimap/MinimapIcons/MinimapIcon", Prefab("MinimapIcon", typeof(GUITexture), typeof(MinimapIcon)));
     }
@@ -35,6 +36,7 @@ public static partial class Prefabs
     static partial void RegisterRooms();
     static partial void RegisterSummary();
     static partial void RegisterTools();
+    static partial void RegisterTutorial();
 
     private static void Blanks(string a_folder, Type a_type)
     {

@@ -109,6 +109,10 @@ public class FrontEndTests
         Assert.Equal(Module.ModuleType.MODULE_ExitRight, level.CurrentModule.Type);
         Assert.Equal(LevelManager.LevelType.LEVEL_Spring, level.LevelTheme);
         Assert.Equal(LevelManager.LevelType.LEVEL_Spring, level.CurrentModule.Theme);
+        // The god's intro holds the hero; then the hero walks out of the movement room into the pots room
+        Assert.True(Play.Until(() => Play.Hero().StateMachine.CurrentState == CharacterStateMachine.CharacterState.STATE_Idle));
+        Play.GoThrough(Direction.DIRECTION_Right);
+        Assert.Same(level.Modules[1, 2], level.CurrentModule);
 
         // The rooms are prefabs the project lacks: the last room's event wires its title exit as here
         GameObject room = new GameObject("Tutorial");
