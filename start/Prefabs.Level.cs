@@ -109,10 +109,7 @@ public static partial class Prefabs
     private static GameObject GruntyRoom()
     {
         GameObject room = Room("Room_Grunty", "B", false);
-        GameObject events = Child(room, "BossGruntEvent", typeof(BossGruntEvent));
-        events.tag = "RoomEvent";
-        BossGruntEvent fight = events.GetComponent<BossGruntEvent>();
-        fight.EventName = "BossGrunt";
+        BossGruntEvent fight = Event<BossGruntEvent>(room, "BossGrunt");
         fight.FinishBarrier = Child(room, "FinishBarrier", typeof(BoxCollider));
         fight.BossSpawnPosition = Child(room, "BossSpawnPosition");
         fight.BossSpawnPosition.transform.localPosition = new Vector3(0.0f, 12.0f, 0.0f);
@@ -195,10 +192,7 @@ public static partial class Prefabs
     private static GameObject PlayerBossRoom()
     {
         GameObject room = Room("Room_PlayerBoss", "B", false);
-        GameObject events = Child(room, "PlayerBossEvent", typeof(PlayerBossEvent));
-        events.tag = "RoomEvent";
-        PlayerBossEvent fight = events.GetComponent<PlayerBossEvent>();
-        fight.EventName = "PlayerBoss";
+        PlayerBossEvent fight = Event<PlayerBossEvent>(room, "PlayerBoss");
         fight.FinishBarrier = Child(room, "FinishBarrier", typeof(BoxCollider));
         fight.BossSpawnPosition = Child(room, "BossSpawnPosition");
         fight.BossSpawnPosition.transform.localPosition = new Vector3(-20.0f, 2.0f, 0.0f);
@@ -223,10 +217,7 @@ public static partial class Prefabs
     private static GameObject PlayerBossCutsceneRoom()
     {
         GameObject room = Room("Room_PlayerBossCutscene", "B", false, ExitPoints.TransitionType.TRANSITION_Return);
-        GameObject events = Child(room, "GilgameshBossCutscene", typeof(GilgameshBossCutscene));
-        events.tag = "RoomEvent";
-        GilgameshBossCutscene cutscene = events.GetComponent<GilgameshBossCutscene>();
-        cutscene.EventName = "PlayerBossCutscene";
+        GilgameshBossCutscene cutscene = Event<GilgameshBossCutscene>(room, "PlayerBossCutscene");
         cutscene.m_Gilgamesh = CutsceneRival(room, EnemyType.ENEMY_BossPlayerGilgamesh);
         cutscene.m_Chulainn = CutsceneRival(room, EnemyType.ENEMY_BossPlayerChulainn);
         return room;
@@ -245,10 +236,7 @@ public static partial class Prefabs
     private static GameObject RespiteRoom(string a_exits)
     {
         GameObject room = Room("Room_Respite" + a_exits, a_exits, false);
-        GameObject events = Child(room, "RespiteRoom", typeof(RespiteRoom));
-        events.tag = "RoomEvent";
-        RespiteRoom respite = events.GetComponent<RespiteRoom>();
-        respite.EventName = "Respite";
+        RespiteRoom respite = Event<RespiteRoom>(room, "Respite");
         respite.m_HealthSpawnPoints = Points(room, "HealthSpawnPoint", 2);
         respite.m_breathSpawnPoint = Points(room, "BreathSpawnPoint", 1)[0];
         respite.m_SpiritSpawnPoint = Points(room, "SpiritSpawnPoint", 1)[0];
@@ -260,10 +248,7 @@ public static partial class Prefabs
     private static GameObject FinalBossRoom()
     {
         GameObject room = Room("Room_FinalBoss", "L", false);
-        GameObject events = Child(room, "FinalBossEvent", typeof(FinalBossEvent));
-        events.tag = "RoomEvent";
-        FinalBossEvent fight = events.GetComponent<FinalBossEvent>();
-        fight.EventName = "FinalBoss";
+        FinalBossEvent fight = Event<FinalBossEvent>(room, "FinalBoss");
         fight.BossSpawnPosition = Child(room, "BossSpawnPosition");
         fight.BossSpawnPosition.transform.localPosition = new Vector3(20.0f, 2.0f, 0.0f);
         fight.ItemAttackPositions = Points(room, "ItemAttackPosition", 3);
@@ -355,15 +340,19 @@ public static partial class Prefabs
         return enemy;
     }
 
+    // A room's event: on a "RoomEvent"-tagged child, saved under its event name
+    private static T Event<T>(GameObject a_room, string a_eventName) where T : RoomEvent
+    {
+        T roomEvent = RoomEventObject(a_room, typeof(T).Name, typeof(T)).GetComponent<T>();
+        roomEvent.EventName = a_eventName;
+        return roomEvent;
+    }
+
     // A bonus room: the way back, and its event tagged RoomEvent
     public static T BonusRoom<T>(string a_name, out GameObject a_room) where T : RoomEvent
     {
         a_room = Room("Room_" + a_name, "", false, ExitPoints.TransitionType.TRANSITION_Return);
-        GameObject events = Child(a_room, a_name, typeof(T));
-        events.tag = "RoomEvent";
-        T roomEvent = events.GetComponent<T>();
-        roomEvent.EventName = a_name;
-        return roomEvent;
+        return RoomEventObject(a_room, a_name, typeof(T)).GetComponent<T>();
     }
 
     private static Transform[] Points(GameObject a_room, string a_name, int a_count)

@@ -7,22 +7,18 @@ namespace UnityEngine
     public enum QueueMode { CompleteOthers, PlayNow }
     public enum WrapMode { Default, Once, Loop, PingPong, ClampForever }
 
-    // Animation data: a name, a length in seconds (0 unless the host made it with one) and a wrap mode.
+    // Animation data: blank, so it lasts no time; a name and a wrap mode.
     public partial class AnimationClip : Object
     {
-        internal float m_length;
-
-        public float length { get { return m_length; } }
+        public float length { get { return 0f; } }
         public WrapMode wrapMode { get; set; }
     }
 
     // Moves nothing; keeps which states play on the game clock. A state is made on demand for any name
-    // (from the clip added under that name, else with length 0). A state that does not loop plays
+    // (with length 0: the animation holds no clips). A state that does not loop plays
     // through the frame it started in and until its length (at its speed) has passed, then stops.
     public partial class Animation : Behaviour
     {
-        [SerializeField] private List<string> m_clipNames = new List<string>();
-        [SerializeField] private List<AnimationClip> m_clips = new List<AnimationClip>();
         private readonly Dictionary<string, AnimationState> m_states = new Dictionary<string, AnimationState>();
         // States waiting for the others to finish (PlayQueued/CrossFadeQueued).
         private readonly List<AnimationState> m_queue = new List<AnimationState>();
@@ -49,17 +45,9 @@ namespace UnityEngine
             }
         }
 
-        public void AddClip(AnimationClip a_clip, string a_name)
-        {
-            m_clipNames.Add(a_name);
-            m_clips.Add(a_clip);
-            m_states.Remove(a_name);
-        }
-
         public AnimationClip GetClip(string a_name)
         {
-            int _index = m_clipNames.LastIndexOf(a_name);
-            return _index >= 0 ? m_clips[_index] : null;
+            return null;
         }
 
         public bool IsPlaying(string a_name)

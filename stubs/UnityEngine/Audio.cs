@@ -1,12 +1,10 @@
 // A stand-in for the Unity engine: only the members the game, the start and the tests call.
 namespace UnityEngine
 {
-    // Sound data: a name and a length in seconds (0 unless the host made it with one).
+    // Sound data: blank, so it lasts no time; a name.
     public partial class AudioClip : Object
     {
-        internal float m_length;
-
-        public float length { get { return m_length; } }
+        public float length { get { return 0f; } }
     }
 
     // Plays nothing; keeps its settings, and whether it plays follows Play/Pause/Stop and the clip's

@@ -10,8 +10,6 @@ namespace UnityEngine
         [SerializeField] private bool m_orthographic;
         [SerializeField] private float m_orthographicSize = 5f;
         [SerializeField] private float m_fieldOfView = 60f;
-        [SerializeField] private float m_nearClipPlane = 0.3f;
-        [SerializeField] private float m_farClipPlane = 1000f;
         [SerializeField] private Rect m_rect = new Rect(0f, 0f, 1f, 1f);
         [SerializeField] private int m_cullingMask = -1;
         [SerializeField] private RenderTexture m_targetTexture;
@@ -51,24 +49,6 @@ namespace UnityEngine
         {
             get { return m_orthographicSize; }
             set { m_orthographicSize = value; }
-        }
-
-        public float fieldOfView
-        {
-            get { return m_fieldOfView; }
-            set { m_fieldOfView = value; }
-        }
-
-        public float nearClipPlane
-        {
-            get { return m_nearClipPlane; }
-            set { m_nearClipPlane = value; }
-        }
-
-        public float farClipPlane
-        {
-            get { return m_farClipPlane; }
-            set { m_farClipPlane = value; }
         }
 
         public Rect rect
@@ -140,25 +120,12 @@ namespace UnityEngine
             return transform.position + transform.rotation * _local;
         }
 
-        public Vector3 WorldToScreenPoint(Vector3 a_position)
-        {
-            Vector3 _viewport = WorldToViewportPoint(a_position);
-            Rect _pixels = pixelRect;
-            return new Vector3(_pixels.x + _viewport.x * _pixels.width, _pixels.y + _viewport.y * _pixels.height, _viewport.z);
-        }
-
         public Vector3 ScreenToWorldPoint(Vector3 a_position)
         {
             Rect _pixels = pixelRect;
             return ViewportToWorldPoint(new Vector3((a_position.x - _pixels.x) / _pixels.width, (a_position.y - _pixels.y) / _pixels.height, a_position.z));
         }
 
-        public Ray ScreenPointToRay(Vector3 a_position)
-        {
-            Vector3 _near = ScreenToWorldPoint(new Vector3(a_position.x, a_position.y, m_nearClipPlane));
-            Vector3 _direction = m_orthographic ? transform.forward : _near - transform.position;
-            return new Ray(_near, _direction);
-        }
     }
 
     // The window: 1280x720 windowed until SetResolution.

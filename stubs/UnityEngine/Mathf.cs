@@ -56,7 +56,6 @@ namespace UnityEngine
         public static int RoundToInt(float a_f) { return (int)MathF.Round(a_f); }
         public static float Floor(float a_f) { return MathF.Floor(a_f); }
         public static int FloorToInt(float a_f) { return (int)MathF.Floor(a_f); }
-        public static float Ceil(float a_f) { return MathF.Ceiling(a_f); }
         public static int CeilToInt(float a_f) { return (int)MathF.Ceiling(a_f); }
 
         // 1 for zero and positive values, -1 for negative ones.
@@ -88,20 +87,6 @@ namespace UnityEngine
         public static float Lerp(float a_from, float a_to, float a_t)
         {
             return a_from + (a_to - a_from) * Clamp01(a_t);
-        }
-
-        public static float InverseLerp(float a_from, float a_to, float a_value)
-        {
-            if (a_from == a_to)
-            {
-                return 0f;
-            }
-            return Clamp01((a_value - a_from) / (a_to - a_from));
-        }
-
-        public static bool Approximately(float a_a, float a_b)
-        {
-            return Math.Abs(a_b - a_a) < Math.Max(1e-6f * Math.Max(Math.Abs(a_a), Math.Abs(a_b)), float.Epsilon * 8f);
         }
 
         public static float MoveTowards(float a_current, float a_target, float a_maxDelta)
@@ -140,18 +125,6 @@ namespace UnityEngine
         public static float LerpAngle(float a_a, float a_b, float a_t)
         {
             return a_a + DeltaAngle(a_a, a_b) * Clamp01(a_t);
-        }
-
-        public static float MoveTowardsAngle(float a_current, float a_target, float a_maxDelta)
-        {
-            return MoveTowards(a_current, a_current + DeltaAngle(a_current, a_target), a_maxDelta);
-        }
-
-        public static float SmoothStep(float a_from, float a_to, float a_t)
-        {
-            a_t = Clamp01(a_t);
-            a_t = -2f * a_t * a_t * a_t + 3f * a_t * a_t;
-            return a_to * a_t + a_from * (1f - a_t);
         }
 
         // Gradient noise in about 0..1, smooth in x and y (Ken Perlin's improved noise on a fixed table).

@@ -101,10 +101,6 @@ namespace UnityEngine
             return TRS(Vector3.zero, Quaternion.identity, a_s);
         }
 
-        public bool isIdentity { get { return this == identity; } }
-
-        public Matrix4x4 inverse { get { return Inverse(this); } }
-
         public static Matrix4x4 Inverse(Matrix4x4 a_m)
         {
             float[] _a = new float[16];
@@ -148,22 +144,6 @@ namespace UnityEngine
             return new Vector4(this[0, a_i], this[1, a_i], this[2, a_i], this[3, a_i]);
         }
 
-        public Vector4 GetRow(int a_i)
-        {
-            return new Vector4(this[a_i, 0], this[a_i, 1], this[a_i, 2], this[a_i, 3]);
-        }
-
-        // Full projective transform of a point.
-        public Vector3 MultiplyPoint(Vector3 a_v)
-        {
-            float _x = m00 * a_v.x + m01 * a_v.y + m02 * a_v.z + m03;
-            float _y = m10 * a_v.x + m11 * a_v.y + m12 * a_v.z + m13;
-            float _z = m20 * a_v.x + m21 * a_v.y + m22 * a_v.z + m23;
-            float _w = m30 * a_v.x + m31 * a_v.y + m32 * a_v.z + m33;
-            _w = _w == 0f ? 1f : 1f / _w;
-            return new Vector3(_x * _w, _y * _w, _z * _w);
-        }
-
         // Affine transform of a point (no projective row).
         public Vector3 MultiplyPoint3x4(Vector3 a_v)
         {
@@ -171,14 +151,6 @@ namespace UnityEngine
                 m00 * a_v.x + m01 * a_v.y + m02 * a_v.z + m03,
                 m10 * a_v.x + m11 * a_v.y + m12 * a_v.z + m13,
                 m20 * a_v.x + m21 * a_v.y + m22 * a_v.z + m23);
-        }
-
-        public Vector3 MultiplyVector(Vector3 a_v)
-        {
-            return new Vector3(
-                m00 * a_v.x + m01 * a_v.y + m02 * a_v.z,
-                m10 * a_v.x + m11 * a_v.y + m12 * a_v.z,
-                m20 * a_v.x + m21 * a_v.y + m22 * a_v.z);
         }
 
         public static Matrix4x4 operator *(Matrix4x4 a_l, Matrix4x4 a_r)

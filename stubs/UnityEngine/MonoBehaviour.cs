@@ -12,8 +12,6 @@ namespace UnityEngine
         // OnEnable was sent and OnDisable not yet.
         internal bool m_onEnableSent;
 
-        public bool useGUILayout { get; set; } = true;
-
         public static void print(object a_message)
         {
             Debug.Log(a_message);

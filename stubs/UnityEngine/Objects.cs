@@ -115,11 +115,6 @@ namespace UnityEngine
             Loop.RequestDestroy(a_object, a_delay);
         }
 
-        public static void DestroyImmediate(Object a_object)
-        {
-            Loop.DestroyNow(a_object, true);
-        }
-
         public static void DontDestroyOnLoad(Object a_object)
         {
             GameObject _go = a_object as GameObject ?? (a_object is Component _c ? _c.gameObject : null);

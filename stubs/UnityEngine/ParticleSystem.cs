@@ -79,8 +79,6 @@ namespace UnityEngine
         }
 
         public bool isPlaying { get { return IsAlive(false) && !m_playback.m_paused; } }
-        public bool isPaused { get { return IsAlive(false) && m_playback.m_paused; } }
-        public bool isStopped { get { return !IsAlive(false); } }
 
         public bool IsAlive()
         {

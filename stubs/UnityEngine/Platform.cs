@@ -71,7 +71,6 @@ namespace UnityEngine
         internal static int s_loadedLevel = -1;
 
         public static string loadedLevelName { get { return s_loadedLevelName; } }
-        public static int loadedLevel { get { return s_loadedLevel; } }
         public static bool isEditor { get { return false; } }
         public static int targetFrameRate { get; set; } = -1;
         public static string persistentDataPath { get { return Host.PersistentDataPath; } }

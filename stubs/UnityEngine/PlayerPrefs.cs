@@ -98,7 +98,6 @@ namespace UnityEngine
 
         public static void SetInt(string a_key, int a_value) { Set(a_key, a_value); }
         public static void SetFloat(string a_key, float a_value) { Set(a_key, a_value); }
-        public static void SetString(string a_key, string a_value) { Set(a_key, a_value ?? ""); }
         public static int GetInt(string a_key) { return Get(a_key, 0); }
         public static int GetInt(string a_key, int a_default) { return Get(a_key, a_default); }
         public static float GetFloat(string a_key) { return Get(a_key, 0f); }
@@ -109,14 +108,6 @@ namespace UnityEngine
         public static bool HasKey(string a_key)
         {
             return Values.ContainsKey(a_key);
-        }
-
-        public static void DeleteKey(string a_key)
-        {
-            if (Values.Remove(a_key))
-            {
-                Save();
-            }
         }
 
         public static void DeleteAll()

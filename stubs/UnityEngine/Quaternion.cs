@@ -82,18 +82,6 @@ namespace UnityEngine
             return new Quaternion(_axis.x * _s, _axis.y * _s, _axis.z * _s, MathF.Cos(_half));
         }
 
-        public void ToAngleAxis(out float a_angle, out Vector3 a_axis)
-        {
-            Quaternion _q = Normalize(this);
-            if (_q.w < 0f)
-            {
-                _q = new Quaternion(-_q.x, -_q.y, -_q.z, -_q.w);
-            }
-            a_angle = 2f * MathF.Acos(Mathf.Clamp(_q.w, -1f, 1f)) * Mathf.Rad2Deg;
-            float _s = MathF.Sqrt(MathF.Max(0f, 1f - _q.w * _q.w));
-            a_axis = _s > 1e-6f ? new Vector3(_q.x / _s, _q.y / _s, _q.z / _s) : Vector3.right;
-        }
-
         // Turns forward (z) onto a_forward, keeping y as near a_upwards as it can.
         public static Quaternion LookRotation(Vector3 a_forward, Vector3 a_upwards)
         {
@@ -127,24 +115,6 @@ namespace UnityEngine
         public void SetLookRotation(Vector3 a_view, Vector3 a_up)
         {
             this = LookRotation(a_view, a_up);
-        }
-
-        public static Quaternion FromToRotation(Vector3 a_from, Vector3 a_to)
-        {
-            Vector3 _a = a_from.normalized;
-            Vector3 _b = a_to.normalized;
-            float _dot = Vector3.Dot(_a, _b);
-            if (_dot < -0.999999f)
-            {
-                Vector3 _axis = Vector3.Cross(Vector3.right, _a);
-                if (_axis.sqrMagnitude < 1e-6f)
-                {
-                    _axis = Vector3.Cross(Vector3.up, _a);
-                }
-                return AngleAxis(180f, _axis);
-            }
-            Vector3 _c = Vector3.Cross(_a, _b);
-            return Normalize(new Quaternion(_c.x, _c.y, _c.z, 1f + _dot));
         }
 
         // Rotation whose matrix has the given (orthonormal) axes as columns.

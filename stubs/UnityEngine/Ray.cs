@@ -15,11 +15,6 @@ namespace UnityEngine
         public Vector3 origin { get { return m_origin; } set { m_origin = value; } }
         public Vector3 direction { get { return m_direction; } set { m_direction = value.normalized; } }
 
-        public Vector3 GetPoint(float a_distance)
-        {
-            return m_origin + m_direction * a_distance;
-        }
-
         public override string ToString()
         {
             return string.Format("Origin: {0}, Dir: {1}", m_origin, m_direction);

@@ -66,11 +66,6 @@ namespace UnityEngine
             return Contains(new Vector2(a_point.x, a_point.y));
         }
 
-        public bool Overlaps(Rect a_other)
-        {
-            return a_other.xMax > xMin && a_other.xMin < xMax && a_other.yMax > yMin && a_other.yMin < yMax;
-        }
-
         public static bool operator ==(Rect a_a, Rect a_b)
         {
             return a_a.m_x == a_b.m_x && a_a.m_y == a_b.m_y && a_a.m_width == a_b.m_width && a_a.m_height == a_b.m_height;

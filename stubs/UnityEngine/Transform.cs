@@ -157,26 +157,6 @@ namespace UnityEngine
             return Find(a_path);
         }
 
-        public bool IsChildOf(Transform a_parent)
-        {
-            for (Transform _t = this; _t != null; _t = _t.m_parent)
-            {
-                if (_t == a_parent)
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
-
-        public void DetachChildren()
-        {
-            foreach (Transform _child in m_children.ToArray())
-            {
-                _child.parent = null;
-            }
-        }
-
         public IEnumerator GetEnumerator()
         {
             return m_children.ToArray().GetEnumerator();
@@ -198,11 +178,6 @@ namespace UnityEngine
         public Vector3 TransformDirection(Vector3 a_direction)
         {
             return rotation * a_direction;
-        }
-
-        public Vector3 InverseTransformDirection(Vector3 a_direction)
-        {
-            return Quaternion.Inverse(rotation) * a_direction;
         }
 
         public void Translate(Vector3 a_translation)
@@ -265,13 +240,6 @@ namespace UnityEngine
             {
                 rotation = a_delta * rotation;
             }
-        }
-
-        public void RotateAround(Vector3 a_point, Vector3 a_axis, float a_angle)
-        {
-            Quaternion _delta = Quaternion.AngleAxis(a_angle, a_axis);
-            position = a_point + _delta * (position - a_point);
-            rotation = _delta * rotation;
         }
 
         public void LookAt(Vector3 a_target)

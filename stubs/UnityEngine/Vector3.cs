@@ -138,16 +138,6 @@ namespace UnityEngine
             return new Vector3(a_a.x * a_b.x, a_a.y * a_b.y, a_a.z * a_b.z);
         }
 
-        public static Vector3 Project(Vector3 a_vector, Vector3 a_onNormal)
-        {
-            float _sqr = Dot(a_onNormal, a_onNormal);
-            if (_sqr < Mathf.Epsilon)
-            {
-                return zero;
-            }
-            return a_onNormal * (Dot(a_vector, a_onNormal) / _sqr);
-        }
-
         public static Vector3 Reflect(Vector3 a_inDirection, Vector3 a_inNormal)
         {
             return a_inDirection - 2f * Dot(a_inNormal, a_inDirection) * a_inNormal;

@@ -32,7 +32,6 @@ namespace UnityEngine
 
         public bool isDone { get { return true; } }
         public string error { get { return m_error; } }
-        public byte[] bytes { get { return m_bytes ?? new byte[0]; } }
 
         public Texture2D texture
         {

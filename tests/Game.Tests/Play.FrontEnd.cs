@@ -15,20 +15,7 @@ public static partial class Play
     // Starts at the splash screen as Boot does, in the given save folder, without waiting.
     public static void Splash(string a_dataFolder)
     {
-        Host.Reset();
-        Host.ReleaseAllInput();
-        Host.PersistentDataPath = a_dataFolder;
-        Host.LogSink = a_line => Console.WriteLine(a_line);
-        if (!s_registered)
-        {
-            Scenes.Register();
-            s_registered = true;
-        }
-        else
-        {
-            Prefabs.Register();
-        }
-        UnityEngine.Random.seed = 12345;
+        NewEngine(a_dataFolder);
         Host.LoadScene(Scenes.SPLASH);
         NewRun();
     }

@@ -14,21 +14,9 @@ public static partial class Play
     // the log goes to the list returned.
     public static List<string> BootAt(string a_scene)
     {
-        Host.Reset();
-        Host.ReleaseAllInput();
-        Host.PersistentDataPath = Path.Combine(Path.GetTempPath(), "ascendant-tests", Guid.NewGuid().ToString("N"));
+        NewEngine(Path.Combine(Path.GetTempPath(), "ascendant-tests", Guid.NewGuid().ToString("N")));
         List<string> log = new List<string>();
         Host.LogSink = a_line => { log.Add(a_line); Console.WriteLine(a_line); };
-        if (!s_registered)
-        {
-            Scenes.Register();
-            s_registered = true;
-        }
-        else
-        {
-            Prefabs.Register();
-        }
-        UnityEngine.Random.seed = 12345;
         Host.LoadScene(a_scene);
         if (GameObject.FindWithTag("GameManager") != null)
         {

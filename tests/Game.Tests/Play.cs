@@ -15,9 +15,16 @@ public static partial class Play
     // with a fresh engine and save folder, and runs until the title menu shows.
     public static void Boot()
     {
+        Splash(Path.Combine(Path.GetTempPath(), "ascendant-tests", Guid.NewGuid().ToString("N")));
+        Assert.True(Until(() => Host.ScreenText().Contains("开始游戏")), "the title menu did not show");
+    }
+
+    // A fresh engine (scenes registered once, prefabs again) on the given save folder, seeded
+    private static void NewEngine(string a_dataFolder)
+    {
         Host.Reset();
         Host.ReleaseAllInput();
-        Host.PersistentDataPath = Path.Combine(Path.GetTempPath(), "ascendant-tests", Guid.NewGuid().ToString("N"));
+        Host.PersistentDataPath = a_dataFolder;
         Host.LogSink = a_line => Console.WriteLine(a_line);
         if (!s_registered)
         {
@@ -29,9 +36,6 @@ public static partial class Play
             Prefabs.Register();
         }
         UnityEngine.Random.seed = 12345;
-        Host.LoadScene(Scenes.SPLASH);
-        NewRun();
-        Assert.True(Until(() => Host.ScreenText().Contains("开始游戏")), "the title menu did not show");
     }
 
     public static void Frames(int a_frames)
