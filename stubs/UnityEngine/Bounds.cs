@@ -76,52 +76,6 @@ namespace UnityEngine
             return new Vector3(Mathf.Clamp(a_point.x, _min.x, _max.x), Mathf.Clamp(a_point.y, _min.y, _max.y), Mathf.Clamp(a_point.z, _min.z, _max.z));
         }
 
-        // Distance along the ray to where it enters the box; false when it misses.
-        public bool IntersectRay(Ray a_ray, out float a_distance)
-        {
-            float _tMin = float.NegativeInfinity;
-            float _tMax = float.PositiveInfinity;
-            Vector3 _min = min;
-            Vector3 _max = max;
-            for (int _i = 0; _i < 3; _i++)
-            {
-                float _o = a_ray.origin[_i];
-                float _d = a_ray.direction[_i];
-                if (MathF.Abs(_d) < 1e-12f)
-                {
-                    if (_o < _min[_i] || _o > _max[_i])
-                    {
-                        a_distance = 0f;
-                        return false;
-                    }
-                    continue;
-                }
-                float _t1 = (_min[_i] - _o) / _d;
-                float _t2 = (_max[_i] - _o) / _d;
-                if (_t1 > _t2)
-                {
-                    float _t = _t1;
-                    _t1 = _t2;
-                    _t2 = _t;
-                }
-                _tMin = MathF.Max(_tMin, _t1);
-                _tMax = MathF.Min(_tMax, _t2);
-            }
-            if (_tMax < _tMin || _tMax < 0f)
-            {
-                a_distance = 0f;
-                return false;
-            }
-            a_distance = MathF.Max(0f, _tMin);
-            return true;
-        }
-
-        public bool IntersectRay(Ray a_ray)
-        {
-            float _d;
-            return IntersectRay(a_ray, out _d);
-        }
-
         public static bool operator ==(Bounds a_a, Bounds a_b) { return a_a.m_center == a_b.m_center && a_a.m_extents == a_b.m_extents; }
         public static bool operator !=(Bounds a_a, Bounds a_b) { return !(a_a == a_b); }
 
