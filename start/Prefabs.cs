@@ -18,9 +18,15 @@ public static partial class Prefabs
         Blanks("Minimap/Materials", typeof(Material));
         RegisterFrontEnd();
         RegisterLevel();
+        RegisterEnemies();
         RegisterCombat();
         RegisterLoot();
+        RegisterItems();
+        RegisterContainers();
         RegisterRooms();
+        RegisterGods();
+        RegisterBosses();
+        RegisterAstral();
         RegisterSummary();
         RegisterTools();
         RegisterTutorial();
@@ -28,12 +34,19 @@ public static partial class Prefabs
         Host.RegisterResource("Minimap/MinimapIcons/MinimapIcon", Prefab("MinimapIcon", typeof(GUITexture), typeof(MinimapIcon)));
     }
 
-    // Each area's prefabs, in its own file (Prefabs.<Area>.cs)
+    // Each area's prefabs, in its own file (Prefabs.<Area>.cs); an area may load what those
+    // before it registered
     static partial void RegisterFrontEnd();
     static partial void RegisterLevel();
+    static partial void RegisterEnemies();
     static partial void RegisterCombat();
     static partial void RegisterLoot();
+    static partial void RegisterItems();
+    static partial void RegisterContainers();
     static partial void RegisterRooms();
+    static partial void RegisterGods();
+    static partial void RegisterBosses();
+    static partial void RegisterAstral();
     static partial void RegisterSummary();
     static partial void RegisterTools();
     static partial void RegisterTutorial();
