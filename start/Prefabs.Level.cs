@@ -58,8 +58,6 @@ public static partial class Prefabs
         Host.RegisterResource("Modules/SpecialRooms/BonusRoom/SecretMoneyRoom", SecretMoneyRoom());
         Host.RegisterResource("Modules/SpecialRooms/BonusRoom/SecretItemRoom", SecretItemRoom());
         Host.RegisterResource("Modules/SpecialRooms/BonusRoom/SecretBreathRoom", SecretBreathRoom());
-        Host.RegisterResource("Characters/Enemies/Bosses/BossGrunt", BossGrunt());
-        Host.RegisterResource("Modules/BossRooms/Grunty", GruntyRoom());
         foreach (EnemyType rival in new[] { EnemyType.ENEMY_BossPlayerMemnon, EnemyType.ENEMY_BossPlayerTheseus, EnemyType.ENEMY_BossPlayerGilgamesh, EnemyType.ENEMY_BossPlayerChulainn, EnemyType.ENEMY_BossPlayerGhat, EnemyType.ENEMY_BossPlayerMidas, EnemyType.ENEMY_BossPlayerHanuman })
         {
             Host.RegisterResource(rival.ResourcePath(), BossPlayerPrefab(rival));
@@ -75,57 +73,6 @@ public static partial class Prefabs
         Host.RegisterResource("Modules/SpecialRooms/AstralPreset/FinalBoss", FinalBossRoom());
         Host.RegisterResource(EnemyType.ENEMY_FinalBoss.ResourcePath(), FinalBoss());
         Host.RegisterResource("Modules/CutsceneRooms/PlayerBossCutscene", PlayerBossCutsceneRoom());
-    }
-
-    // Grunty on his hut (ShittyTower) with his crown, cast point and the child collider he
-    // fights with once the hut falls
-    private static GameObject BossGrunt()
-    {
-        GameObject boss = EnemyPrefab("BossGrunt", typeof(BossGrunt), typeof(AI_BossGrunt));
-        boss.AddComponent<Animation>();
-        BossGrunt grunty = boss.GetComponent<BossGrunt>();
-        grunty.m_type = EnemyType.ENEMY_BossGrunt;
-        grunty.m_eMaxHealth = 1500;
-        grunty.m_eMeleePower = 50;
-        grunty.m_eKnockbackTime = 0.5f;
-        grunty.m_eDashTime = 0.3f;
-        grunty.m_startSpell = Spell(typeof(Spell_Bullet));
-        GameObject hut = Child(boss, "ShittyTower", typeof(BoxCollider), typeof(BossGruntHutCollider));
-        hut.tag = "Seasonal";
-        hut.transform.localPosition = new Vector3(0.0f, -6.0f, 0.0f);
-        hut.GetComponent<BoxCollider>().size = new Vector3(8.0f, 12.0f, 4.0f);
-        Child(hut, "HutPiece", typeof(MeshRenderer));
-        Child(boss, "ChildCollider", typeof(BoxCollider)).GetComponent<BoxCollider>().size = new Vector3(2.0f, 4.0f, 2.0f);
-        grunty.m_crown = Child(boss, "Crown", typeof(BoxCollider), typeof(Rigidbody), typeof(MeshRenderer));
-        grunty.m_crown.transform.localPosition = new Vector3(0.0f, 4.5f, 0.0f);
-        grunty.m_castPoint = Child(boss, "CastPoint").transform;
-        grunty.m_castPoint.localPosition = new Vector3(0.0f, 3.0f, 0.0f);
-        Child(grunty.m_castPoint.gameObject, "ThrowPile", typeof(MeshRenderer)).SetActive(false);
-        return boss;
-    }
-
-    // Grunty's room: his event, where he and his minions spawn, the barrier that drops and the
-    // jump pad (here the level exit) that shows when he dies, and the boss chest
-    private static GameObject GruntyRoom()
-    {
-        GameObject room = Room("Room_Grunty", "B", false);
-        BossGruntEvent fight = Event<BossGruntEvent>(room, "BossGrunt");
-        fight.FinishBarrier = Child(room, "FinishBarrier", typeof(BoxCollider));
-        fight.BossSpawnPosition = Child(room, "BossSpawnPosition");
-        fight.BossSpawnPosition.transform.localPosition = new Vector3(0.0f, 12.0f, 0.0f);
-        fight.MinionSpawnPoints = new Transform[4];
-        for (int i = 0; i < fight.MinionSpawnPoints.Length; ++i)
-        {
-            fight.MinionSpawnPoints[i] = Child(room, "MinionSpawnPoint" + i).transform;
-            fight.MinionSpawnPoints[i].localPosition = new Vector3((i % 2 == 0 ? 16.0f : -16.0f) * (1 + i / 2), 2.0f, 0.0f);
-        }
-        fight.LootSpawnPoint = Child(room, "LootSpawnPoint");
-        fight.LootSpawnPoint.transform.localPosition = new Vector3(-6.0f, 1.0f, 0.0f);
-        fight.Loot = BossChest();
-        fight.JumpPad = Child(room, "JumpPad");
-        Exit(fight.JumpPad, Direction.DIRECTION_Special, SPECIAL_EXIT_X, ExitPoints.TransitionType.TRANSITION_Level);
-        fight.JumpPad.SetActive(false);
-        return room;
     }
 
     // A rival hero: its BossPlayer class (named after the path) with the AI, the dash damage zone,

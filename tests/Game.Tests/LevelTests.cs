@@ -146,42 +146,6 @@ public class LevelTests
         Assert.True(costs.Sum() - costs.Last() < budget);
     }
 
-    // J22: Grunty locks his room and shows his bar; once his hut falls and he dies his bit is set,
-    // the room opens, the bar goes and his chest drops; a floor never gives the same boss twice
-    [Fact]
-    public void KillingGruntyOpensHisRoomAndDropsHisChest()
-    {
-        GameManager manager = Play.StartRun();
-        LevelManager level = manager.Level;
-        Module bossRoom = level.Modules.Cast<Module>().Single(a_room => a_room.IsBossRoom);
-        if (bossRoom.Prefab.name != "Room_Grunty")
-        {
-            // Maw was drawn: the pool of floor 1 has Grunty left
-            bossRoom.Prefab = BossManager.GetBoss(1);
-            Assert.Equal("Room_Grunty", bossRoom.Prefab.name);
-        }
-        Play.WalkToRoom(a_room => a_room.IsBossRoom);
-        BossGrunt grunty = Object.FindObjectOfType<BossGrunt>();
-        Assert.True(bossRoom.ForceLock);
-        Assert.True(manager.GUI.ActiveBossBar);
-        Assert.False(bossRoom.RoomChangeAllowed());
-        int defeated = PlayerPrefs.GetInt("BDFK");
-        Assert.Equal(0, defeated & (1 << 2));
-        // A blow while he sits on his hut does nothing; Loki's breath topples the hut
-        grunty.TakeDamage(Play.Hero(), DamageType.DAMAGE_Melee, 100000, 0, Vector3.zero, 0.0f);
-        Assert.True(grunty.CurrentHealth > 0);
-        grunty.TakeDamage(Play.Hero(), DamageType.DAMAGE_LokiBreath, 0, 0, Vector3.zero, 0.0f);
-        Assert.True(Play.Until(() => grunty.GetComponent<AI_Grunt>() != null, 1200));
-        grunty.TakeDamage(Play.Hero(), DamageType.DAMAGE_Melee, 100000, 0, Vector3.zero, 0.0f);
-        Play.ClearRoom();
-        Assert.True(Play.Until(() => bossRoom.RoomChangeAllowed(), 300));
-        Assert.Equal(1 << 2, PlayerPrefs.GetInt("BDFK") & (1 << 2));
-        Assert.False(bossRoom.ForceLock);
-        Assert.False(manager.GUI.ActiveBossBar);
-        Assert.NotNull(Object.FindObjectOfType<BossChest>());
-        Assert.True(Play.FloorExit(Direction.DIRECTION_Special, ExitPoints.TransitionType.TRANSITION_Level).gameObject.activeInHierarchy);
-    }
-
     // J22: a floor's boss comes from the floor's pool, never twice in a run: the three draws on
     // floor 3 are the Sisters, Grunty and Maw, each with its room
     [Fact]

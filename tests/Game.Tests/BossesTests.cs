@@ -1,0 +1,39 @@
+// Job J22 (floor bosses): each boss room entered in a run, the boss fighting the hero, and the
+// hero beating it with keys (melee, launching, spells) until the room ends.
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class BossesTests
+{
+    // J22: Grunty sits out of reach on his hut and sends his grunts; the hero launches them into
+    // the hut until it falls, then beats Grunty, who swings at him; the room ends: Grunty's bit
+    // is set, the room opens, the bar goes, his chest drops and the level exit shows
+    [Fact]
+    public void GruntyFallsWithHisHutAndIsBeaten()
+    {
+        GameManager manager = Play.StartRun();
+        // Launches fly straight ahead when no arrow aims them (the mouse aims them otherwise)
+        SettingsManager.SetEightWayAiming(true);
+        Module room = Play.EnterBossRoom("Grunty", 5000, 50);
+        BossGrunt grunty = Object.FindObjectOfType<BossGrunt>();
+        Player hero = Play.Hero();
+        Assert.True(room.ForceLock);
+        Assert.True(manager.GUI.ActiveBossBar);
+        Assert.Equal(0, PlayerPrefs.GetInt("BDFK") & (1 << 2));
+        // His grunts come between the hero and the hut: launched left, they hit its right side
+        Assert.True(Play.FightUntil(() => grunty.GetComponent<AI_Grunt>() != null, a_foe => a_foe.transform.position.x < hero.transform.position.x, a_foe => a_foe != grunty));
+        hero.EquippedMeleeWeapon.m_damage = 2000;
+        Assert.True(Play.FightUntil(() => Object.FindObjectsOfType<Enemy>().All(a_foe => a_foe == grunty), null, a_foe => a_foe != grunty));
+        // Off his hut he fights like a grunt
+        Play.WalkTo(grunty.transform.position.x + 3.0f);
+        int health = hero.CurrentHealth;
+        Assert.True(Play.Until(() => hero.CurrentHealth < health, 900));
+        Assert.True(Play.FightUntil(() => room.RoomChangeAllowed()));
+        Assert.Equal(1 << 2, PlayerPrefs.GetInt("BDFK") & (1 << 2));
+        Assert.False(room.ForceLock);
+        Assert.False(manager.GUI.ActiveBossBar);
+        Assert.NotNull(Object.FindObjectOfType<BossChest>());
+        Assert.True(Play.FloorExit(Direction.DIRECTION_Special, ExitPoints.TransitionType.TRANSITION_Level).gameObject.activeInHierarchy);
+    }
+}

@@ -1,0 +1,55 @@
+// Test helpers of the Bosses area: the hero walks into a boss room beyond the start and fights as
+// a player does, walking up to the nearest foe, turning to it and swinging, and launching it
+// where a throw helps.
+using System;
+using System.Linq;
+using UnityEngine;
+
+public static partial class Play
+{
+    // Walks into the boss room of the file (under Modules/BossRooms) beyond the start room, with
+    // the hero's health and weapon damage raised
+    public static Module EnterBossRoom(string a_file, int a_health, int a_damage)
+    {
+        Player hero = Hero();
+        hero.MaxHealth = a_health;
+        hero.CurrentHealth = a_health;
+        hero.EquippedMeleeWeapon.m_damage = a_damage;
+        return EnterBeyondStart("Modules/BossRooms/" + a_file, Module.ModuleType.MODULE_BossLevelOne);
+    }
+
+    // Fights the nearest living enemy that a_target picks until a_done holds: walks to it, faces
+    // it and swings a short combo that ends in the power swing when a_launch says to launch it;
+    // false if a_done did not come within a_rounds rounds
+    public static bool FightUntil(Func<bool> a_done, Func<Enemy, bool> a_launch = null, Func<Enemy, bool> a_target = null, int a_rounds = 300)
+    {
+        Player hero = Hero();
+        for (int i = 0; i < a_rounds && !a_done(); ++i)
+        {
+            Enemy foe = UnityEngine.Object.FindObjectsOfType<Enemy>().Where(a_enemy => a_enemy.CurrentHealth > 0 && (a_target == null || a_target(a_enemy))).OrderBy(a_enemy => Mathf.Abs(a_enemy.transform.position.x - hero.transform.position.x)).FirstOrDefault();
+            if (foe == null)
+            {
+                Frames(10);
+                continue;
+            }
+            float dx = foe.transform.position.x - hero.transform.position.x;
+            KeyCode toward = dx > 0.0f ? KeyCode.RightArrow : KeyCode.LeftArrow;
+            if (Mathf.Abs(dx) > 4.0f)
+            {
+                Hold(toward, 5);
+                continue;
+            }
+            if ((dx > 0.0f) != (hero.Forward == Character.ForwardDirection.FORWARD_Right))
+            {
+                Tap(toward);
+            }
+            bool launch = a_launch != null && a_launch(foe);
+            for (int swing = 0; swing < 3; ++swing)
+            {
+                Tap(swing == 2 && launch ? KeyCode.Z : KeyCode.Y);
+                Frames(16);
+            }
+        }
+        return a_done();
+    }
+}
