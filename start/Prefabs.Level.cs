@@ -47,13 +47,6 @@ public static partial class Prefabs
                 // Each boss has its own room (named after it); the others share one
                 Host.RegisterResource("Modules/" + folder + "/" + file, folder == "BossRooms" ? ModuleRoom(folder, file) : room);
             }
-            // The first room of each kind hides an altar to a bonus room
-            if (room.name.StartsWith("Room_E", StringComparison.Ordinal))
-            {
-                string first = ResourcePaths.FilesInPath("Modules/" + folder)[0];
-                GameObject secret = Room(room.name + "_Secret", room.name.Substring("Room_E".Length), true, ExitPoints.TransitionType.TRANSITION_BonusModule);
-                Host.RegisterResource("Modules/" + folder + "/" + first, secret);
-            }
         }
         Host.RegisterResource("Modules/SpecialRooms/BonusRoom/SecretMoneyRoom", SecretMoneyRoom());
         Host.RegisterResource("Modules/SpecialRooms/BonusRoom/SecretItemRoom", SecretItemRoom());

@@ -175,37 +175,6 @@ public class LevelTests
         Assert.True(Play.MusicPlaying(SoundType.SOUND_Summer));
     }
 
-    // J21: a hidden altar leads to a bonus room made once for its room and kept; going back in
-    // finds the same room, and its healing rain heals only the first time
-    [Fact]
-    public void ABonusRoomIsKeptAndHealsOnce()
-    {
-        GameManager manager = Play.StartRun();
-        LevelManager level = manager.Level;
-        Module room = level.Modules[level.CurrentModule.X, 1];
-        string folder = "Modules/" + Module.GetModuleResourceFolder(room.Type);
-        room.Prefab = Resources.Load(folder + "/" + ResourcePaths.FilesInPath(folder)[0]) as GameObject;
-        Play.GoThrough(Direction.DIRECTION_Forward);
-        Module bonus = (Module)room.LoadRoomData("EXITPOINT_SAVED_MODULE");
-        Assert.Equal(Module.ModuleType.MODULE_BonusRoom, bonus.Type);
-        GameObject healRoom;
-        Prefabs.BonusRoom<SecretHealRoom>("SecretHealRoom", out healRoom);
-        bonus.Prefab = healRoom;
-        Play.ClearRoom();
-        Player hero = Play.Hero();
-        hero.AdjustHealth(-50);
-        Play.UseAltar(ExitPoints.TransitionType.TRANSITION_BonusModule);
-        Assert.Same(bonus, level.CurrentModule);
-        Assert.Equal(hero.GetTotalMaxHealth(), hero.CurrentHealth);
-        Play.UseAltar(ExitPoints.TransitionType.TRANSITION_Return);
-        Assert.Same(room, level.CurrentModule);
-        hero.AdjustHealth(-50);
-        Play.UseAltar(ExitPoints.TransitionType.TRANSITION_BonusModule);
-        Assert.Same(bonus, level.CurrentModule);
-        Assert.Same(bonus, room.LoadRoomData("EXITPOINT_SAVED_MODULE"));
-        Assert.Equal(hero.GetTotalMaxHealth() - 50, hero.CurrentHealth);
-    }
-
     // J24: on a fresh save the rival on floor 7 is Gilgamesh; beating him and hearing him out
     // marks him beaten and ends the run as a victory
     [Fact]

@@ -1,0 +1,75 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class ContainersTests
+{
+    // J9, J12: Midas (whose luck makes every pot give) swings at a pot the room's spawn point set
+    // on the floor: it breaks into its loot and the run counts it
+    [Fact]
+    public void APotBreaksIntoItsLoot()
+    {
+        Play.StartLootRun(5);
+        Play.EnterRoomHolding("Pot");
+        Pot pot = Object.FindObjectOfType<Pot>();
+        Assert.Equal(0.0f, pot.transform.root.position.y, 2);
+        int pickups = Play.CountPickups();
+        Play.WalkTo(pot.transform.position.x + 2.0f);
+        Assert.True(Play.PressUntil(KeyCode.Y, () => pot == null));
+        Assert.True(Play.Until(() => Play.CountPickups() > pickups, 30));
+        Assert.Equal("1", GameStats.GetPotsDestroyed(0));
+    }
+
+    // J13: a room chest the spawn point set: the hero presses melee in it, it opens and gives
+    // room loot
+    [Fact]
+    public void ARoomChestFromASpawnPointOpensIntoLoot()
+    {
+        Play.StartRun();
+        Play.EnterRoomHolding("ChestRandom");
+        GenericRoomLootChest chest = Object.FindObjectOfType<GenericRoomLootChest>();
+        int pickups = Play.CountPickups();
+        Play.WalkTo(chest.transform.position.x);
+        Assert.True(Play.TapUntil(KeyCode.Y, () => chest.IsOpening()));
+        Assert.True(Play.Until(() => Play.CountPickups() > pickups, 120));
+    }
+
+    // J9: the spike trap the spawn point set raises its spikes under a hero who stays on it
+    [Fact]
+    public void ASpikeTrapHurtsTheHeroStandingOnIt()
+    {
+        Play.StartRun();
+        Play.EnterRoomHolding("Spike");
+        Player hero = Play.Hero();
+        int health = hero.CurrentHealth;
+        Play.WalkTo(Prefabs.CONTAINER_X[2]);
+        Assert.True(Play.Until(() => hero.CurrentHealth < health, 150));
+        Assert.Equal(health - 100, hero.CurrentHealth);
+        // The spikes stand out of the floor
+        Assert.True(Object.FindObjectOfType<Spikes>().collider.bounds.max.y > 0.0f);
+    }
+
+    // J21: the altar a spawn point set leads to a bonus room made once for its room and kept;
+    // going back in finds the same room, and its healing rain heals only the first time
+    [Fact]
+    public void ABonusAltarLeadsToAKeptBonusRoom()
+    {
+        GameManager manager = Play.StartRun();
+        Module room = Play.EnterRoomHolding("BonusAltar");
+        Module bonus = (Module)room.LoadRoomData("EXITPOINT_SAVED_MODULE");
+        Assert.Equal(Module.ModuleType.MODULE_BonusRoom, bonus.Type);
+        GameObject healRoom;
+        Prefabs.BonusRoom<SecretHealRoom>("SecretHealRoom", out healRoom);
+        bonus.Prefab = healRoom;
+        Player hero = Play.Hero();
+        hero.AdjustHealth(-50);
+        Assert.Same(bonus, Play.UseBonusAltar());
+        Assert.Equal(hero.GetTotalMaxHealth(), hero.CurrentHealth);
+        Assert.Same(room, Play.UseAltarExit(ExitPoints.TransitionType.TRANSITION_Return));
+        Assert.Equal(room.BonusRoomExit.transform.position.x, hero.transform.position.x, 0);
+        hero.AdjustHealth(-50);
+        Assert.Same(bonus, Play.UseBonusAltar());
+        Assert.Same(bonus, room.LoadRoomData("EXITPOINT_SAVED_MODULE"));
+        Assert.Equal(hero.GetTotalMaxHealth() - 50, hero.CurrentHealth);
+    }
+}
