@@ -128,11 +128,17 @@ public static partial class Prefabs
     {
         GameObject spell = Prefab(a_spellType.Name, a_spellType);
         PickupTrigger(Child(spell, "SPELL_Scroll", typeof(SphereCollider), typeof(MeshRenderer), typeof(Pickup_Spell)));
-        GameObject projectile = Prefab(a_spellType.Name + "Projectile", typeof(SphereCollider), typeof(SpellMovement));
+        spell.GetComponent<Spell>().m_spellProjectile = SpellProjectile(a_spellType.Name + "Projectile");
+        return spell;
+    }
+
+    // A spell's projectile: SpellMovement on a trigger
+    public static GameObject SpellProjectile(string a_name)
+    {
+        GameObject projectile = Prefab(a_name, typeof(SphereCollider), typeof(SpellMovement));
         projectile.GetComponent<Collider>().isTrigger = true;
         // Layer.SpellProjectiles, which the projectiles' own casts leave out
         projectile.layer = 9;
-        spell.GetComponent<Spell>().m_spellProjectile = projectile;
-        return spell;
+        return projectile;
     }
 }

@@ -51,6 +51,8 @@ namespace UnityEngine
             CallAll(a_m => a_m.m_update);
             ResumeCoroutines(false);
             RunInvokes();
+            // What the Update loop (its scripts, coroutines and delayed calls) destroyed is gone after it
+            ProcessDestroys();
             CallAll(a_m => a_m.m_lateUpdate);
             GUI.BeginOnGUI();
             CallAll(a_m => a_m.m_onGUI);
