@@ -12,11 +12,21 @@ public static partial class Prefabs
     // right of the way in
     public const float GRUNTY_X = -8.0f;
     public static readonly float[] GRUNTY_MINION_X = { 2.0f, 6.0f, 24.0f, 32.0f };
+    // Where the Automaton stands, at the far right facing the room
+    public const float AUTOMATON_X = 30.0f;
+    // Where the Hermit comes out, at the right facing the room
+    public const float HERMIT_X = 28.0f;
 
     static partial void RegisterBosses()
     {
         Host.RegisterResource("Characters/Enemies/Bosses/BossGrunt", BossGrunt());
         Host.RegisterResource("Modules/BossRooms/Grunty", GruntyRoom());
+        Host.RegisterResource(EnemyType.ENEMY_Turret.ResourcePath(), Turret().gameObject);
+        GameObject automaton;
+        BossRoom<TurretBossEvent>("Automaton", new Vector3(AUTOMATON_X, 0.0f, 0.0f), out automaton);
+        Host.RegisterResource("Modules/BossRooms/Automaton", automaton);
+        Host.RegisterResource(EnemyType.ENEMY_Snail.ResourcePath(), Snail().gameObject);
+        Host.RegisterResource("Modules/BossRooms/Hermit", HermitRoom());
     }
 
     // A floor boss's room, entered from behind: its event with the fields every boss event reads
@@ -43,6 +53,139 @@ public static partial class Prefabs
             SetField(fight, pads[i], pad);
         }
         return fight;
+    }
+
+    // A boss: its class, type and AI on an enemy body (named after its path) with the animation its attacks play, the designer's
+    // health, and its start spell
+    private static T Boss<T>(EnemyType a_type, Type a_aiType, int a_health, GameObject a_startSpell) where T : Enemy
+    {
+        string path = a_type.ResourcePath();
+        GameObject body = EnemyPrefab(path.Substring(path.LastIndexOf('/') + 1), typeof(T), a_aiType);
+        body.AddComponent<Animation>();
+        T boss = body.GetComponent<T>();
+        boss.m_type = a_type;
+        SetField(boss, "m_eMaxHealth", a_health);
+        boss.m_startSpell = a_startSpell;
+        return boss;
+    }
+
+    // A point a_parent carries (a bone, a muzzle), at a_position in its own space
+    private static Transform Bone(Component a_parent, string a_name, Vector3 a_position)
+    {
+        return Point(a_parent.gameObject, a_name, a_position);
+    }
+
+    // A fire that burns the hero it touches (a falling body with the flame around it), for a_life seconds
+    private static GameObject FirePrefab(string a_name, float a_life)
+    {
+        GameObject fire = Prefab(a_name, typeof(Rigidbody), typeof(SphereCollider), typeof(Fire), typeof(ParticleSystem));
+        fire.tag = "CleanUp";
+        fire.GetComponent<Fire>().m_lifetime = a_life;
+        TriggerBox(fire, "Flame", 0.0f, new Vector3(2.0f, 2.0f, 2.0f));
+        return fire;
+    }
+
+    // The Automaton: a turret that shoots bouncing bolts (or, in its other mode, exploding ones),
+    // lobs bombs, sprays fire from its two exhaust pipes, sweeps a laser, and hides in its shield;
+    // its head and pipes point the way it shoots (it looks left, its pipes out behind)
+    private static Turret Turret()
+    {
+        Turret turret = Boss<Turret>(EnemyType.ENEMY_Turret, typeof(AI_Turret), 3000, Spell(typeof(Spell_Bounce)));
+        // Guessed: its build, what it shoots and how
+        turret.m_eMeleePower = 50;
+        turret.m_eKnockbackTime = 0.5f;
+        turret.m_eDashTime = 0.3f;
+        turret.m_turretBase = Bone(turret, "TurretBase", new Vector3(0.0f, 1.5f, 0.0f));
+        turret.m_turretHead = Bone(turret.m_turretBase, "TurretHead", new Vector3(0.0f, 0.0f, 2.0f));
+        turret.m_upperPipeBase = Bone(turret, "UpperPipeBase", new Vector3(0.0f, 5.0f, 0.0f));
+        turret.m_upperPipeHead = Bone(turret.m_upperPipeBase, "UpperPipeHead", new Vector3(0.0f, 1.0f, -1.0f));
+        turret.m_lowerPipeBase = Bone(turret, "LowerPipeBase", new Vector3(0.0f, 1.0f, 0.0f));
+        turret.m_lowerPipeHead = Bone(turret.m_lowerPipeBase, "LowerPipeHead", new Vector3(0.0f, -0.2f, -1.0f));
+        turret.m_shield = Child(turret.gameObject, "Shield", typeof(MeshRenderer), typeof(Shield)).GetComponent<Shield>();
+        turret.m_shield.m_fullShield = true;
+        turret.m_laserObject = Child(turret.m_turretHead.gameObject, "Laser", typeof(MeshRenderer));
+        turret.m_exhaustSprayPrefab = FirePrefab("ExhaustSpray", 5.0f);
+        turret.m_altModeCarpetBomb = FirePrefab("FireBomb", 5.0f);
+        turret.m_carpetBombPrefab = Prefab("CarpetBomb", typeof(Rigidbody), typeof(SphereCollider), typeof(MeshRenderer), typeof(Barrel));
+        turret.m_carpetBombPrefab.GetComponent<DynamicObject>().m_health = 1;
+        turret.m_altModeSpell = Spell(typeof(Spell_Explode));
+        Spell_Explode explode = turret.m_altModeSpell.GetComponent<Spell_Explode>();
+        explode.m_numSpawnedProjectiles = 6;
+        explode.m_spawnedProjectilePrefab = explode.m_spellProjectile;
+        foreach (Spell spell in new[] { turret.m_startSpell.GetComponent<Spell>(), explode })
+        {
+            spell.m_spellDamage = 50;
+            spell.m_speed = 30.0f;
+        }
+        turret.flipTranslationCurveX = new AnimationCurve(new Keyframe(0.0f, 0.0f), new Keyframe(1.0f, 1.0f));
+        turret.flipTranslationCurveY = turret.flipTranslationCurveX;
+        turret.rotationCurveX = new AnimationCurve(new Keyframe(0.0f, 0.0f), new Keyframe(1.0f, 180.0f));
+        return turret;
+    }
+
+    // A zone that hurts whom it touches (the boss sets the damage), on a body when a_falls
+    private static GameObject DamageZonePrefab(string a_name, float a_size, bool a_falls)
+    {
+        GameObject zone = Prefab(a_name, typeof(SphereCollider), typeof(MeshRenderer), typeof(DamageZone));
+        zone.GetComponent<SphereCollider>().isTrigger = true;
+        zone.GetComponent<SphereCollider>().radius = a_size;
+        if (a_falls)
+        {
+            zone.AddComponent<Rigidbody>().useGravity = false;
+        }
+        return zone;
+    }
+
+    // The Hermit: a snail whose shell hides it; from under the shell it sends slime round the
+    // room, spits parasites and brings rocks down from the roof (a rock that strikes the shell
+    // brings it out); out of it, it swipes with its claw and vomits. It looks left.
+    private static Snail Snail()
+    {
+        Snail snail = Boss<Snail>(EnemyType.ENEMY_Snail, typeof(AI_Snail), 4000, null);
+        // The Renderer's two materials (body and shell)
+        snail.transform.FindChild("Renderer").GetComponent<Renderer>().sharedMaterials = new[] { new Material((Shader)null), new Material((Shader)null) };
+        Transform hips = Bone(snail, "Hips", new Vector3(0.0f, 3.0f, 0.0f));
+        // The claw reaches down before it, to the floor a few units ahead
+        Transform claw = Bone(Bone(Bone(hips, "R_TopArm", Vector3.zero), "R_TopArm1", Vector3.zero), "R_TopArm2", new Vector3(0.0f, 0.0f, 2.0f));
+        Bone(claw, "R_TopArmEnd", new Vector3(0.0f, -2.5f, 3.0f));
+        Transform shell = Bone(hips, "Shell", new Vector3(0.0f, 2.0f, -1.0f));
+        Bone(shell, "FlySpawnPosition", new Vector3(0.0f, 3.0f, 0.0f));
+        Bone(Bone(Bone(Bone(Bone(hips, "Spine", Vector3.zero), "Spine1", Vector3.zero), "Spine2", Vector3.zero), "Head", new Vector3(0.0f, 1.0f, 2.0f)), "Tooth4", Vector3.zero);
+        snail.m_secretionPoint = Bone(shell, "SecretionPoint", new Vector3(0.0f, 3.0f, 0.0f));
+        TriggerBox(snail.gameObject, "ChildCollider", 0.0f, new Vector3(4.0f, 4.0f, 4.0f), typeof(EnemyLaunchCollider));
+        TriggerBox(shell.gameObject, "ShellCollider", 0.0f, new Vector3(6.0f, 5.0f, 4.0f));
+        // Guessed: the slime's pace and sting, its parasites (small and common flies), the rock
+        // rain (four seconds of a rock each fifth of one) and the vomit
+        snail.m_slimeballPrefab = DamageZonePrefab("Slimeball", 1.5f, false);
+        snail.m_slimeballSpeed = 30.0f;
+        snail.m_slimeballDamage = 50;
+        snail.m_parasiteTypes = new[] { EnemyType.ENEMY_SmallFly, EnemyType.ENEMY_Fly };
+        snail.m_parasiteOdds = new[] { 0.7f, 0.3f };
+        snail.m_parasiteSpawns = 3;
+        snail.m_rockPrefab = Prefab("FallingRock", typeof(Rigidbody), typeof(SphereCollider), typeof(MeshRenderer), typeof(FallingRock));
+        snail.m_rockPrefab.GetComponent<SphereCollider>().isTrigger = true;
+        snail.m_rockPrefab.GetComponent<FallingRock>().m_damage = 50;
+        snail.m_rainLength = 4.0f;
+        snail.m_timeBetweenRainRocks = 0.2f;
+        snail.m_vomitCollisionPrefab = DamageZonePrefab("VomitCollision", 1.5f, true);
+        return snail;
+    }
+
+    // The Hermit's room: where the snail comes out (the right, facing the room), the corners its
+    // slime goes round (SlimeCorners) and the roof its rocks fall from (RockZone)
+    private static GameObject HermitRoom()
+    {
+        GameObject room;
+        BossRoom<SnailBossEvent>("Hermit", new Vector3(HERMIT_X, 0.0f, 0.0f), out room);
+        GameObject corners = Child(room, "SlimeCorners");
+        Point(corners, "TopRight", new Vector3(ROOM_HALF_WIDTH - 2.0f, ROOM_HEIGHT - 2.0f, 0.0f));
+        Point(corners, "TopLeft", new Vector3(2.0f - ROOM_HALF_WIDTH, ROOM_HEIGHT - 2.0f, 0.0f));
+        Point(corners, "BottomLeft", new Vector3(2.0f - ROOM_HALF_WIDTH, 1.0f, 0.0f));
+        Point(corners, "BottomRight", new Vector3(ROOM_HALF_WIDTH - 2.0f, 1.0f, 0.0f));
+        GameObject rocks = Child(room, "RockZone");
+        Point(rocks, "Leftbound", new Vector3(-20.0f, ROOM_HEIGHT - 2.0f, 0.0f));
+        Point(rocks, "Rightbound", new Vector3(HERMIT_X + 4.0f, ROOM_HEIGHT - 2.0f, 0.0f));
+        return room;
     }
 
     // Sets a public field by name, when the object's class has it

@@ -31,9 +31,18 @@ public class BossesTests
         Assert.True(Play.Until(() => hero.CurrentHealth < health, 900));
         Assert.True(Play.FightUntil(() => room.RoomChangeAllowed()));
         Assert.Equal(1 << 2, PlayerPrefs.GetInt("BDFK") & (1 << 2));
-        Assert.False(room.ForceLock);
-        Assert.False(manager.GUI.ActiveBossBar);
-        Assert.NotNull(Object.FindObjectOfType<BossChest>());
-        Assert.True(Play.FloorExit(Direction.DIRECTION_Special, ExitPoints.TransitionType.TRANSITION_Level).gameObject.activeInHierarchy);
+        Play.AssertBossRoomEnded(room, BossType.BOSS_Grunty, BossType.BOSS_Grunty);
+    }
+
+    // J22: the Automaton shoots, sprays fire and sweeps its laser at the hero; its shield holds
+    // off his blows a while after the first lands, but he beats it before it rises
+    [Fact]
+    public void TheAutomatonIsBeatenBeforeItsShieldRises()
+    {
+        Play.StartRun();
+        Module room = Play.EnterBossRoom("Automaton", 100000, 1000);
+        Assert.True(Play.Until(() => GameStats.GetNemesis(0) == EnemyType.ENEMY_Turret.EnemyName(), 600));
+        Assert.True(Play.FightUntil(() => room.RoomChangeAllowed()));
+        Play.AssertBossRoomEnded(room, BossType.BOSS_Automaton, BossType.BOSS_AutomatonAlt);
     }
 }

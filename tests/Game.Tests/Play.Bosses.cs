@@ -4,6 +4,7 @@
 using System;
 using System.Linq;
 using UnityEngine;
+using Xunit;
 
 public static partial class Play
 {
@@ -16,6 +17,17 @@ public static partial class Play
         hero.CurrentHealth = a_health;
         hero.EquippedMeleeWeapon.m_damage = a_damage;
         return EnterBeyondStart("Modules/BossRooms/" + a_file, Module.ModuleType.MODULE_BossLevelOne);
+    }
+
+    // The end of a boss room: the boss's bit (or its harder variant's) saved, the room open, the
+    // boss bar gone, the boss chest dropped and the level exit shown
+    public static void AssertBossRoomEnded(Module a_room, BossType a_boss, BossType a_alt)
+    {
+        Assert.NotEqual(0, PlayerPrefs.GetInt("BDFK") & ((1 << (int)a_boss) | (1 << (int)a_alt)));
+        Assert.False(a_room.ForceLock);
+        Assert.False(Manager.GUI.ActiveBossBar);
+        Assert.NotNull(UnityEngine.Object.FindObjectOfType<BossChest>());
+        Assert.True(FloorExit(Direction.DIRECTION_Special, ExitPoints.TransitionType.TRANSITION_Level).gameObject.activeInHierarchy);
     }
 
     // Fights the nearest living enemy that a_target picks until a_done holds: walks to it, faces
