@@ -75,13 +75,26 @@ public static partial class Prefabs
         return Point(a_parent.gameObject, a_name, a_position);
     }
 
-    // A fire that burns the hero it touches (a falling body with the flame around it), for a_life seconds
+    // Something thrown or falling: a body of a_components (its solid part behind the line the
+    // characters walk, so that it lands without blocking them) and a trigger around it
+    private static GameObject Thrown(string a_name, params Type[] a_components)
+    {
+        GameObject thrown = Prefab(a_name, typeof(Rigidbody), typeof(SphereCollider), typeof(MeshRenderer));
+        thrown.GetComponent<SphereCollider>().center = new Vector3(0.0f, 0.0f, 2.0f);
+        foreach (Type type in a_components)
+        {
+            Scenes.Blank(thrown.AddComponent(type));
+        }
+        TriggerBox(thrown, "Trigger", 0.0f, new Vector3(2.0f, 2.0f, 2.0f)).transform.localPosition = Vector3.down;
+        return thrown;
+    }
+
+    // A fire that burns the hero it touches, for a_life seconds
     private static GameObject FirePrefab(string a_name, float a_life)
     {
-        GameObject fire = Prefab(a_name, typeof(Rigidbody), typeof(SphereCollider), typeof(Fire), typeof(ParticleSystem));
+        GameObject fire = Thrown(a_name, typeof(Fire), typeof(ParticleSystem));
         fire.tag = "CleanUp";
         fire.GetComponent<Fire>().m_lifetime = a_life;
-        TriggerBox(fire, "Flame", 0.0f, new Vector3(2.0f, 2.0f, 2.0f));
         return fire;
     }
 
@@ -106,7 +119,7 @@ public static partial class Prefabs
         turret.m_laserObject = Child(turret.m_turretHead.gameObject, "Laser", typeof(MeshRenderer));
         turret.m_exhaustSprayPrefab = FirePrefab("ExhaustSpray", 5.0f);
         turret.m_altModeCarpetBomb = FirePrefab("FireBomb", 5.0f);
-        turret.m_carpetBombPrefab = Prefab("CarpetBomb", typeof(Rigidbody), typeof(SphereCollider), typeof(MeshRenderer), typeof(Barrel));
+        turret.m_carpetBombPrefab = Thrown("CarpetBomb", typeof(Barrel));
         turret.m_carpetBombPrefab.GetComponent<DynamicObject>().m_health = 1;
         turret.m_altModeSpell = Spell(typeof(Spell_Explode));
         Spell_Explode explode = turret.m_altModeSpell.GetComponent<Spell_Explode>();
@@ -162,8 +175,7 @@ public static partial class Prefabs
         snail.m_parasiteTypes = new[] { EnemyType.ENEMY_SmallFly, EnemyType.ENEMY_Fly };
         snail.m_parasiteOdds = new[] { 0.7f, 0.3f };
         snail.m_parasiteSpawns = 3;
-        snail.m_rockPrefab = Prefab("FallingRock", typeof(Rigidbody), typeof(SphereCollider), typeof(MeshRenderer), typeof(FallingRock));
-        snail.m_rockPrefab.GetComponent<SphereCollider>().isTrigger = true;
+        snail.m_rockPrefab = Thrown("FallingRock", typeof(FallingRock));
         snail.m_rockPrefab.GetComponent<FallingRock>().m_damage = 50;
         snail.m_rainLength = 4.0f;
         snail.m_timeBetweenRainRocks = 0.2f;
