@@ -115,11 +115,12 @@ public static partial class Prefabs
         return root;
     }
 
-    // A room chest: a chest of room loot, locked or not
+    // A room chest: a chest of room loot, locked or not, on the interactive objects' layer
     private static GameObject RoomChest(string a_name, bool a_locked)
     {
         GameObject chest = ChestPrefab(typeof(GenericRoomLootChest), a_locked);
         chest.name = a_name;
+        chest.transform.FindChild("Chest").gameObject.layer = 27;
         return chest;
     }
 

@@ -20,6 +20,23 @@ public class ContainersTests
         Assert.Equal("1", GameStats.GetPotsDestroyed(0));
     }
 
+    // What the spawn points picked stays with the room: back in it, the pot left standing is
+    // there again and the broken one is not rolled anew
+    [Fact]
+    public void ARoomKeepsItsContainersButNotItsBrokenPots()
+    {
+        Play.StartRun();
+        Play.EnterRoomHolding("Pot", "Pot");
+        Pot[] pots = Object.FindObjectsOfType<Pot>().OrderBy(a_pot => a_pot.transform.position.x).ToArray();
+        Play.WalkTo(pots[1].transform.position.x + 2.0f);
+        Assert.True(Play.PressUntil(KeyCode.Y, () => pots[1] == null));
+        Play.GoThrough(Direction.DIRECTION_Back);
+        Assert.False(pots[0].gameObject.activeInHierarchy);
+        Play.GoThrough(Direction.DIRECTION_Forward);
+        Assert.Equal(new[] { pots[0] }, Object.FindObjectsOfType<Pot>());
+        Assert.True(pots[0].gameObject.activeInHierarchy);
+    }
+
     // J13: a room chest the spawn point set: the hero presses melee in it, it opens and gives
     // room loot
     [Fact]
