@@ -16,6 +16,10 @@ public static partial class Prefabs
     public const float AUTOMATON_X = 30.0f;
     // Where the Hermit comes out, at the right facing the room
     public const float HERMIT_X = 28.0f;
+    // Where Son of Grunty flies: at either side, high and along the floor
+    public const float SON_X = 28.0f;
+    public const float SON_HIGH = 22.0f;
+    public const float SON_LOW = 1.0f;
 
     static partial void RegisterBosses()
     {
@@ -27,6 +31,9 @@ public static partial class Prefabs
         Host.RegisterResource("Modules/BossRooms/Automaton", automaton);
         Host.RegisterResource(EnemyType.ENEMY_Snail.ResourcePath(), Snail().gameObject);
         Host.RegisterResource("Modules/BossRooms/Hermit", HermitRoom());
+        Host.RegisterResource("CustomSpells/DancingSlimeball", DancingSlimeball("DancingSlimeball"));
+        Host.RegisterResource(EnemyType.ENEMY_SonOfGrunty.ResourcePath(), SonOfGrunty().gameObject);
+        Host.RegisterResource("Modules/BossRooms/SonOfGrunty", SonOfGruntyRoom());
     }
 
     // A floor boss's room, entered from behind: its event with the fields every boss event reads
@@ -197,6 +204,56 @@ public static partial class Prefabs
         GameObject rocks = Child(room, "RockZone");
         Point(rocks, "Leftbound", new Vector3(-20.0f, ROOM_HEIGHT - 2.0f, 0.0f));
         Point(rocks, "Rightbound", new Vector3(HERMIT_X + 4.0f, ROOM_HEIGHT - 2.0f, 0.0f));
+        return room;
+    }
+
+    // A slimeball that hops about, hurting whom it touches
+    private static GameObject DancingSlimeball(string a_name)
+    {
+        GameObject ball = Thrown(a_name, typeof(DancingSlimeball));
+        ball.tag = "CleanUp";
+        Scenes.Blank(ball.transform.FindChild("Trigger").gameObject.AddComponent<DamageZone>());
+        return ball;
+    }
+
+    // Son of Grunty: Grunty's son riding a great fly from one side of the room to the other; he
+    // throws bombs and fire, the fly spits and lays eggs on bombing runs, and charges along the
+    // floor (its damage zone); its shield holds off blows but after a charge
+    private static SonOfGrunty SonOfGrunty()
+    {
+        SonOfGrunty son = Boss<SonOfGrunty>(EnemyType.ENEMY_SonOfGrunty, typeof(AI_SonOfGrunty), 2500, Spell(typeof(Spell_Bullet)));
+        // The fly carries itself
+        son.GetComponent<Movement>().m_gravity = 0.0f;
+        GameObject junior = Child(son.gameObject, "GruntyJunior", typeof(Grunt), typeof(Animation));
+        Child(junior, "Renderer", typeof(SkinnedMeshRenderer));
+        son.m_gruntyJuniorHand = Bone(junior.transform, "Hand", new Vector3(0.0f, 5.0f, 1.0f));
+        son.m_birthPoint = Bone(son, "BirthPoint", new Vector3(0.0f, -0.5f, 0.0f));
+        son.m_castPoint = Bone(son, "CastPoint", new Vector3(0.0f, 1.0f, 1.5f));
+        son.m_shield = Child(son.gameObject, "Shield", typeof(MeshRenderer));
+        TriggerBox(son.m_shield, "ShieldCollider", 0.0f, new Vector3(5.0f, 6.0f, 4.0f));
+        son.m_flyChargeDamageZone = TriggerBox(son.gameObject, "FlyChargeZone", 0.0f, new Vector3(4.0f, 4.0f, 4.0f), typeof(DamageZone)).GetComponent<DamageZone>();
+        son.m_hardModeParticle = Child(son.gameObject, "HardModeParticle", typeof(ParticleSystem));
+        son.m_hardModeParticle.SetActive(false);
+        son.m_hardModeSpell = Spell(typeof(Spell_SpawnBounce));
+        son.m_hardModeSpell.GetComponent<Spell_SpawnBounce>().SpawnObject = DancingSlimeball("SonOfGruntySlimeball");
+        // Guessed: a bomb and a fire to throw, and the egg the fly lays
+        son.m_throwProjectiles = new[] { Thrown("ThrownBomb", typeof(Barrel)), FirePrefab("ThrownFire", 5.0f) };
+        son.m_egg = Thrown("FlyEgg", typeof(Egg));
+        son.m_egg.tag = "SeasonalContainer";
+        son.m_egg.GetComponent<Egg>().m_hatchling = Resources.Load(EnemyType.ENEMY_SmallFly.ResourcePath()) as GameObject;
+        return son;
+    }
+
+    // Son of Grunty's room: where he flies high at either side and low along the floor, and two
+    // jump pads (level exits)
+    private static GameObject SonOfGruntyRoom()
+    {
+        GameObject room;
+        SonOfGruntyEvent fight = BossRoom<SonOfGruntyEvent>("SonOfGrunty", new Vector3(0.0f, SON_HIGH, 0.0f), out room);
+        fight.MovePositionLeft = Point(room, "MovePositionLeft", new Vector3(-SON_X, SON_HIGH, 0.0f));
+        fight.MovePositionRight = Point(room, "MovePositionRight", new Vector3(SON_X, SON_HIGH, 0.0f));
+        fight.MovePositionBottomLeft = Point(room, "MovePositionBottomLeft", new Vector3(-SON_X, SON_LOW, 0.0f));
+        fight.MovePositionBottomRight = Point(room, "MovePositionBottomRight", new Vector3(SON_X, SON_LOW, 0.0f));
         return room;
     }
 

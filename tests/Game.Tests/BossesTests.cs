@@ -45,4 +45,19 @@ public class BossesTests
         Assert.True(Play.FightUntil(() => room.RoomChangeAllowed()));
         Play.AssertBossRoomEnded(room, BossType.BOSS_Automaton, BossType.BOSS_AutomatonAlt);
     }
+
+    // J22: Son of Grunty flies from side to side throwing and spitting at the hero; his fly's
+    // shield holds off blows but when it drops after a charge along the floor, where the hero
+    // beats him
+    [Fact]
+    public void SonOfGruntyIsBeatenWhenHisShieldDrops()
+    {
+        Play.StartRun();
+        Module room = Play.EnterBossRoom("SonOfGrunty", 100000, 3000);
+        SonOfGrunty son = Object.FindObjectOfType<SonOfGrunty>();
+        Assert.True(Play.FightUntil(() => GameStats.GetNemesis(0) == EnemyType.ENEMY_SonOfGrunty.EnemyName()));
+        Assert.Equal(son.MaxHealth, son.CurrentHealth);
+        Assert.True(Play.FightUntil(() => room.RoomChangeAllowed()));
+        Play.AssertBossRoomEnded(room, BossType.BOSS_SonOfGrunty, BossType.BOSS_SonOfGruntyAlt);
+    }
 }
