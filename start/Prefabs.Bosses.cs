@@ -38,10 +38,12 @@ public static partial class Prefabs
 
     // A floor boss's room, entered from behind: its event with the fields every boss event reads
     // that it has: where the boss spawns, the barrier over the way in that drops, the jump pads
-    // (here level exits) shown when the boss dies, the boss chest and where it drops
-    public static T BossRoom<T>(string a_name, Vector3 a_bossPosition, out GameObject a_room) where T : RoomEvent
+    // (here level exits) shown when the boss dies, the boss chest and where it drops. An astral
+    // boss room is entered from the side a_entry names, and its pads lead on to the room ahead.
+    public static T BossRoom<T>(string a_name, Vector3 a_bossPosition, out GameObject a_room, string a_entry = "B") where T : RoomEvent
     {
-        a_room = Room("Room_" + a_name, "B", false);
+        bool astral = a_entry != "B";
+        a_room = Room("Room_" + a_name, a_entry, false);
         T fight = Event<T>(a_room, a_name);
         SetField(fight, "BossSpawnPosition", Point(a_room, "BossSpawnPosition", a_bossPosition).gameObject);
         // The barrier stands in the back door, behind the floor the fight is on
@@ -55,7 +57,7 @@ public static partial class Prefabs
         for (int i = 0; i < pads.Length; ++i)
         {
             GameObject pad = Child(a_room, pads[i]);
-            Exit(pad, Direction.DIRECTION_Special, i == 0 ? SPECIAL_EXIT_X : -SPECIAL_EXIT_X, ExitPoints.TransitionType.TRANSITION_Level);
+            Exit(pad, astral ? Direction.DIRECTION_Forward : Direction.DIRECTION_Special, i == 0 ? SPECIAL_EXIT_X : -SPECIAL_EXIT_X, astral ? ExitPoints.TransitionType.TRANSITION_Astral : ExitPoints.TransitionType.TRANSITION_Level);
             pad.SetActive(false);
             SetField(fight, pads[i], pad);
         }

@@ -56,11 +56,11 @@ public static partial class Prefabs
             Host.RegisterResource(rival.ResourcePath(), BossPlayerPrefab(rival));
         }
         Host.RegisterResource("Modules/BossRooms/Player", PlayerBossRoom());
-        // The astral floor's fixed rooms: start, four boss rooms and four respites, then the god
+        // The astral floor's fixed rooms: start, four respites, then the god (the boss rooms are the
+        // Astral area's)
         Host.RegisterResource("Modules/SpecialRooms/AstralPreset/Start", Room("Room_AstralStart", "R", false));
         for (int i = 1; i <= 4; ++i)
         {
-            Host.RegisterResource("Modules/SpecialRooms/AstralPreset/Boss" + i, Room("Room_AstralBoss" + i, i % 2 == 1 ? "LF" : "RF", false));
             Host.RegisterResource("Modules/SpecialRooms/AstralPreset/Respite" + i, RespiteRoom(i % 2 == 1 ? "LB" : "RB"));
         }
         Host.RegisterResource("Modules/SpecialRooms/AstralPreset/FinalBoss", FinalBossRoom());
@@ -68,8 +68,8 @@ public static partial class Prefabs
         Host.RegisterResource("Modules/CutsceneRooms/PlayerBossCutscene", PlayerBossCutsceneRoom());
     }
 
-    // A rival hero: its BossPlayer class (named after the path) with the AI, the dash damage zone,
-    // cast point, hand and hip bone the code looks up, a start weapon and the spells it casts
+    // A rival hero: its BossPlayer class with its own AI, the dash damage zone, cast point, hand
+    // and hip bone the code looks up, a start weapon, the spells it casts and the pieces it throws
     private static GameObject BossPlayerPrefab(EnemyType a_type)
     {
         string name = a_type.ResourcePath().Substring(a_type.ResourcePath().LastIndexOf('/') + 1);
@@ -81,9 +81,8 @@ public static partial class Prefabs
     // The rival's body on a_body; only a fighting one gets its AI
     private static void Rival(GameObject a_body, EnemyType a_type, bool a_fights)
     {
-        string name = a_type.ResourcePath().Substring(a_type.ResourcePath().LastIndexOf('/') + 1);
-        Type bossType = typeof(BossPlayer).Assembly.GetType(name);
-        foreach (Type component in new[] { typeof(CharacterController), bossType, typeof(Movement), typeof(Animation), a_fights ? typeof(AI_BossPlayer) : null })
+        Type bossType = RIVALS[a_type][0];
+        foreach (Type component in new[] { typeof(CharacterController), bossType, typeof(Movement), typeof(Animation), a_fights ? RIVALS[a_type][1] : null })
         {
             if (component != null)
             {
@@ -109,6 +108,7 @@ public static partial class Prefabs
         rival.m_startSpell = Spell(typeof(Spell_Bullet));
         rival.m_tiamatBreathPrefab = RivalBreath(Breath.BreathType.BREATH_Tiamat);
         rival.m_serketBreathPrefab = RivalBreath(Breath.BreathType.BREATH_Serket);
+        RivalPieces(rival);
         foreach (System.Reflection.FieldInfo field in bossType.GetFields())
         {
             if (field.FieldType == typeof(GameObject) && field.Name.EndsWith("SpellPrefab", StringComparison.Ordinal))
@@ -131,24 +131,16 @@ public static partial class Prefabs
     // points of the rivals' attacks, and the jump pad (the level exit) shown when it is over
     private static GameObject PlayerBossRoom()
     {
-        GameObject room = Room("Room_PlayerBoss", "B", false);
-        PlayerBossEvent fight = Event<PlayerBossEvent>(room, "PlayerBoss");
-        fight.FinishBarrier = Child(room, "FinishBarrier", typeof(BoxCollider));
-        fight.BossSpawnPosition = Child(room, "BossSpawnPosition");
-        fight.BossSpawnPosition.transform.localPosition = new Vector3(-20.0f, 2.0f, 0.0f);
-        fight.LootSpawnPoint = Child(room, "LootSpawnPoint");
-        fight.Loot = BossChest();
-        fight.DashTrailLeft = Child(room, "DashTrailLeft").transform;
-        fight.DashTrailLeft.localPosition = new Vector3(-ROOM_HALF_WIDTH + 4.0f, 0.0f, 0.0f);
-        fight.DashTrailRight = Child(room, "DashTrailRight").transform;
-        fight.DashTrailRight.localPosition = new Vector3(ROOM_HALF_WIDTH - 4.0f, 0.0f, 0.0f);
-        fight.ChulainnFireSpawns = Points(room, "ChulainnFireSpawn", 3);
-        fight.GilgameshLeftRockSpawns = Points(room, "GilgameshLeftRockSpawn", 3);
-        fight.GilgameshRightRockSpawns = Points(room, "GilgameshRightRockSpawn", 3);
-        fight.MidasRainSpawns = Points(room, "MidasRainSpawn", 3);
-        fight.JumpPad = Child(room, "JumpPad");
-        Exit(fight.JumpPad, Direction.DIRECTION_Special, SPECIAL_EXIT_X, ExitPoints.TransitionType.TRANSITION_Level);
-        fight.JumpPad.SetActive(false);
+        GameObject room;
+        PlayerBossEvent fight = BossRoom<PlayerBossEvent>("PlayerBoss", new Vector3(-20.0f, 2.0f, 0.0f), out room);
+        fight.DashTrailLeft = Point(room, "DashTrailLeft", new Vector3(-ROOM_HALF_WIDTH + 4.0f, 0.0f, 0.0f));
+        fight.DashTrailRight = Point(room, "DashTrailRight", new Vector3(ROOM_HALF_WIDTH - 4.0f, 0.0f, 0.0f));
+        // Chulainn's four fires over the floor, Gilgamesh's rocks out of each wall, Midas's ten
+        // golden rocks from the ceiling
+        fight.ChulainnFireSpawns = Row(room, "ChulainnFireSpawn", 4, 2.0f);
+        fight.GilgameshLeftRockSpawns = Column(room, "GilgameshLeftRockSpawn", -ROOM_HALF_WIDTH + 2.0f);
+        fight.GilgameshRightRockSpawns = Column(room, "GilgameshRightRockSpawn", ROOM_HALF_WIDTH - 2.0f);
+        fight.MidasRainSpawns = Row(room, "MidasRainSpawn", 10, ROOM_HEIGHT - 5.0f);
         return room;
     }
 
@@ -215,22 +207,23 @@ public static partial class Prefabs
         Child(boss, "Renderer2", typeof(SkinnedMeshRenderer));
         god.m_shield = Child(boss, "Shield", typeof(MeshRenderer));
         Child(Child(boss, "joints"), "Hips").transform.localPosition = new Vector3(0.0f, 2.0f, 0.0f);
-        god.m_weaponPrefab = FinalItem(typeof(BossFinalWeapon));
-        god.m_spellPrefab = FinalItem(typeof(BossFinalSpell));
-        god.m_aspectPrefab = FinalItem(typeof(BossFinalAspect));
+        god.m_weaponPrefab = FinalItem(typeof(BossFinalWeapon), typeof(AI_BossFinalWeapon));
+        god.m_spellPrefab = FinalItem(typeof(BossFinalSpell), typeof(AI_BossFinalSpell));
+        god.m_aspectPrefab = FinalItem(typeof(BossFinalAspect), typeof(AI_BossFinalAspect));
         return boss;
     }
 
-    // One of the god's flying items: its class and AI, an "Animator" child; renderers, damage
+    // One of the god's flying items: its class and its own AI, an "Animator" child; renderers, damage
     // zones and spells where its fields ask for them
-    private static GameObject FinalItem(Type a_itemType)
+    private static GameObject FinalItem(Type a_itemType, Type a_aiType)
     {
-        GameObject item = EnemyPrefab(a_itemType.Name, a_itemType, typeof(AI_BossFinalItem));
+        GameObject item = EnemyPrefab(a_itemType.Name, a_itemType, a_aiType);
         item.AddComponent<Animation>();
         Child(item, "Animator");
         BossFinalItem final = item.GetComponent<BossFinalItem>();
         final.m_eMaxHealth = 500;
         final.m_startSpell = Spell(typeof(Spell_Bullet));
+        GodItemPieces(final);
         foreach (System.Reflection.FieldInfo field in a_itemType.GetFields())
         {
             if (field.GetValue(final) != null)
@@ -260,6 +253,8 @@ public static partial class Prefabs
     {
         GameObject root = Prefab("BossChest", typeof(Rigidbody), typeof(BoxCollider));
         root.tag = "SeasonalContainer";
+        // Its body behind the line the characters walk, so that it lands without blocking them
+        root.GetComponent<BoxCollider>().center = new Vector3(0.0f, 0.0f, 2.0f);
         GameObject chest = Child(root, "Chest", typeof(BoxCollider), typeof(Animation), typeof(BossChest));
         chest.GetComponent<BoxCollider>().isTrigger = true;
         chest.GetComponent<BoxCollider>().size = new Vector3(3.0f, 3.0f, 3.0f);
@@ -368,10 +363,6 @@ public static partial class Prefabs
             case "BossRooms":
                 // A boss room is entered from behind; its level exit leads to the next floor
                 return Room("Room_Boss" + a_file, "B", false, ExitPoints.TransitionType.TRANSITION_Level);
-        }
-        if (a_folder.StartsWith("BossRooms/", StringComparison.Ordinal))
-        {
-            return Room("Room_Boss", "B", false, ExitPoints.TransitionType.TRANSITION_Level);
         }
         if (a_folder.StartsWith("SpecialRooms/", StringComparison.Ordinal))
         {

@@ -191,6 +191,7 @@ public class LevelTests
         BossGilgamesh rival = Object.FindObjectOfType<BossGilgamesh>();
         Assert.NotNull(rival);
         Assert.True(Play.ReadUntil(() => manager.State == GameManager.GameState.STATE_Active && manager.GUI.ActiveBossBar));
+        Assert.IsType<AI_BossGilgamesh>(rival.GetComponent<EnemyAI>());
         rival.TakeDamage(Play.Hero(), DamageType.DAMAGE_Melee, 1000000, 0, Vector3.zero, 0.0f);
         Assert.True(Play.Until(() => Object.FindObjectOfType<GilgameshBossCutscene>() != null, 600));
         Assert.Equal(0, PlayerPrefs.GetInt("GMSK"));
@@ -218,8 +219,10 @@ public class LevelTests
         Assert.Equal(new[] { BossType.BOSS_Memnon, BossType.BOSS_Gilgamesh, BossType.BOSS_Chulainn, BossType.BOSS_Ghat }.OrderBy(a_boss => a_boss), drawn.OrderBy(a_boss => a_boss));
     }
 
-    // J25: floor 9 is the astral layout; beating the god there as Theseus crowns him: the god
-    // becomes Theseus, the win is saved, and the next title wears his colour and locks him
+    // J25: floor 9 is the astral layout; the god's weapon, spell and blessing come at the hero,
+    // who breaks them and strikes the god while its shield is down, twice as it rises once; as
+    // Theseus this crowns him: the god becomes Theseus, the win is saved, and the next title
+    // wears his colour and locks him
     [Fact]
     public void DethroningTheGodAsTheseusCrownsHim()
     {
@@ -238,11 +241,9 @@ public class LevelTests
         Play.WalkToRoom(a_room => a_room.Type == Module.ModuleType.MODULE_AstralFinalBoss);
         BossFinal god = Object.FindObjectOfType<BossFinal>();
         Assert.True(Play.ReadUntil(() => manager.GUI.ActiveBossBar));
-        god.TakeDamage(Play.Hero(), DamageType.DAMAGE_Melee, 1000000, 0, Vector3.zero, 0.0f);
-        // The god rises once, to half its health
-        Assert.True(Play.Until(() => god.CurrentHealth >= god.MaxHealth / 2, 1200));
-        Play.Frames(5);
-        god.TakeDamage(Play.Hero(), DamageType.DAMAGE_Melee, 1000000, 0, Vector3.zero, 0.0f);
+        Play.StrongHero(400);
+        Assert.True(Play.HitByBoss());
+        Assert.True(Play.Fight(() => PlayerPrefs.GetInt("CGSK") == 24 ? null : (Object.FindObjectsOfType<BossFinalItem>().FirstOrDefault(a_item => a_item.CurrentHealth > 0) ?? (Character)god), 20000));
         Assert.Equal(24, PlayerPrefs.GetInt("CGSK"));
         Assert.Equal(1 << 2, PlayerPrefs.GetInt("DGWK") & (1 << 2));
         Assert.Equal(1, PlayerPrefs.GetInt("GDLK"));

@@ -106,11 +106,12 @@ public static partial class Play
     }
 
     // Goes through the room's exit in a direction as a player does: walks into a side exit, or
-    // walks to a depth exit and presses up or down there; then waits until the next room plays
+    // walks to a depth exit and presses up or down there (melee on an astral pad); then waits
+    // until the next room plays
     public static void GoThrough(Direction a_direction)
     {
         Module from = Level.CurrentModule;
-        ExitPoints exit = FloorExit(a_direction);
+        ExitPoints exit = Level.CurrentModule.GeometryInstance.GetComponentsInChildren<ExitPoints>().FirstOrDefault(a_exit => a_exit.m_controlDirection == a_direction && a_exit.m_transitionType == ExitPoints.TransitionType.TRANSITION_Astral) ?? FloorExit(a_direction);
         if (a_direction == Direction.DIRECTION_Left || a_direction == Direction.DIRECTION_Right)
         {
             WalkOnto(exit, () => Level.CurrentModule != from);
@@ -119,9 +120,10 @@ public static partial class Play
         {
             WalkOnto(exit, () => Mathf.Abs(Hero().transform.position.x - exit.collider.bounds.center.x) < 1.5f);
             Frames(10);
+            bool astral = exit.m_transitionType == ExitPoints.TransitionType.TRANSITION_Astral;
             KeyCode key = a_direction == Direction.DIRECTION_Forward ? KeyCode.UpArrow : KeyCode.DownArrow;
-            Host.SetKey(key, true);
-            bool left = Until(() => Level.CurrentModule != from, 60);
+            Host.SetKey(key, !astral);
+            bool left = (!astral || PressUntil(KeyCode.Y, () => Hero().StateMachine.CurrentState == CharacterStateMachine.CharacterState.STATE_RoomTransition)) && Until(() => Level.CurrentModule != from, 120);
             Host.SetKey(key, false);
             Assert.True(left, "the exit " + a_direction + " did not take the hero out of the room");
         }

@@ -12,4 +12,11 @@ public class BossStalker : Stalker
         base.Start();
         m_isBoss = true;
     }
+
+    // The stalker shows off no entrance: the boss bar's intro hands the fight over at once
+    public override void CinematicDoneMessage(System.Action a_callbackFunction)
+    {
+        base.CinematicDoneMessage(a_callbackFunction);
+        a_callbackFunction();
+    }
 }
