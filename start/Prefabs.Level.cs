@@ -384,9 +384,9 @@ public static partial class Prefabs
     public static GameObject Room(string a_name, string a_exits, bool a_enemies, ExitPoints.TransitionType? a_special = null)
     {
         GameObject room = Prefab(a_name, typeof(ModuleInfo));
-        Solid(room, "Floor", new Vector3(0.0f, -1.0f, 0.0f), new Vector3(ROOM_HALF_WIDTH * 2.0f + 4.0f, 2.0f, 20.0f));
-        Solid(room, "LeftWall", new Vector3(-ROOM_HALF_WIDTH - 1.0f, ROOM_HEIGHT / 2.0f, 0.0f), new Vector3(2.0f, ROOM_HEIGHT, 20.0f));
-        Solid(room, "RightWall", new Vector3(ROOM_HALF_WIDTH + 1.0f, ROOM_HEIGHT / 2.0f, 0.0f), new Vector3(2.0f, ROOM_HEIGHT, 20.0f));
+        Solid(room, "FlatLarge", new Vector3(0.0f, -1.0f, 0.0f), new Vector3(ROOM_HALF_WIDTH * 2.0f + 4.0f, 2.0f, 20.0f));
+        Solid(room, "PillarXLarge", new Vector3(-ROOM_HALF_WIDTH - 1.0f, ROOM_HEIGHT / 2.0f, 0.0f), new Vector3(2.0f, ROOM_HEIGHT, 20.0f));
+        Solid(room, "PillarXLarge", new Vector3(ROOM_HALF_WIDTH + 1.0f, ROOM_HEIGHT / 2.0f, 0.0f), new Vector3(2.0f, ROOM_HEIGHT, 20.0f));
         Boundary(room, "LeftCameraBoundary", new Vector3(-ROOM_HALF_WIDTH, 0.0f, 0.0f));
         Boundary(room, "RightCameraBoundary", new Vector3(ROOM_HALF_WIDTH, 0.0f, 0.0f));
         Boundary(room, "TopCameraBoundary", new Vector3(0.0f, ROOM_HEIGHT, 0.0f));
@@ -407,11 +407,12 @@ public static partial class Prefabs
         }
         if (a_enemies)
         {
-            foreach (float x in ENEMY_SPAWN_X)
+            for (int i = 0; i < ENEMY_SPAWN_X.Length; ++i)
             {
-                EnemySpawnPoint(room, new Vector3(x, 2.0f, 0.0f), ArchetypeSpawner.Archetype.Grunt);
+                EnemySpawnPoint(room, new Vector3(ENEMY_SPAWN_X[i], 2.0f, 0.0f), ENEMY_MIXES[i]);
             }
         }
+        Waypoints(room, ROOM_HALF_WIDTH, WAYPOINT_Y);
         return room;
     }
 
@@ -427,6 +428,9 @@ public static partial class Prefabs
     private static void Solid(GameObject a_room, string a_name, Vector3 a_center, Vector3 a_size)
     {
         GameObject solid = Child(a_room, a_name, typeof(BoxCollider));
+        // The room's ground and walls (named as the seasonal level pieces), which the AIs and
+        // launched bodies know by this tag
+        solid.tag = "Seasonal";
         solid.transform.localPosition = a_center;
         solid.GetComponent<BoxCollider>().size = a_size;
     }
@@ -473,9 +477,13 @@ public static partial class Prefabs
 
     // An enemy: its class and AI with the CharacterController and Movement they drive, the
     // "Renderer" child whose material the code reads, on the Enemies layer, tagged Enemy.
-    public static GameObject EnemyPrefab(string a_name, Type a_enemyType, Type a_aiType)
+    public static GameObject EnemyPrefab(string a_name, Type a_enemyType, Type a_aiType, Type a_movementType = null)
     {
-        GameObject enemy = Prefab(a_name, typeof(CharacterController), a_enemyType, typeof(Movement), a_aiType);
+        GameObject enemy = Prefab(a_name, typeof(CharacterController), a_enemyType, a_movementType ?? typeof(Movement));
+        if (a_aiType != null)
+        {
+            Scenes.Blank(enemy.AddComponent(a_aiType));
+        }
         enemy.tag = "Enemy";
         enemy.layer = 11;
         CharacterController controller = enemy.GetComponent<CharacterController>();

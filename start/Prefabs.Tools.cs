@@ -9,13 +9,13 @@ public static partial class Prefabs
     private static GameObject[] s_battleRoomHeroes;
     private static GameObject[] s_battleRoomEnemies;
     private static GameObject[] s_battleRoomPickups;
+    private static readonly string[] BATTLE_ROOM_ENEMIES = { "Grunt", "ShieldGrunt", "FlySmall", "Fly", "FireFly", "LoveBug", "SpitFly", "MamaFly", "GruntMage", "Worm", "SpitWorm", "SuicideGrunt", "SuicideGruntFast", "BurningSuicideGrunt", "MegaSuicideGrunt", "Alchemist", "IceAlchemist", "LightningAlchemist", "Stalker", "Brute", "DemonPot", "TestDummy" };
 
     static partial void RegisterTools()
     {
         s_battleRoomHeroes = Array.ConvertAll(Scenes.HEROES, Hero);
-        GameObject dummy = EnemyPrefab("TestDummy", typeof(TestDummy), typeof(DummyAI));
-        dummy.GetComponent<TestDummy>().m_eMaxHealth = 1000;
-        s_battleRoomEnemies = new GameObject[] { Grunt(), dummy };
+        // The Grunt first, then every other enemy of the Enemies area and the dummy
+        s_battleRoomEnemies = Array.ConvertAll(BATTLE_ROOM_ENEMIES, a_name => Resources.Load("Characters/Enemies/" + a_name) as GameObject);
         s_battleRoomPickups = new GameObject[] { Resources.Load("Loot/Health") as GameObject, Resources.Load("Loot/Influence") as GameObject };
     }
 
@@ -28,8 +28,9 @@ public static partial class Prefabs
         room.transform.FindChild("LeftBoundary").localPosition = new Vector3(-ROOM_HALF_WIDTH, 0.0f, 0.0f);
         room.transform.FindChild("RightBoundary").localPosition = new Vector3(ROOM_HALF_WIDTH, 0.0f, 0.0f);
         room.transform.FindChild("TopBoundary").localPosition = new Vector3(0.0f, ROOM_HEIGHT, 0.0f);
-        Solid(room, "Floor", new Vector3(0.0f, -1.0f, 0.0f), new Vector3(ROOM_HALF_WIDTH * 2.0f, 2.0f, 20.0f));
+        Solid(room, "FlatLarge", new Vector3(0.0f, -1.0f, 0.0f), new Vector3(ROOM_HALF_WIDTH * 2.0f, 2.0f, 20.0f));
         EnemySpawnPoint(room, new Vector3(20.0f, 1.0f, 0.0f), ArchetypeSpawner.Archetype.Grunt);
+        Waypoints(room, ROOM_HALF_WIDTH, WAYPOINT_Y);
         a_gui.m_playerSpawnPoint = Spawn(room, "PlayerSpawn", -10.0f);
         a_gui.m_enemySpawnPoint = Spawn(room, "EnemySpawn", 10.0f);
         a_gui.m_pickupSpawnPoint = Spawn(room, "PickupSpawn", -5.0f);

@@ -96,7 +96,7 @@ public class LevelTests
         Assert.Same(shop, level.CurrentModule);
     }
 
-    // J11: a room's grunts come at the hero and keep the exits shut; when the last dies the exits
+    // J11: a room's enemies move and keep the exits shut; when the last dies the exits
     // open and the minimap shows the floor again
     [Fact]
     public void ClearingARoomOpensItsExits()
@@ -105,14 +105,14 @@ public class LevelTests
         LevelManager level = manager.Level;
         Play.GoThrough(Direction.DIRECTION_Forward);
         Module room = level.CurrentModule;
-        Assert.Equal(Prefabs.ENEMY_SPAWN_X.Length, room.EnemyCount);
+        Assert.Equal(room.EnemyList.Count, room.EnemyCount);
         Assert.False(room.RoomChangeAllowed());
         Assert.Equal(MinimapManager.MinimapState.STATE_RoomMap, SettingsManager.MinimapState);
         Enemy[] grunts = room.EnemyList.Select(a_enemy => a_enemy.GetComponent<Enemy>()).ToArray();
         Player hero = Play.Hero();
-        float before = grunts.Min(a_grunt => Mathf.Abs(a_grunt.transform.position.x - hero.transform.position.x));
+        Vector3[] before = grunts.Select(a_grunt => a_grunt.transform.position).ToArray();
         Play.Frames(60);
-        Assert.True(grunts.Min(a_grunt => Mathf.Abs(a_grunt.transform.position.x - hero.transform.position.x)) < before);
+        Assert.True(grunts.Where((a_grunt, i) => a_grunt.transform.position != before[i]).Any());
         for (int i = 0; i < grunts.Length; ++i)
         {
             Assert.False(room.RoomChangeAllowed());
@@ -238,6 +238,9 @@ public class LevelTests
         Module[] rooms = level.Modules.Cast<Module>().ToArray();
         Assert.Equal(4, rooms.Count(a_room => a_room.Type == Module.ModuleType.MODULE_AstralLeftBoss || a_room.Type == Module.ModuleType.MODULE_AstralRightBoss));
         Assert.Equal(15, rooms.Count(a_room => a_room.Type == Module.ModuleType.MODULE_AstralLeftRight));
+        // Enough health to walk past what the cleared rooms leave behind (bombs, poison, spit)
+        Play.Hero().MaxHealth = 100000;
+        Play.Hero().CurrentHealth = 100000;
         Play.WalkToRoom(a_room => a_room.Type == Module.ModuleType.MODULE_AstralFinalBoss);
         BossFinal god = Object.FindObjectOfType<BossFinal>();
         Assert.True(Play.ReadUntil(() => manager.GUI.ActiveBossBar));

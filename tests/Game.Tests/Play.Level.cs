@@ -80,17 +80,21 @@ public static partial class Play
         return UnityEngine.Object.FindObjectsOfType<AudioSource>().Any(a_source => a_source.clip == clip);
     }
 
-    // Kills every hostile left in the room with a blow from the first hero
+    // Kills every hostile left in the room with a blow from the first hero, again while more
+    // come (split or hatched)
     public static void ClearRoom()
     {
-        foreach (GameObject enemy in Level.CurrentModule.EnemyList.ToList())
+        for (int i = 0; i < 5 && Level.CurrentModule.EnemyCount > 0; ++i)
         {
-            if (enemy != null && enemy.GetComponent<Enemy>() != null)
+            foreach (GameObject enemy in Level.CurrentModule.EnemyList.ToList())
             {
-                enemy.GetComponent<Enemy>().TakeDamage(Hero(), DamageType.DAMAGE_Melee, 1000000, 0, Vector3.zero, 0.0f);
+                if (enemy != null && enemy.GetComponent<Enemy>() != null)
+                {
+                    enemy.GetComponent<Enemy>().TakeDamage(Hero(), DamageType.DAMAGE_Melee, 1000000, 0, Vector3.zero, 0.0f);
+                }
             }
+            Frames(20);
         }
-        Frames(20);
     }
 
     // Walks the first hero toward the exit with the arrow keys until a_arrived
