@@ -113,10 +113,11 @@ public class LevelTests
         Vector3[] before = grunts.Select(a_grunt => a_grunt.transform.position).ToArray();
         Play.Frames(60);
         Assert.True(grunts.Where((a_grunt, i) => a_grunt.transform.position != before[i]).Any());
-        for (int i = 0; i < grunts.Length; ++i)
+        // One at a time, as long as any is left (a love bug splits off a fly when hit)
+        for (int i = 0; i < 10 && room.EnemyCount > 0; ++i)
         {
             Assert.False(room.RoomChangeAllowed());
-            grunts[i].TakeDamage(hero, DamageType.DAMAGE_Melee, 100000, 0, Vector3.zero, 0.0f);
+            room.EnemyList.Select(a_enemy => a_enemy == null ? null : a_enemy.GetComponent<Enemy>()).First(a_enemy => a_enemy != null && a_enemy.CurrentHealth > 0).TakeDamage(hero, DamageType.DAMAGE_Melee, 100000, 0, Vector3.zero, 0.0f);
             Play.Frames(15);
         }
         Assert.True(room.RoomChangeAllowed());
