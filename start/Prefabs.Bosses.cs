@@ -20,6 +20,13 @@ public static partial class Prefabs
     public const float SON_X = 28.0f;
     public const float SON_HIGH = 22.0f;
     public const float SON_LOW = 1.0f;
+    // How many pieces follow the Burrower's head
+    public const int DRAGON_BODY = 4;
+    // Where the two Sisters come in, one at either side, high up
+    public const float SISTERS_X = 20.0f;
+    public const float SISTERS_Y = 20.0f;
+    // Where the Master Alchemist stands and brews, at the right
+    public const float ALCHEMIST_X = 28.0f;
 
     static partial void RegisterBosses()
     {
@@ -34,6 +41,14 @@ public static partial class Prefabs
         Host.RegisterResource("CustomSpells/DancingSlimeball", DancingSlimeball("DancingSlimeball"));
         Host.RegisterResource(EnemyType.ENEMY_SonOfGrunty.ResourcePath(), SonOfGrunty().gameObject);
         Host.RegisterResource("Modules/BossRooms/SonOfGrunty", SonOfGruntyRoom());
+        Host.RegisterResource(EnemyType.ENEMY_Dragon.ResourcePath(), DragonPiece(DRAGON_BODY, true));
+        Host.RegisterResource("Modules/BossRooms/Burrower", BurrowerRoom());
+        GameObject sisters;
+        SistersBossEvent flies = BossRoom<SistersBossEvent>("Sisters", new Vector3(-SISTERS_X, SISTERS_Y, 0.0f), out sisters);
+        flies.BossSpawnPosition2 = Point(sisters, "BossSpawnPosition2", new Vector3(SISTERS_X, SISTERS_Y, 0.0f)).gameObject;
+        Host.RegisterResource("Modules/BossRooms/Sisters", sisters);
+        Host.RegisterResource(EnemyType.ENEMY_BossAlchemist.ResourcePath(), BossAlchemist().gameObject);
+        Host.RegisterResource("Modules/BossRooms/Alchemist", AlchemistRoom());
     }
 
     // A floor boss's room, entered from behind: its event with the fields every boss event reads
@@ -69,13 +84,25 @@ public static partial class Prefabs
     private static T Boss<T>(EnemyType a_type, Type a_aiType, int a_health, GameObject a_startSpell) where T : Enemy
     {
         string path = a_type.ResourcePath();
-        GameObject body = EnemyPrefab(path.Substring(path.LastIndexOf('/') + 1), typeof(T), a_aiType);
-        body.AddComponent<Animation>();
+        GameObject body = EnemyPrefab(path.Substring(path.LastIndexOf('/') + 1), typeof(T), a_aiType ?? typeof(Animation));
+        if (a_aiType != null)
+        {
+            body.AddComponent<Animation>();
+        }
         T boss = body.GetComponent<T>();
         boss.m_type = a_type;
         SetField(boss, "m_eMaxHealth", a_health);
         boss.m_startSpell = a_startSpell;
         return boss;
+    }
+
+    // The clips of a body's animation that take time, in pairs of name and seconds (guessed)
+    private static void Clips(Component a_body, params object[] a_clips)
+    {
+        for (int i = 0; i < a_clips.Length; i += 2)
+        {
+            a_body.GetComponent<Animation>().AddClip(Host.Clip((float)a_clips[i + 1]), (string)a_clips[i]);
+        }
     }
 
     // A point a_parent carries (a bone, a muzzle), at a_position in its own space
@@ -257,6 +284,170 @@ public static partial class Prefabs
         fight.MovePositionBottomLeft = Point(room, "MovePositionBottomLeft", new Vector3(-SON_X, SON_LOW, 0.0f));
         fight.MovePositionBottomRight = Point(room, "MovePositionBottomRight", new Vector3(SON_X, SON_LOW, 0.0f));
         return room;
+    }
+
+    // The Burrower, a piece of it and the pieces behind it (a_behind of them), the last its tail:
+    // each burrows along the paths of its room (iTween) after the one before, hurting whom it
+    // touches (its damage zone); launched foes hurt it, nothing else; the head carries grunts
+    // (at its grab points) into the room and has the AI
+    private static GameObject DragonPiece(int a_behind, bool a_head)
+    {
+        DragonPiece piece = Boss<DragonPiece>(EnemyType.ENEMY_Dragon, a_head ? typeof(AI_Dragon) : null, a_head ? 6000 : 400, null);
+        piece.name = a_head ? "DragonHead" : "DragonBody" + a_behind;
+        // Guessed: its bulk, pace along the paths, the gap between pieces and the hurt it deals
+        CharacterController controller = piece.GetComponent<CharacterController>();
+        controller.radius = 1.5f;
+        controller.height = 3.0f;
+        controller.center = Vector3.zero;
+        piece.GetComponent<Movement>().m_gravity = 0.0f;
+        piece.GetComponent<Movement>().m_moveSpeed = 25.0f;
+        piece.gameObject.AddComponent<Rigidbody>().isKinematic = true;
+        piece.m_initialOffset = 4.0f;
+        piece.m_damage = 50;
+        piece.m_damageType = DamageType.DAMAGE_Impact;
+        piece.m_damageZone = TriggerBox(piece.gameObject, "DamageZone", 0.0f, new Vector3(3.5f, 3.5f, 3.5f), typeof(DamageZone));
+        piece.m_damageZone.transform.localPosition = new Vector3(0.0f, -1.75f, 0.0f);
+        piece.m_gruntGrabPoints = new Transform[a_head ? 2 : 0];
+        for (int i = 0; i < piece.m_gruntGrabPoints.Length; ++i)
+        {
+            piece.m_gruntGrabPoints[i] = Bone(piece, "GruntGrabPoint" + i, new Vector3(0.0f, 2.0f, 2.0f * i - 1.0f));
+        }
+        piece.m_nextDragonPiecePrefab = a_behind > 0 ? DragonPiece(a_behind - 1, false) : null;
+        return piece.gameObject;
+    }
+
+    // The Burrower's paths through its room (nodes in the room's space; it enters at the first):
+    // a rush through the middle, one along the floor, leaps in and out of the floor
+    private static readonly System.Collections.Generic.Dictionary<string, Vector3[]> DRAGON_PATHS = new System.Collections.Generic.Dictionary<string, Vector3[]>
+    {
+        { "MidRush", new[] { new Vector3(-48.0f, 14.0f, 0.0f), new Vector3(-20.0f, 17.0f, 0.0f), new Vector3(0.0f, 18.0f, 0.0f), new Vector3(20.0f, 17.0f, 0.0f), new Vector3(48.0f, 14.0f, 0.0f) } },
+        { "GroundRush", new[] { new Vector3(-48.0f, -8.0f, 0.0f), new Vector3(-30.0f, 1.5f, 0.0f), new Vector3(0.0f, 2.0f, 0.0f), new Vector3(30.0f, 1.5f, 0.0f), new Vector3(48.0f, -8.0f, 0.0f) } },
+        { "Shark", new[] { new Vector3(-44.0f, -8.0f, 0.0f), new Vector3(-28.0f, 10.0f, 0.0f), new Vector3(-12.0f, -8.0f, 0.0f), new Vector3(0.0f, 10.0f, 0.0f), new Vector3(12.0f, -8.0f, 0.0f), new Vector3(28.0f, 10.0f, 0.0f), new Vector3(44.0f, -8.0f, 0.0f) } },
+    };
+
+    // The Burrower's room: its paths and where each comes out (forward and reversed), the walls,
+    // floor and roof it burrows through (their dust and rumble), and the tunnels beyond the walls
+    private static GameObject BurrowerRoom()
+    {
+        GameObject room;
+        DragonBossEvent fight = BossRoom<DragonBossEvent>("Burrower", new Vector3(-48.0f, 14.0f, 0.0f), out room);
+        System.Collections.Generic.List<Transform> warnings = new System.Collections.Generic.List<Transform>();
+        foreach (System.Collections.Generic.KeyValuePair<string, Vector3[]> path in DRAGON_PATHS)
+        {
+            iTweenPath tween = Child(room, path.Key + "Path", typeof(iTweenPath)).GetComponent<iTweenPath>();
+            tween.pathName = path.Key;
+            tween.nodes.AddRange(path.Value);
+            warnings.Add(Point(room, path.Key, Surface(path.Value[0], path.Value[1])));
+            warnings.Add(Point(room, path.Key + "Reversed", Surface(path.Value[path.Value.Length - 1], path.Value[path.Value.Length - 2])));
+        }
+        fight.m_pathWarningPositions = warnings.ToArray();
+        foreach (DragonRumbleTrigger.RumbleSide side in Enum.GetValues(typeof(DragonRumbleTrigger.RumbleSide)))
+        {
+            bool wall = side == DragonRumbleTrigger.RumbleSide.Leftwall || side == DragonRumbleTrigger.RumbleSide.Rightwall;
+            float x = side == DragonRumbleTrigger.RumbleSide.Leftwall ? -ROOM_HALF_WIDTH - 2.0f : side == DragonRumbleTrigger.RumbleSide.Rightwall ? ROOM_HALF_WIDTH + 2.0f : 0.0f;
+            GameObject crust = TriggerBox(room, side.ToString(), x, wall ? new Vector3(4.0f, ROOM_HEIGHT, 20.0f) : new Vector3(ROOM_HALF_WIDTH * 2.0f, 4.0f, 20.0f), typeof(DragonParticleTrigger), typeof(DragonRumbleTrigger));
+            crust.transform.localPosition += side == DragonRumbleTrigger.RumbleSide.Floor ? Vector3.down * 4.0f : side == DragonRumbleTrigger.RumbleSide.Ceiling ? Vector3.up * ROOM_HEIGHT : Vector3.zero;
+            crust.GetComponent<DragonParticleTrigger>().m_rumbleSide = side;
+            crust.GetComponent<DragonRumbleTrigger>().m_Direction = side;
+        }
+        fight.Extensions = new[] { Child(room, "Tunnels", typeof(MeshRenderer)) };
+        return room;
+    }
+
+    // Where a path from a_outside to a_inside breaks through the room's floor or walls
+    private static Vector3 Surface(Vector3 a_outside, Vector3 a_inside)
+    {
+        float t = a_outside.y < 0.0f ? -a_outside.y / (a_inside.y - a_outside.y) : (Mathf.Abs(a_outside.x) - ROOM_HALF_WIDTH) / Mathf.Abs(a_inside.x - a_outside.x);
+        return Vector3.Lerp(a_outside, a_inside, t);
+    }
+
+    // The Master Alchemist: brews at his cauldron behind his shield, throws fire pots (his spell:
+    // bolts that leave fire pillars), ice pots (the floor's spikes rise), poison pots (rain over
+    // a stretch of the room), rushes about as lightning, and hides while his lab assistants fight
+    private static BossAlchemist BossAlchemist()
+    {
+        GameObject pillar = Prefab("FirePillar", typeof(BoxCollider), typeof(FirePillar));
+        pillar.GetComponent<BoxCollider>().isTrigger = true;
+        pillar.GetComponent<BoxCollider>().size = new Vector3(3.0f, 3.0f, 1.0f);
+        GameObject spell = Spell(typeof(Spell_Spawner));
+        spell.GetComponent<Spell_Spawner>().SpawnObject = pillar;
+        BossAlchemist alchemist = Boss<BossAlchemist>(EnemyType.ENEMY_BossAlchemist, typeof(AI_BossAlchemist), 3000, spell);
+        // Guessed: his pace, throws and blows
+        alchemist.m_eMeleePower = 50;
+        alchemist.m_eKnockbackTime = 0.5f;
+        alchemist.m_eDashTime = 0.3f;
+        alchemist.m_throwSpeed = 30.0f;
+        alchemist.m_throwOrigin = Bone(alchemist, "ThrowOrigin", new Vector3(0.0f, 4.0f, 1.0f));
+        // He laughs (open to blows) and winds up his throws and drinks for a while
+        Clips(alchemist, "Laugh", 2.0f, "psychicThrowWindup", 0.6f, "psychicThrowAndToIdle", 0.6f, "Drink", 1.5f, "hide", 0.5f);
+        alchemist.m_shield = Child(alchemist.gameObject, "Shield", typeof(SphereCollider), typeof(MeshRenderer));
+        alchemist.m_shield.GetComponent<SphereCollider>().radius = 3.0f;
+        alchemist.m_drinkPot = Child(alchemist.gameObject, "DrinkPot", typeof(MeshRenderer));
+        alchemist.m_LightningField = Child(alchemist.gameObject, "LightningField", typeof(SphereCollider), typeof(DamageZone));
+        alchemist.m_LightningField.GetComponent<SphereCollider>().isTrigger = true;
+        alchemist.m_LightningField.GetComponent<SphereCollider>().radius = 3.0f;
+        alchemist.m_LightningField.SetActive(false);
+        alchemist.m_launchCollider = TriggerBox(alchemist.gameObject, "ChildCollider", 0.0f, new Vector3(2.0f, 4.0f, 2.0f), typeof(EnemyLaunchCollider));
+        TriggerBox(alchemist.gameObject, "Head", 0.0f, new Vector3(2.0f, 2.0f, 2.0f), typeof(EnemyHead)).transform.localPosition = new Vector3(0.0f, 3.5f, 0.0f);
+        string[] doodads = { "m_doodad1", "m_doodad2", "m_doodad3", "m_doodad4" };
+        foreach (string doodad in doodads)
+        {
+            SetField(alchemist, doodad, Child(alchemist.gameObject, doodad.Substring(2), typeof(MeshRenderer)));
+        }
+        // The pot he brews: it breaks where it lands; its first child (and that one's) the glow
+        alchemist.m_potPrefab = Thrown("AlchemistPot", typeof(Pot), typeof(Animation));
+        Child(alchemist.m_potPrefab.transform.GetChild(0).gameObject, "Glow");
+        return alchemist;
+    }
+
+    // The Master Alchemist's room: where he stands and brews (his cauldron and spoon, hidden
+    // till he comes), where his pots appear, his lightning's two paths, the ice spikes along the
+    // floor, five stretches of poison rain and the spots his lab assistants come from
+    private static GameObject AlchemistRoom()
+    {
+        GameObject room;
+        AlchBossEvent fight = BossRoom<AlchBossEvent>("Alchemist", Vector3.zero, out room);
+        fight.NeutralPosition = Point(room, "NeutralPosition", new Vector3(ALCHEMIST_X, 0.0f, 0.0f));
+        fight.Cauldron = Child(room, "Cauldron", typeof(MeshRenderer), typeof(Animation));
+        fight.Cauldron.transform.localPosition = new Vector3(ALCHEMIST_X + 4.0f, 0.0f, 2.0f);
+        fight.Cauldron.SetActive(false);
+        fight.CauldronSpoon = Child(fight.Cauldron, "CauldronSpoon", typeof(MeshRenderer));
+        fight.PotSpawnPoint = Point(room, "PotSpawnPoint", new Vector3(ALCHEMIST_X + 4.0f, 8.0f, 0.0f)).gameObject;
+        fight.LightningPath = Child(room, "LightningPath");
+        Vector3[][] lightning = { new[] { new Vector3(ALCHEMIST_X, 2.0f, 0.0f), new Vector3(10.0f, 12.0f, 0.0f), new Vector3(-10.0f, 2.0f, 0.0f), new Vector3(-30.0f, 12.0f, 0.0f), new Vector3(ALCHEMIST_X, 2.0f, 0.0f) }, new[] { new Vector3(ALCHEMIST_X, 2.0f, 0.0f), new Vector3(0.0f, 20.0f, 0.0f), new Vector3(-30.0f, 2.0f, 0.0f), new Vector3(0.0f, 2.0f, 0.0f), new Vector3(ALCHEMIST_X, 2.0f, 0.0f) } };
+        string[] names = { "LightningRush", "LightningCircle" };
+        for (int i = 0; i < names.Length; ++i)
+        {
+            iTweenPath path = Child(fight.LightningPath, names[i], typeof(iTweenPath)).GetComponent<iTweenPath>();
+            path.pathName = names[i];
+            path.nodes.AddRange(lightning[i]);
+        }
+        fight.SpikesObject = IceSpikes(room);
+        fight.PoisonRainZones = new GameObject[5];
+        fight.PoisonRainParticles = new GameObject[5];
+        for (int i = 0; i < fight.PoisonRainZones.Length; ++i)
+        {
+            float x = -ROOM_HALF_WIDTH + 8.0f + 16.0f * i;
+            GameObject zone = TriggerBox(room, "PoisonRainZone" + i, x, new Vector3(16.0f, ROOM_HEIGHT, 4.0f), typeof(PoisonRain));
+            // Guessed: how fast the rain falls and how long it stays
+            zone.GetComponent<PoisonRain>().RainSpeed = 2.0f;
+            zone.GetComponent<PoisonRain>().RainPersistance = 3.0f;
+            fight.PoisonRainZones[i] = zone;
+            fight.PoisonRainParticles[i] = Point(room, "PoisonRainParticle" + i, new Vector3(x, ROOM_HEIGHT, 0.0f)).gameObject;
+            fight.PoisonRainParticles[i].AddComponent<ParticleSystem>();
+        }
+        fight.LabAssistantSpawns = Array.ConvertAll(Points(room, "LabAssistantSpawn", 3), a_point => a_point.gameObject);
+        return room;
+    }
+
+    // Ice spikes along the floor of a room: the spikes' art and the hurt boxes that rise with it
+    private static GameObject IceSpikes(GameObject a_room)
+    {
+        IceSpikes spikes = Child(a_room, "IceSpikes", typeof(IceSpikes)).GetComponent<IceSpikes>();
+        spikes.spikeArt = new[] { Child(spikes.gameObject, "SpikeArt", typeof(MeshRenderer)) };
+        spikes.hurtboxes = new[] { TriggerBox(spikes.gameObject, "SpikeHurtbox", 0.0f, new Vector3(ROOM_HALF_WIDTH * 2.0f, 1.5f, 4.0f), typeof(Spikes)) };
+        spikes.hurtboxes[0].GetComponent<Spikes>().isGroundSpike = true;
+        return spikes.gameObject;
     }
 
     // Sets a public field by name, when the object's class has it

@@ -7,15 +7,17 @@ namespace UnityEngine
     public enum QueueMode { CompleteOthers, PlayNow }
     public enum WrapMode { Default, Once, Loop, PingPong, ClampForever }
 
-    // Animation data: blank, so it lasts no time; a name and a wrap mode.
+    // Animation data: blank, so it lasts no time unless the host gave it a length; a name and a wrap mode.
     public partial class AnimationClip : Object
     {
-        public float length { get { return 0f; } }
+        [SerializeField] internal float m_length;
+
+        public float length { get { return m_length; } }
         public WrapMode wrapMode { get; set; }
     }
 
     // Moves nothing; keeps which states play on the game clock. A state is made on demand for any name
-    // (with length 0: the animation holds no clips). A state that does not loop plays
+    // (with length 0 unless the animation holds a clip of that name). A state that does not loop plays
     // through the frame it started in and until its length (at its speed) has passed, then stops.
     public partial class Animation : Behaviour
     {
@@ -45,9 +47,20 @@ namespace UnityEngine
             }
         }
 
+        // The clips the prefab holds (blank, with the lengths the host gave them)
+        [SerializeField] private List<AnimationClip> m_clips = new List<AnimationClip>();
+
         public AnimationClip GetClip(string a_name)
         {
-            return null;
+            return m_clips.Find(a_clip => a_clip.name == a_name);
+        }
+
+        public void AddClip(AnimationClip a_clip, string a_newName)
+        {
+            AnimationClip _clip = new AnimationClip();
+            _clip.name = a_newName;
+            _clip.m_length = a_clip.m_length;
+            m_clips.Add(_clip);
         }
 
         public bool IsPlaying(string a_name)

@@ -11,6 +11,14 @@ namespace UnityEngine
         private static string s_persistentDataPath;
 
         public static Action<string> LogSink = Console.WriteLine;
+
+        // A blank animation clip that lasts a_length seconds (what a prefab's clip would)
+        public static AnimationClip Clip(float a_length)
+        {
+            AnimationClip _clip = new AnimationClip();
+            _clip.m_length = a_length;
+            return _clip;
+        }
         public static List<string> OpenedUrls = new List<string>();
 
         // Default: $ASCENDANT_DATA, else a folder under the user's home (or temp). Created when read.

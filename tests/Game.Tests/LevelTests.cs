@@ -155,7 +155,7 @@ public class LevelTests
         Play.Boot();
         BossManager.Reset();
         string[] rooms = Enumerable.Range(0, 3).Select(a_draw => BossManager.GetBoss(3).name).OrderBy(a_name => a_name).ToArray();
-        Assert.Equal(new[] { "Room_BossMaw", "Room_BossSisters", "Room_Grunty" }, rooms);
+        Assert.Equal(new[] { "Room_BossMaw", "Room_Grunty", "Room_Sisters" }, rooms);
     }
 
     // J23: the level exit of floor 2 leads to floor 3, early summer, with the summer music
@@ -165,6 +165,8 @@ public class LevelTests
         GameManager manager = Play.StartRun();
         Play.NextFloor();
         Assert.Equal(2, manager.LevelNum);
+        // The floor's boss is out of the way: its room is one with the level exit open
+        manager.Level.Modules.Cast<Module>().Single(a_room => a_room.IsBossRoom).Prefab = Prefabs.Room("Room_LevelExit", "B", false, ExitPoints.TransitionType.TRANSITION_Level);
         Play.WalkToRoom(a_room => a_room.IsBossRoom);
         ExitPoints exit = Play.FloorExit(Direction.DIRECTION_Special, ExitPoints.TransitionType.TRANSITION_Level);
         Play.WalkOnto(exit, () => exit.collider.bounds.Contains(Play.Hero().transform.position));
