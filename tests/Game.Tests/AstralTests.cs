@@ -16,8 +16,9 @@ public class AstralTests
         Assert.True(room.ForceLock);
         Assert.True(manager.GUI.ActiveBossBar);
         Play.StrongHero(400);
-        Assert.True(Play.HitByBoss());
-        Assert.True(Play.Fight(() => Object.FindObjectsOfType<BossBrute>().FirstOrDefault(a_brute => a_brute.CurrentHealth > 0)));
+        bool hurt;
+        Assert.True(Play.Fight(() => Object.FindObjectsOfType<BossBrute>().FirstOrDefault(a_brute => a_brute.CurrentHealth > 0), out hurt));
+        Assert.True(hurt);
         Assert.True(Play.Until(() => room.RoomChangeAllowed(), 300));
         Assert.False(room.ForceLock);
         Assert.False(manager.GUI.ActiveBossBar);

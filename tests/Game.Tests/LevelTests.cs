@@ -248,8 +248,9 @@ public class LevelTests
         BossFinal god = Object.FindObjectOfType<BossFinal>();
         Assert.True(Play.ReadUntil(() => manager.GUI.ActiveBossBar));
         Play.StrongHero(400);
-        Assert.True(Play.HitByBoss());
-        Assert.True(Play.Fight(() => PlayerPrefs.GetInt("CGSK") == 24 ? null : (Object.FindObjectsOfType<BossFinalItem>().FirstOrDefault(a_item => a_item.CurrentHealth > 0) ?? (Character)god), 20000));
+        bool hurt;
+        Assert.True(Play.Fight(() => PlayerPrefs.GetInt("CGSK") == 24 ? null : (Object.FindObjectsOfType<BossFinalItem>().FirstOrDefault(a_item => a_item.CurrentHealth > 0) ?? (Character)god), out hurt, 20000));
+        Assert.True(hurt);
         Assert.Equal(24, PlayerPrefs.GetInt("CGSK"));
         Assert.Equal(1 << 2, PlayerPrefs.GetInt("DGWK") & (1 << 2));
         Assert.Equal(1, PlayerPrefs.GetInt("GDLK"));

@@ -16,13 +16,17 @@ public static partial class Play
     }
 
     // Walks up to the foe a_foe names and swings at it until none is left (a_foe gives null);
-    // true if that happened within a_maxFrames. The hero's health is topped up when it runs low.
-    public static bool Fight(Func<Character> a_foe, int a_maxFrames = 3600)
+    // true if that happened within a_maxFrames. The hero's health is topped up when it runs low;
+    // a_hurt tells whether the foes hurt the hero meanwhile.
+    public static bool Fight(Func<Character> a_foe, out bool a_hurt, int a_maxFrames = 3600)
     {
         Player hero = Hero();
+        int health = hero.CurrentHealth;
+        a_hurt = false;
         for (int frame = 0; frame < a_maxFrames; frame += 12)
         {
             Character foe = a_foe();
+            a_hurt |= hero.CurrentHealth < health;
             if (foe == null)
             {
                 return true;
@@ -31,6 +35,7 @@ public static partial class Play
             {
                 hero.CurrentHealth = hero.MaxHealth;
             }
+            health = hero.CurrentHealth;
             float dx = foe.transform.position.x - hero.transform.position.x;
             KeyCode toward = dx > 0.0f ? KeyCode.RightArrow : KeyCode.LeftArrow;
             if (Math.Abs(dx) > 3.0f)
@@ -45,13 +50,5 @@ public static partial class Play
             }
         }
         return a_foe() == null;
-    }
-
-    // Whether the boss lands a blow on the first hero, who stands waiting, within a_maxFrames
-    public static bool HitByBoss(int a_maxFrames = 1200)
-    {
-        Player hero = Hero();
-        int health = hero.CurrentHealth;
-        return Until(() => hero.CurrentHealth < health, a_maxFrames);
     }
 }
