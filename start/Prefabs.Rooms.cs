@@ -35,6 +35,13 @@ public static partial class Prefabs
             { "ThreeChest", (a_name, a_exit) => ChestRoom(a_name, a_exit, typeof(ThreeChestRoom), 3, typeof(GenericRoomLootChest)) },
             { "Jackpot", (a_name, a_exit) => ChestRoom(a_name, a_exit, typeof(JackpotRoom), 2, typeof(Chest)) },
         };
+        EventRooms(kinds);
+    }
+
+    // Registers the event room files of the kinds given (by the file name less its side), each
+    // built once by its kind's builder
+    private static void EventRooms(Dictionary<string, Func<string, string, GameObject>> a_kinds)
+    {
         Dictionary<string, GameObject> built = new Dictionary<string, GameObject>();
         foreach (string difficulty in new[] { "Low", "Mid", "High" })
         {
@@ -45,7 +52,7 @@ public static partial class Prefabs
                 {
                     string kind = file.EndsWith(side, StringComparison.Ordinal) ? file.Substring(0, file.Length - side.Length) : file;
                     Func<string, string, GameObject> build;
-                    if (!kinds.TryGetValue(kind, out build))
+                    if (!a_kinds.TryGetValue(kind, out build))
                     {
                         continue;
                     }
@@ -107,13 +114,15 @@ public static partial class Prefabs
         return room;
     }
 
-    // A god's room: the event and its altar, a trigger the hero walks into
-    private static GameObject AltarRoom(string a_name, string a_exit, Type a_roomType, Type a_altarType)
+    // A god's room: the event and its altar, a trigger the hero walks into, in the event's field
+    // a_altarField (as the altar's component, or its object)
+    private static GameObject AltarRoom(string a_name, string a_exit, Type a_roomType, Type a_altarType, string a_altarField = "m_altar")
     {
         GameObject room = Room(a_name, a_exit, false);
         GameObject holder = RoomEventObject(room, a_roomType.Name, a_roomType);
         GameObject altar = TriggerBox(holder, a_altarType.Name, EVENT_X, new Vector3(4.0f, 6.0f, 4.0f), a_altarType, typeof(MeshRenderer));
-        a_roomType.GetField("m_altar").SetValue(holder.GetComponent(a_roomType), altar.GetComponent(a_altarType));
+        System.Reflection.FieldInfo field = a_roomType.GetField(a_altarField);
+        field.SetValue(holder.GetComponent(a_roomType), field.FieldType == typeof(GameObject) ? (object)altar : altar.GetComponent(a_altarType));
         return room;
     }
 

@@ -1195,6 +1195,8 @@ public class Character : MonoBehaviour
         }
         a_spiritObject.transform.parent = transform;
         a_spiritObject.SetActive(false);
+        // Its pickup is used up (Osiris's room waits for the taken one to be gone)
+        Destroy(a_spiritObject.GetComponent<Pickup>());
     }
 
     // A new heart or mana comes filled
