@@ -50,7 +50,7 @@ public static partial class Prefabs
         }
         Host.RegisterResource("Modules/SpecialRooms/BonusRoom/SecretMoneyRoom", SecretMoneyRoom());
         Host.RegisterResource("Modules/SpecialRooms/BonusRoom/SecretItemRoom", SecretItemRoom());
-        Host.RegisterResource("Modules/SpecialRooms/BonusRoom/SecretBreathRoom", SecretBreathRoom());
+        Host.RegisterResource("Modules/SpecialRooms/BonusRoom/SecretBreathRoom", GiftRoom(typeof(SecretBreathRoom), "BreathSpawnPoint"));
         foreach (EnemyType rival in new[] { EnemyType.ENEMY_BossPlayerMemnon, EnemyType.ENEMY_BossPlayerTheseus, EnemyType.ENEMY_BossPlayerGilgamesh, EnemyType.ENEMY_BossPlayerChulainn, EnemyType.ENEMY_BossPlayerGhat, EnemyType.ENEMY_BossPlayerMidas, EnemyType.ENEMY_BossPlayerHanuman })
         {
             Host.RegisterResource(rival.ResourcePath(), BossPlayerPrefab(rival));
@@ -312,15 +312,6 @@ public static partial class Prefabs
     {
         GameObject room;
         BonusRoom<SecretItemRoom>("SecretItemRoom", out room).m_itemSpawnPoint = Points(room, "ItemSpawnPoint", 1)[0];
-        return room;
-    }
-
-    private static GameObject SecretBreathRoom()
-    {
-        GameObject room;
-        SecretBreathRoom gift = BonusRoom<SecretBreathRoom>("SecretBreathRoom", out room);
-        gift.m_itemSpawnPoints = Points(room, "BreathSpawnPoint", 3);
-        gift.m_particles = Array.ConvertAll(gift.m_itemSpawnPoints, a_point => Child(a_point.gameObject, "Glow", typeof(MeshRenderer)));
         return room;
     }
 

@@ -1,7 +1,9 @@
 // The special rooms' prefabs (Rooms area): the off-map shops under "Modules/SpecialRooms/ShopRoom"
 // and the event rooms under "Modules/SpecialRooms/<Low|Mid|High>Difficulty<Side>", built on the
 // Level area's plain room with the game's own room-event, altar and shop components and the child
-// names and tags their code reads. Rooms of kinds not built here stay the Level area's plain rooms.
+// names and tags their code reads (trials, fights, traps and the gallery in Prefabs.Rooms.Trials.cs;
+// treasure, bonus and start rooms in Prefabs.Rooms.Bonus.cs). Rooms of kinds not built here stay
+// the Level area's plain rooms.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -35,7 +37,9 @@ public static partial class Prefabs
             { "ThreeChest", (a_name, a_exit) => ChestRoom(a_name, a_exit, typeof(ThreeChestRoom), 3, typeof(GenericRoomLootChest)) },
             { "Jackpot", (a_name, a_exit) => ChestRoom(a_name, a_exit, typeof(JackpotRoom), 2, typeof(Chest)) },
         };
+        TrialKinds(kinds);
         EventRooms(kinds);
+        RegisterBonusRooms();
     }
 
     // Registers the event room files of the kinds given (by the file name less its side), each
@@ -50,7 +54,8 @@ public static partial class Prefabs
                 string folder = "Modules/SpecialRooms/" + difficulty + "Difficulty" + side;
                 foreach (string file in ResourcePaths.FilesInPath(folder))
                 {
-                    string kind = file.EndsWith(side, StringComparison.Ordinal) ? file.Substring(0, file.Length - side.Length) : file;
+                    // The file name up to its side ("AgniBack", "BattleRoomBack_MB", "SG_Back_Medium")
+                    string kind = file.Contains(side) ? file.Substring(0, file.IndexOf(side, StringComparison.Ordinal)) : file;
                     Func<string, string, GameObject> build;
                     if (!a_kinds.TryGetValue(kind, out build))
                     {
@@ -131,12 +136,9 @@ public static partial class Prefabs
     private static GameObject CasinoRoom(string a_name, string a_exit, Type a_casinoType)
     {
         GameObject room = Room(a_name, a_exit, false);
-        GameObject machine = TriggerBox(room, a_casinoType.Name, EVENT_X, new Vector3(4.0f, 8.0f, 4.0f), a_casinoType, typeof(Animation));
-        machine.tag = "RoomEvent";
-        RoomEvent casino = machine.GetComponent<RoomEvent>();
-        casino.EventName = a_casinoType.Name;
-        Transform loot = Point(machine, "LootSpawnPoint", new Vector3(0.0f, 10.0f, 0.0f));
-        Transform[] enemies = { Point(room, "TrapSpawnPoint_1", new Vector3(-15.0f, 1.0f, 0.0f)), Point(room, "TrapSpawnPoint_2", new Vector3(15.0f, 1.0f, 0.0f)) };
+        RoomEvent casino = EventBox(room, new Vector3(4.0f, 8.0f, 4.0f), a_casinoType, typeof(Animation));
+        Transform loot = Point(casino.gameObject, "LootSpawnPoint", new Vector3(0.0f, 10.0f, 0.0f));
+        Transform[] enemies = TrapPoints(room);
         LootType[] good = { LootType.LOOT_HalfHeart, LootType.LOOT_FullHeart, LootType.LOOT_Influence, LootType.LOOT_Spirit };
         float[] goodChances = { 0.3f, 0.2f, 0.4f, 0.1f };
         GameObject[] bad = { Resources.Load(EnemyType.ENEMY_Grunt.ResourcePath()) as GameObject };

@@ -75,9 +75,7 @@ public class ContainersTests
         Module room = Play.EnterRoomHolding("BonusAltar");
         Module bonus = (Module)room.LoadRoomData("EXITPOINT_SAVED_MODULE");
         Assert.Equal(Module.ModuleType.MODULE_BonusRoom, bonus.Type);
-        GameObject healRoom;
-        Prefabs.BonusRoom<SecretHealRoom>("SecretHealRoom", out healRoom);
-        bonus.Prefab = healRoom;
+        bonus.Prefab = Resources.Load("Modules/SpecialRooms/BonusRoom/SecretShop 1") as GameObject;
         Player hero = Play.Hero();
         hero.AdjustHealth(-50);
         Assert.Same(bonus, Play.UseBonusAltar());

@@ -2,7 +2,6 @@
 // feet and sets a chest there.
 using System;
 using UnityEngine;
-using Xunit;
 
 public static partial class Play
 {
@@ -34,16 +33,7 @@ public static partial class Play
     {
         Boot();
         PersistentManager.SetMidasUnlocked(true);
-        Press(KeyCode.LeftShift);
-        Assert.True(Until(() => Host.ScreenText().Contains("按开始加入")));
-        for (int i = 0; i < a_steps; ++i)
-        {
-            Press(KeyCode.RightArrow);
-        }
-        Press(KeyCode.LeftShift);
-        Assert.True(Until(() => Application.loadedLevelName == "GameLevel"));
-        GameManager manager = Manager;
-        Assert.True(Until(() => manager.LevelNum == 1 && manager.ActivePlayers != null && manager.Level.CurrentModule != null && manager.State == GameManager.GameState.STATE_Active));
+        GameManager manager = ChooseHero(a_steps);
         Frames(5);
         return manager;
     }

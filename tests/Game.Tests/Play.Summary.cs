@@ -1,4 +1,6 @@
 // Test helper of the Summary area: starts a run with the heroes picked on the title's select screen.
+using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -12,8 +14,9 @@ public static partial class Play
         return ChooseHero(a_steps);
     }
 
-    // From the title menu: Start, then the hero a_steps to the right of Memnon, until floor 1 plays.
-    public static GameManager ChooseHero(int a_steps)
+    // From the title menu: Start, then the hero a_steps to the right of Memnon, until floor 1 plays
+    // (or without waiting)
+    public static GameManager ChooseHero(int a_steps, bool a_wait = true)
     {
         Press(KeyCode.LeftShift);
         Assert.True(Until(() => Host.ScreenText().Contains("按开始加入")), "no select: " + Application.loadedLevelName + "\n" + Host.ScreenText());
@@ -22,14 +25,19 @@ public static partial class Play
             Press(KeyCode.RightArrow);
         }
         Press(KeyCode.LeftShift);
-        return WaitForFloorOne();
+        return a_wait ? WaitForFloorOne() : Manager;
     }
 
     public static GameManager WaitForFloorOne()
     {
         Assert.True(Until(() => Application.loadedLevelName == "GameLevel"), "no floor: " + Application.loadedLevelName + "\n" + Host.ScreenText());
         GameManager manager = Manager;
-        Assert.True(Until(() => manager.LevelNum == 1 && manager.State == GameManager.GameState.STATE_Active, 3000));
+        // Playing once the start room has lowered the heroes onto its floor (it lets them go a
+        // little above it: they stand still on the floor a moment later)
+        Func<bool> playing = () => manager.LevelNum == 1 && manager.State == GameManager.GameState.STATE_Active && manager.ActivePlayers.All(a_hero => a_hero.GetComponent<Player>().StateMachine.CurrentState == CharacterStateMachine.CharacterState.STATE_Idle && a_hero.GetComponent<CharacterController>().isGrounded);
+        Assert.True(Until(playing, 3000));
+        Frames(1);
+        Assert.True(Until(playing, 300));
         return manager;
     }
 
@@ -72,16 +80,5 @@ public static partial class Play
         }
         Press(KeyCode.LeftShift);
         return WaitForFloorOne();
-    }
-
-    // A resurrection altar as a room holds it: the altar's trigger around the given point
-    public static ResurrectionAltar Altar(Vector3 a_position)
-    {
-        GameObject altar = new GameObject("ResurrectionAltar");
-        altar.transform.position = a_position;
-        BoxCollider trigger = altar.AddComponent<BoxCollider>();
-        trigger.isTrigger = true;
-        trigger.size = new Vector3(10.0f, 10.0f, 10.0f);
-        return altar.AddComponent<ResurrectionAltar>();
     }
 }

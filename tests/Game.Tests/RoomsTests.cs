@@ -184,4 +184,103 @@ public class RoomsTests
         Assert.Empty(Object.FindObjectsOfType<Chest>());
         Assert.Contains("你有影响力时再回来", Host.ScreenText());
     }
+
+    // J19: Hermes' trial takes the hero's blessings and spirits for the god's own power; reaching
+    // its goal gives them back and sets down Hermes' blessing
+    [Fact]
+    public void TrialGoalGivesTheGodsBlessing()
+    {
+        Play.StartRun();
+        Play.EnterEventRoom("Hermes");
+        Assert.True(PersistentManager.GetEventRoomVisited(EventType.EVENT_Hermes));
+        Player hero = Play.Hero();
+        Assert.IsType<AspectOfHermes>(hero.EventAspect);
+        Assert.False(hero.SpiritBuffsEnabled);
+        Assert.Contains("试炼：赫耳墨斯用双重空中冲刺替代你的技能", Host.ScreenText());
+        Play.WalkTo(Prefabs.EVENT_X, () => hero.AspectBuffsEnabled);
+        Assert.True(hero.AspectBuffsEnabled && hero.SpiritBuffsEnabled);
+        Assert.Single(Object.FindObjectsOfType<Pickup_Aspect>(), a_aspect => a_aspect.m_aspectType == Aspect.AspectType.ASPECT_Hermes);
+    }
+
+    // J19: Hachiman's fight room locks behind the hero; the waves come once the hero steps in,
+    // and when the last falls the doors open and the floor's reward (a tier II weapon) appears
+    [Fact]
+    public void FightRoomWonOpensTheDoorsWithAReward()
+    {
+        Play.StartRun();
+        Module room = Play.EnterBeyondStart("Modules/SpecialRooms/LowDifficultyBack/BattleRoomBack_MB", Module.ModuleType.MODULE_LowDifficultyExitBack);
+        Assert.True(PersistentManager.GetEventRoomVisited(EventType.EVENT_Hachiman));
+        Assert.False(room.RoomChangeAllowed());
+        Play.Hero().EquippedMeleeWeapon.m_damage = 1000;
+        int weapons = Object.FindObjectsOfType<Pickup_Weapon>().Length;
+        Play.WalkTo(Prefabs.EVENT_X);
+        Assert.Contains("给八幡证明你的实力", Host.ScreenText());
+        Assert.True(Play.Until(() => room.EnemyCount == 2, 300));
+        Assert.True(Play.FightUntil(() => room.RoomChangeAllowed()));
+        Assert.Equal(weapons + 1, Object.FindObjectsOfType<Pickup_Weapon>().Length);
+        Assert.Contains("八幡很满意。", Host.ScreenText());
+    }
+
+    // J20: taking the trap room's bait brings the ambush: an enemy at each trap point
+    [Fact]
+    public void TakingTheBaitSpringsTheTrap()
+    {
+        Play.StartRun();
+        Module room = Play.EnterEventRoom("Trap");
+        Assert.True(PersistentManager.GetEventRoomVisited(EventType.EVENT_Trap));
+        Pickup bait = Object.FindObjectsOfType<Pickup>().Single();
+        Assert.Equal(0, room.EnemyCount);
+        Play.WalkTo(bait.transform.position.x);
+        Assert.True(Play.TapUntil(KeyCode.Y, () => bait.ItemActivated));
+        Play.Frames(30);
+        Assert.Equal(2, room.EnemyCount);
+    }
+
+    // J13: the treasure room's chest is locked: a melee press with one key opens it for the key,
+    // and the treasure comes out
+    [Fact]
+    public void TreasureChestOpensForAKey()
+    {
+        Play.StartRun();
+        Play.EnterBeyondStart("Modules/SpecialRooms/TreasureBack/B_TreasureRoom", Module.ModuleType.MODULE_TreasureExitBack);
+        TreasureRoomChest chest = Object.FindObjectOfType<TreasureRoomChest>();
+        Player.CurrentKeys = 1;
+        int pickups = Object.FindObjectsOfType<Pickup>().Length;
+        Play.WalkTo(chest.transform.position.x);
+        Assert.True(Play.TapUntil(KeyCode.Y, () => chest.IsOpening()));
+        Assert.Equal(0, Player.CurrentKeys);
+        Assert.True(Play.Until(() => Object.FindObjectsOfType<Pickup>().Length == pickups + 1, 120));
+    }
+
+    // J21: behind a hidden altar, the secret shop sells at half price (here a 60-influence heart for 30)
+    [Fact]
+    public void SecretShopSellsAtHalfPrice()
+    {
+        Play.StartRun();
+        (Resources.Load("Loot/Health") as GameObject).GetComponent<Pickup>().m_price = 60;
+        Module room = Play.EnterRoomHolding("BonusAltar");
+        ((Module)room.LoadRoomData("EXITPOINT_SAVED_MODULE")).Prefab = Resources.Load("Modules/SpecialRooms/BonusRoom/SecretShop") as GameObject;
+        Play.UseBonusAltar();
+        Pickup heart = Play.ForSale(1);
+        Assert.Equal(30, heart.m_price);
+        Player.CurrentInfluence = 100;
+        Play.WalkTo(heart.transform.position.x);
+        Assert.True(Play.TapUntil(KeyCode.Y, () => heart.Bought));
+        Assert.Equal(70, Player.CurrentInfluence);
+    }
+
+    // Floor 1's start room lowers the hero in from high above; alone, the hero finds no
+    // resurrection altar there (it removes itself in single player)
+    [Fact]
+    public void StartRoomLowersTheHeroInAndHasNoAltarAlone()
+    {
+        Play.Boot();
+        GameManager manager = Play.ChooseHero(1, false);
+        Assert.True(Play.Until(() => manager.LevelNum == 1 && manager.ActivePlayers != null && Play.Hero().transform.position.y > 100.0f, 600));
+        Assert.Equal(CharacterStateMachine.CharacterState.STATE_Disabled, Play.Hero().StateMachine.CurrentState);
+        Play.WaitForFloorOne();
+        Assert.True(Play.Hero().transform.position.y < 1.0f);
+        Assert.NotNull(Object.FindObjectOfType<StartRoomEvent>());
+        Assert.Null(Object.FindObjectOfType<ResurrectionAltar>());
+    }
 }

@@ -161,8 +161,8 @@ public class SummaryTests
         Assert.NotNull(Play.Hero().GetComponent<Memnon>());
     }
 
-    // J28: one of two heroes falls and the run goes on; on the next floor the survivor at an altar
-    // brings the same hero back with the same blessing, sharing half of the survivor's health
+    // J28: one of two heroes falls and the run goes on; on the next floor the survivor at the start
+    // room's altar brings the same hero back with the same blessing, sharing half of the survivor's health
     [Fact]
     public void FallenPartnerIsRevivedAtAnAltar()
     {
@@ -181,8 +181,8 @@ public class SummaryTests
         manager.ChangeLevel(GameManager.LevelChangeType.CHANGE_NextLevel);
         Assert.True(Play.Until(() => manager.LevelNum == 2 && manager.State == GameManager.GameState.STATE_Active, 3000));
         int health = survivor.CurrentHealth;
-        Play.Altar(survivor.transform.position);
-        Play.Press(KeyCode.Y);
+        Play.WalkTo(Prefabs.RESURRECTION_ALTAR_X);
+        Assert.True(Play.TapUntil(KeyCode.Y, () => manager.DeadPlayers == 0));
         Play.Frames(2);
         Player revived = Play.Hero(1);
         Assert.NotSame(fallen, revived);

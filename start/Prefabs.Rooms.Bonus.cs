@@ -1,0 +1,81 @@
+// The rooms that give (Rooms area): the treasure rooms ("Modules/SpecialRooms/Treasure<Side>")
+// with their chest, the secret shop, heal and spirit rooms among the bonus rooms
+// ("Modules/SpecialRooms/BonusRoom") that a hidden altar leads to, and the start room's event and
+// resurrection altar. Built on the Level area's rooms with the game's own components.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public static partial class Prefabs
+{
+    // Where the start room's resurrection altar stands (a guess: away from its way out)
+    public const float RESURRECTION_ALTAR_X = 20.0f;
+
+    // How far beside the way back a gift room's row of gifts starts, from -10 (its Points)
+    public const float GIFT_OFFSET = 20.0f;
+
+    private const string BONUS_ROOMS = "Modules/SpecialRooms/BonusRoom/";
+
+    private static void RegisterBonusRooms()
+    {
+        // A treasure room's locked chest is set down by a container spawn point, on the first
+        // visit only (Module.SetupPersistentObjects)
+        foreach (string side in EVENT_SIDES)
+        {
+            string folder = "Modules/SpecialRooms/Treasure" + side;
+            foreach (string file in ResourcePaths.FilesInPath(folder))
+            {
+                ContainerPoint(Resources.Load(folder + "/" + file) as GameObject, EVENT_X, ChestPrefab(typeof(TreasureRoomChest), true));
+            }
+        }
+
+        // The bonus rooms a hidden altar picks from: money, item and breath (the Level area's),
+        // and three copies of the secret shop's file, the shop and (by elimination: nothing else
+        // names them) the heal and spirit rooms
+        Host.RegisterResource(BONUS_ROOMS + "SecretShop", Shop("SecretShop", typeof(SecretShopRoom), typeof(ShopRoomAltar)));
+        GameObject heal;
+        BonusRoom<SecretHealRoom>("SecretHealRoom", out heal);
+        Host.RegisterResource(BONUS_ROOMS + "SecretShop 1", heal);
+        Host.RegisterResource(BONUS_ROOMS + "SecretShop 2", GiftRoom(typeof(SecretSpiritRoom), "SpiritSpawnPoint"));
+
+        // Every floor's start room: the event that lowers the heroes in on floor 1, and the altar
+        // a fallen partner is revived at (it removes itself in single player)
+        HashSet<GameObject> starts = new HashSet<GameObject>();
+        foreach (string file in ResourcePaths.FilesInPath("Modules/Start"))
+        {
+            starts.Add(Resources.Load("Modules/Start/" + file) as GameObject);
+        }
+        foreach (GameObject start in starts)
+        {
+            Event<StartRoomEvent>(start, "Start");
+            TriggerBox(start, "ResurrectionAltar", RESURRECTION_ALTAR_X, new Vector3(4.0f, 6.0f, 4.0f), typeof(ResurrectionAltar), typeof(MeshRenderer));
+        }
+    }
+
+    // A container spawn point (tagged ContainerSpawnPoint) at a_x that always sets down a_container
+    private static void ContainerPoint(GameObject a_room, float a_x, GameObject a_container)
+    {
+        GameObject point = Child(a_room, "ContainerSpawnPoint", typeof(ContainerSpawn));
+        point.tag = "ContainerSpawnPoint";
+        point.transform.localPosition = new Vector3(a_x, 2.0f, 0.0f);
+        ContainerSpawn spawn = point.GetComponent<ContainerSpawn>();
+        spawn.m_possibleContainers = new[] { a_container };
+        spawn.m_spawnChances = new[] { 1.0f };
+    }
+
+    // A bonus room of three gifts to choose one of (breaths, spirits): where each appears, with its
+    // glow, in a row beside the way back (the hero comes in at the altar and takes none unasked)
+    private static GameObject GiftRoom(Type a_roomType, string a_point)
+    {
+        GameObject room = Room("Room_" + a_roomType.Name, "", false, ExitPoints.TransitionType.TRANSITION_Return);
+        RoomEvent gift = RoomEventObject(room, a_roomType.Name, a_roomType).GetComponent<RoomEvent>();
+        Transform[] points = Points(room, a_point, 3);
+        foreach (Transform point in points)
+        {
+            point.localPosition += Vector3.right * GIFT_OFFSET;
+        }
+        a_roomType.GetField("m_itemSpawnPoints").SetValue(gift, points);
+        a_roomType.GetField("m_particles").SetValue(gift, Array.ConvertAll(points, a_spawn => Child(a_spawn.gameObject, "Glow", typeof(MeshRenderer))));
+        return room;
+    }
+}
