@@ -55,7 +55,8 @@ public static partial class Prefabs
         ContainerSpawnPoint(a_room, PLATFORM_X, PLATFORM_TOP + 2.0f, "Pot", 0.4f, "JumpPad", 0.3f);
     }
 
-    // A "ContainerSpawnPoint"-tagged point with its ContainerSpawn: pairs of container name and chance
+    // A "ContainerSpawnPoint"-tagged point with its ContainerSpawn: pairs of container name (or
+    // container) and chance
     public static ContainerSpawn ContainerSpawnPoint(GameObject a_room, float a_x, float a_y, params object[] a_choices)
     {
         GameObject point = Child(a_room, "ContainerSpawn", typeof(ContainerSpawn));
@@ -66,7 +67,7 @@ public static partial class Prefabs
         spawn.m_spawnChances = new float[a_choices.Length / 2];
         for (int i = 0; i < spawn.m_spawnChances.Length; ++i)
         {
-            spawn.m_possibleContainers[i] = Container((string)a_choices[2 * i]);
+            spawn.m_possibleContainers[i] = a_choices[2 * i] as GameObject ?? Container((string)a_choices[2 * i]);
             spawn.m_spawnChances[i] = (float)a_choices[2 * i + 1];
         }
         return spawn;

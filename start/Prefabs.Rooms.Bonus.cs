@@ -25,7 +25,7 @@ public static partial class Prefabs
             string folder = "Modules/SpecialRooms/Treasure" + side;
             foreach (string file in ResourcePaths.FilesInPath(folder))
             {
-                ContainerPoint(Resources.Load(folder + "/" + file) as GameObject, EVENT_X, ChestPrefab(typeof(TreasureRoomChest), true));
+                ContainerSpawnPoint(Resources.Load(folder + "/" + file) as GameObject, EVENT_X, 2.0f, ChestPrefab(typeof(TreasureRoomChest), true), 1.0f);
             }
         }
 
@@ -50,17 +50,6 @@ public static partial class Prefabs
             Event<StartRoomEvent>(start, "Start");
             TriggerBox(start, "ResurrectionAltar", RESURRECTION_ALTAR_X, new Vector3(4.0f, 6.0f, 4.0f), typeof(ResurrectionAltar), typeof(MeshRenderer));
         }
-    }
-
-    // A container spawn point (tagged ContainerSpawnPoint) at a_x that always sets down a_container
-    private static void ContainerPoint(GameObject a_room, float a_x, GameObject a_container)
-    {
-        GameObject point = Child(a_room, "ContainerSpawnPoint", typeof(ContainerSpawn));
-        point.tag = "ContainerSpawnPoint";
-        point.transform.localPosition = new Vector3(a_x, 2.0f, 0.0f);
-        ContainerSpawn spawn = point.GetComponent<ContainerSpawn>();
-        spawn.m_possibleContainers = new[] { a_container };
-        spawn.m_spawnChances = new[] { 1.0f };
     }
 
     // A bonus room of three gifts to choose one of (breaths, spirits): where each appears, with its

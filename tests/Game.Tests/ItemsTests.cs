@@ -106,6 +106,10 @@ public class ItemsTests
         Play.Drop(Play.Loot("Loot/Breaths/BreathOfTlaloc"));
         Play.Tap(KeyCode.Y);
         Grunt grunt = Play.SpawnGrunt(6.0f, false, 1000);
+        // The storm hurts on each tenth of a second that a physics step follows; at exactly 60
+        // frames a second it keeps the phase it starts with (one in six never meets one): one frame
+        // on from the boot, it starts in a phase that does
+        Play.Frames(1);
         Assert.True(Play.PressUntil(KeyCode.T, () => Play.Hero().StateMachine.CurrentState == CharacterStateMachine.CharacterState.STATE_UseItem));
         Assert.True(Play.Until(() => grunt.CurrentHealth <= 900, 120));
         Assert.Equal(0, (1000 - grunt.CurrentHealth) % 25);

@@ -109,27 +109,4 @@ public static partial class Play
         Frames(10);
         Assert.True(reached, "the hero did not reach x " + a_x);
     }
-
-    // Fights the room's enemies as a player does until a_done: walks up to the nearest and swings
-    public static bool FightUntil(Func<bool> a_done, int a_maxSwings = 60)
-    {
-        Transform hero = Hero().transform;
-        for (int i = 0; i < a_maxSwings && !a_done(); ++i)
-        {
-            GameObject enemy = Manager.Level.CurrentModule.EnemyList.Where(a_enemy => a_enemy != null && a_enemy.GetComponent<Character>() != null).OrderBy(a_enemy => Math.Abs(a_enemy.transform.position.x - hero.position.x)).FirstOrDefault();
-            if (enemy == null)
-            {
-                Frames(10);
-                continue;
-            }
-            KeyCode key = enemy.transform.position.x > hero.position.x ? KeyCode.RightArrow : KeyCode.LeftArrow;
-            Host.SetKey(key, true);
-            Host.Step();
-            Until(() => enemy == null || Math.Abs(enemy.transform.position.x - hero.position.x) < 3.0f, 120);
-            Host.SetKey(key, false);
-            Tap(KeyCode.Y);
-            Frames(15);
-        }
-        return a_done();
-    }
 }

@@ -211,12 +211,16 @@ public class RoomsTests
         Module room = Play.EnterBeyondStart("Modules/SpecialRooms/LowDifficultyBack/BattleRoomBack_MB", Module.ModuleType.MODULE_LowDifficultyExitBack);
         Assert.True(PersistentManager.GetEventRoomVisited(EventType.EVENT_Hachiman));
         Assert.False(room.RoomChangeAllowed());
-        Play.Hero().EquippedMeleeWeapon.m_damage = 1000;
+        Player hero = Play.Hero();
+        hero.EquippedMeleeWeapon.m_damage = 1000;
+        hero.MaxHealth = 1000;
+        hero.CurrentHealth = 1000;
         int weapons = Object.FindObjectsOfType<Pickup_Weapon>().Length;
         Play.WalkTo(Prefabs.EVENT_X);
         Assert.Contains("给八幡证明你的实力", Host.ScreenText());
         Assert.True(Play.Until(() => room.EnemyCount == 2, 300));
-        Assert.True(Play.FightUntil(() => room.RoomChangeAllowed()));
+        // Each round of swings ends in the power swing, which the shield Grunt does not stop
+        Assert.True(Play.FightUntil(() => room.RoomChangeAllowed(), a_foe => true));
         Assert.Equal(weapons + 1, Object.FindObjectsOfType<Pickup_Weapon>().Length);
         Assert.Contains("八幡很满意。", Host.ScreenText());
     }
