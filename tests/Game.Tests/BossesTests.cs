@@ -23,7 +23,8 @@ public class BossesTests
         Assert.Equal(0, PlayerPrefs.GetInt("BDFK") & (1 << 2));
         // His grunts come between the hero and the hut: launched left, they hit its right side
         Assert.True(Play.FightUntil(() => grunty.GetComponent<AI_Grunt>() != null, a_foe => a_foe.transform.position.x < hero.transform.position.x, a_foe => a_foe != grunty));
-        hero.EquippedMeleeWeapon.m_damage = 2000;
+        // A blow that fells a grunt, not Grunty when he stands among them
+        hero.EquippedMeleeWeapon.m_damage = 400;
         Assert.True(Play.FightUntil(() => Object.FindObjectsOfType<Enemy>().All(a_foe => a_foe == grunty), null, a_foe => a_foe != grunty));
         // Off his hut he fights like a grunt
         Play.WalkTo(grunty.transform.position.x + 3.0f);

@@ -190,6 +190,9 @@ public class LevelTests
         }
         Assert.Equal(LevelManager.LevelType.LEVEL_Winter, manager.Level.LevelTheme);
         Assert.Equal(BossType.BOSS_Gilgamesh, StoryManager.GetWinterOneBoss(BossType.BOSS_Theseus, BossType.BOSS_Invalid));
+        // Enough health to walk past what the cleared rooms leave behind (bombs, poison, spit)
+        Play.Hero().MaxHealth = 100000;
+        Play.Hero().CurrentHealth = 100000;
         Play.WalkToRoom(a_room => a_room.IsBossRoom);
         BossGilgamesh rival = Object.FindObjectOfType<BossGilgamesh>();
         Assert.NotNull(rival);
