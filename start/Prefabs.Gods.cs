@@ -13,7 +13,7 @@ public static partial class Prefabs
     public const float LOOT_X = EVENT_X - 6.0f;
     // Guessed: Kamoho's hungry come from the left, so the altar stands between them and the ways
     // in of the back and forward exits; Lyssa's where a plain room's enemies spawn, Serket's either side
-    public static readonly float[] KAMOHO_SPAWN_X = { -16.0f, -10.0f };
+    public static readonly float[] KAMOHO_SPAWN_X = { -30.0f, -20.0f };
     public static readonly float[] SERKET_SPAWN_X = { -20.0f, 20.0f };
 
     static partial void RegisterGods()
@@ -38,7 +38,7 @@ public static partial class Prefabs
         });
     }
 
-    // Balor's trial: his eye over the altar (hidden, its body collider off, until the event starts),
+    // Balor's trial: his eye over the altar (its body collider off until the event starts),
     // with the damage zone it strikes with, the animation it shoots with and the spell it casts
     // down: a spawner whose magic balls hop about until the event sweeps them up; where the spirit
     // and the blessing appear when the time is survived
@@ -51,7 +51,6 @@ public static partial class Prefabs
         eye.transform.localPosition = new Vector3(EVENT_X, 15.0f, 0.0f);
         Scenes.Add<Animation>(eye.gameObject);
         eye.collider.enabled = false;
-        eye.gameObject.SetActive(false);
         GameObject zone = Child(eye.gameObject, "EyeCollisionDamageZone", typeof(SphereCollider), typeof(DamageZone));
         zone.collider.isTrigger = true;
         eye.m_eyeCollisionDamageZone = zone.GetComponent<DamageZone>();
@@ -72,7 +71,7 @@ public static partial class Prefabs
     private static GameObject KaliTimeRoom(string a_name, string a_exit)
     {
         GameObject room = AltarRoom(a_name, a_exit, typeof(KaliTimeRoom), typeof(KaliTimeAltar), "m_clock");
-        KaliTimeAltar clock = room.GetComponentInChildren<KaliTimeAltar>();
+        KaliTimeAltar clock = room.GetComponentInChildren<KaliTimeRoom>().m_clock.GetComponent<KaliTimeAltar>();
         clock.m_pastClock = Child(clock.gameObject, "PastClock", typeof(MeshRenderer));
         clock.m_presentClock = Child(clock.gameObject, "PresentClock", typeof(MeshRenderer));
         clock.m_futureClock = Child(clock.gameObject, "FutureClock", typeof(MeshRenderer));
@@ -83,11 +82,13 @@ public static partial class Prefabs
         return room;
     }
 
-    // Kamoho's altar and the hungry it is fed; fed them all, the room gives a heart or an armoured one
+    // Kamoho's altar, standing from the start (the event never raises it), and the hungry it is
+    // fed; fed them all, the room gives a heart or an armoured one
     private static GameObject KamohoRoom(string a_name, string a_exit)
     {
         GameObject room = AltarRoom(a_name, a_exit, typeof(KamohoRoom), typeof(KamohoAltar));
         KamohoRoom feast = room.GetComponentInChildren<KamohoRoom>();
+        feast.m_altar.gameObject.SetActive(true);
         Horde(feast, KAMOHO_SPAWN_X);
         feast.EventLoot = new[] { Resources.Load("Loot/Health") as GameObject, Resources.Load("Loot/ArmoredHealth") as GameObject };
         // Guessed: either heart as likely
@@ -159,7 +160,7 @@ public static partial class Prefabs
     private static GameObject TiamatRoom(string a_name, string a_exit)
     {
         GameObject room = AltarRoom(a_name, a_exit, typeof(TiamatRoom), typeof(TiamatAltar));
-        TiamatAltar altar = room.GetComponentInChildren<TiamatAltar>();
+        TiamatAltar altar = room.GetComponentInChildren<TiamatRoom>().m_altar.GetComponent<TiamatAltar>();
         altar.m_waveParticle = Child(altar.gameObject, "WaveParticle", typeof(ParticleSystem));
         altar.m_waveParticle.SetActive(false);
         return room;

@@ -120,7 +120,7 @@ public static partial class Prefabs
     }
 
     // A god's room: the event and its altar, a trigger the hero walks into, in the event's field
-    // a_altarField (as the altar's component, or its object)
+    // a_altarField (as the altar's component, or its object); hidden until the event raises it
     private static GameObject AltarRoom(string a_name, string a_exit, Type a_roomType, Type a_altarType, string a_altarField = "m_altar")
     {
         GameObject room = Room(a_name, a_exit, false);
@@ -128,6 +128,7 @@ public static partial class Prefabs
         GameObject altar = TriggerBox(holder, a_altarType.Name, EVENT_X, new Vector3(4.0f, 6.0f, 4.0f), a_altarType, typeof(MeshRenderer));
         System.Reflection.FieldInfo field = a_roomType.GetField(a_altarField);
         field.SetValue(holder.GetComponent(a_roomType), field.FieldType == typeof(GameObject) ? (object)altar : altar.GetComponent(a_altarType));
+        altar.SetActive(false);
         return room;
     }
 

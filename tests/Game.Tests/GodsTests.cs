@@ -100,7 +100,7 @@ public class GodsTests
     }
 
     // Balor's eye shoots at the hero for thirty seconds while the room stays shut; survived, the
-    // eye goes, the room opens and a spirit appears
+    // eye and its magic balls go, the room opens and a spirit appears
     [Fact]
     public void BalorEyeSurvived()
     {
@@ -114,6 +114,7 @@ public class GodsTests
         Assert.False(room.RoomChangeAllowed());
         Assert.True(Play.Until(() => Host.ScreenText().Contains("做得好"), 1900));
         Assert.False(eye.gameObject.activeSelf);
+        Assert.True(Play.Until(() => Object.FindObjectsOfType<DancingSlimeball>().Length == 0, 30));
         Assert.True(room.RoomChangeAllowed());
         Assert.Single(Object.FindObjectsOfType<Pickup_Spirit>());
     }
@@ -167,6 +168,24 @@ public class GodsTests
         Assert.Same(spell, hero.EquippedSpell);
     }
 
+    // Kamoho's hungry come for the hero through the altar, which eats them all: Kamoho is
+    // satisfied, the room opens and gives a heart
+    [Fact]
+    public void KamohoFedAll()
+    {
+        Play.StartRun();
+        Module room = Play.EnterEventRoom("Kamoho");
+        Assert.True(PersistentManager.GetEventRoomVisited(EventType.EVENT_Kamoho));
+        Play.Hero().CurrentArmorHealth = 100000;
+        KamohoAltar altar = Object.FindObjectOfType<KamohoAltar>();
+        Assert.True(Play.Until(() => room.EnemyCount == Prefabs.KAMOHO_SPAWN_X.Length, 300));
+        Assert.False(room.RoomChangeAllowed());
+        Assert.True(Play.Until(() => Host.ScreenText().Contains("卡莫霍很满意"), 1200));
+        Assert.Equal(Prefabs.KAMOHO_SPAWN_X.Length, altar.EatenCount());
+        Assert.True(room.RoomChangeAllowed());
+        Assert.True(Object.FindObjectsOfType<Pickup_Health>().Length + Object.FindObjectsOfType<Pickup_Armor>().Length > 0);
+    }
+
     // Lyssa's frenzy: thirty seconds of enemies that come again; the hero who kills none gets a breath
     [Fact]
     public void LyssaFrenzyOutlasted()
@@ -199,5 +218,30 @@ public class GodsTests
         Assert.True(hero.CharacterMovement.MoveSpeedModifier < 1.0f);
         Assert.True(Play.FightUntil(() => Host.ScreenText().Contains("塞尔凯特能帮你解毒"), 3000));
         Assert.True(room.RoomChangeAllowed());
+    }
+
+    // A spent altar stays spent: back in the room, the god has nothing more and its altar is gone
+    [Fact]
+    public void SpentAltarStaysSpentOnReturn()
+    {
+        Play.StartRun();
+        Play.EnterEventRoom("Shamash");
+        Player hero = Play.Hero();
+        hero.MaxHealth = 1000;
+        Play.WalkTo(Prefabs.EVENT_X, () => hero.CurrentArmorHealth > 0);
+        Play.GoThrough(Direction.DIRECTION_Back);
+        Play.GoThrough(Direction.DIRECTION_Forward);
+        Assert.Contains("这里没你可做的事", Host.ScreenText());
+        Assert.False(Object.FindObjectOfType<ShamashRoom>().m_altar.gameObject.activeSelf);
+    }
+
+    // Itzli turns away a hero with 150 health or less: the spike goes at once
+    [Fact]
+    public void ItzliSpikeGoesFromTheWeak()
+    {
+        Play.StartRun();
+        Play.EnterEventRoom("Itzli");
+        Assert.True(Play.Until(() => Host.ScreenText().Contains("为这样的牺牲你缺乏活力"), 5));
+        Assert.False(Object.FindObjectOfType<BloodForMetalRoom>().m_bloodSpike.activeSelf);
     }
 }
