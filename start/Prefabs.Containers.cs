@@ -162,6 +162,26 @@ public static partial class Prefabs
         return root;
     }
 
+    // Waves that sweep a room (Raijin's trial) from its right wall to its left one, and from the
+    // right wall again: spiked triggers that hurt and push back whoever they meet, each carried by
+    // a mover (guessed: two of them, their size, speed and the wait that sets them apart)
+    public static GameObject Waves(GameObject a_room)
+    {
+        GameObject waves = Child(a_room, "Waves");
+        for (int i = 0; i < 2; ++i)
+        {
+            GameObject wave = TriggerBox(waves, "Wave" + i, ROOM_HALF_WIDTH, new Vector3(2.0f, 4.0f, 4.0f), typeof(SpikedPlatform), typeof(mover), typeof(MeshRenderer));
+            mover track = wave.GetComponent<mover>();
+            track.m_upDown = false;
+            track.m_reverse = true;
+            track.m_oneWayLoop = true;
+            track.m_travelDistance = 2.0f * ROOM_HALF_WIDTH;
+            track.m_travelSpeed = 10.0f;
+            track.m_moveDelay = i * track.m_travelDistance / track.m_travelSpeed / 2.0f;
+        }
+        return waves;
+    }
+
     // A flat trigger lying on the floor, left out of ray casts
     private static GameObject FloorTrigger(GameObject a_parent, string a_name, params Type[] a_components)
     {

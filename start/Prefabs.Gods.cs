@@ -130,7 +130,7 @@ public static partial class Prefabs
         RaijinRoom trial = goal.GetComponent<RaijinRoom>();
         trial.EventName = "RaijinRoom";
         trial.m_itemSpawnPoint = Point(goal, "ItemSpawnPoint", new Vector3(0.0f, 2.0f, 0.0f));
-        trial.m_waves = Child(room, "Waves", typeof(MeshRenderer));
+        trial.m_waves = Waves(room);
         return room;
     }
 

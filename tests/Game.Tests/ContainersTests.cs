@@ -87,4 +87,20 @@ public class ContainersTests
         Assert.Same(bonus, room.LoadRoomData("EXITPOINT_SAVED_MODULE"));
         Assert.Equal(hero.GetTotalMaxHealth() - 50, hero.CurrentHealth);
     }
+
+    // J19: a wave of Raijin's trial, sweeping the room, hurts the hero it meets and pushes him
+    // on the way it goes
+    [Fact]
+    public void ARaijinWaveHurtsAndPushesTheHero()
+    {
+        Play.StartRun();
+        Play.EnterEventRoom("Raijin");
+        Player hero = Play.Hero();
+        hero.MaxHealth = 1000;
+        hero.CurrentHealth = 1000;
+        float x = hero.transform.position.x;
+        Assert.True(Play.Until(() => hero.CurrentHealth < 1000, 300));
+        Assert.Equal(900, hero.CurrentHealth);
+        Assert.True(Play.Until(() => hero.transform.position.x < x - 1.0f, 30));
+    }
 }
