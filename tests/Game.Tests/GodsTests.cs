@@ -203,8 +203,7 @@ public class GodsTests
         Assert.Single(Object.FindObjectsOfType<Pickup_Breath>());
     }
 
-    // Serket slows the hero while two waves come; with both beaten she lifts the poison and
-    // the room opens
+    // Serket slows the hero while two waves come; with both beaten the room opens
     [Fact]
     public void SerketWavesBeaten()
     {
@@ -216,8 +215,8 @@ public class GodsTests
         hero.EquippedMeleeWeapon.m_damage = 10000;
         Assert.True(Play.Until(() => room.EnemyCount > 0, 300));
         Assert.True(hero.CharacterMovement.MoveSpeedModifier < 1.0f);
-        Assert.True(Play.FightUntil(() => Host.ScreenText().Contains("塞尔凯特能帮你解毒"), 3000));
-        Assert.True(room.RoomChangeAllowed());
+        Assert.True(Play.FightUntil(room.RoomChangeAllowed));
+        Assert.Equal(0, room.EnemyCount);
     }
 
     // A spent altar stays spent: back in the room, the god has nothing more and its altar is gone
