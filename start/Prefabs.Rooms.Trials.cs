@@ -10,6 +10,8 @@ public static partial class Prefabs
 {
     // Where a fight room's waves come in, either side of the trigger that starts them
     public static readonly float[] FIGHT_SPAWN_X = { -20.0f, 20.0f };
+    // Where the gallery's floor breaks missed pots: beyond 8 either side of its middle
+    public const float GALLERY_MISS_X = (ROOM_HALF_WIDTH + 8.0f) / 2.0f;
 
     // The event room kinds of this file, by the file name up to its side
     private static void TrialKinds(Dictionary<string, Func<string, string, GameObject>> a_kinds)
@@ -134,8 +136,9 @@ public static partial class Prefabs
 
     // The shooting gallery: the trigger at the floor's middle that starts it, the target at one
     // of two points far off (a golden Grunt that one pot fells, as the prize for the first pot
-    // says: health guessed), three pots to shoot at it set down beside the trigger, and where the
-    // prize appears
+    // says: health guessed), three pots to shoot at it set down beside the trigger, where the
+    // prize appears, and on the floor either side the triggers that break a pot that missed and
+    // lies there (so that the next one comes; after two seconds, guessed)
     private static GameObject GalleryRoom(string a_name, string a_exit)
     {
         GameObject room = Room(a_name, a_exit, false);
@@ -147,6 +150,10 @@ public static partial class Prefabs
         gallery.m_ammo = Container("Pot");
         gallery.m_ammoSpawnPoint = Point(room, "AmmoSpawnPoint", new Vector3(EVENT_X + 3.0f, 1.0f, 0.0f)).gameObject;
         gallery.LootSpawnPoint = Point(room, "LootSpawnPoint", new Vector3(EVENT_X, 3.0f, 0.0f)).gameObject;
+        foreach (float x in new[] { -GALLERY_MISS_X, GALLERY_MISS_X })
+        {
+            Volume(room, "MissedPots", x, new Vector3(ROOM_HALF_WIDTH - 8.0f, 6.0f, 20.0f), typeof(SelfDestructTrigger)).GetComponent<SelfDestructTrigger>().m_destructTime = 2.0f;
+        }
         return room;
     }
 }
