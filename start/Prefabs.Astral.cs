@@ -9,6 +9,8 @@ using UnityEngine;
 
 public static partial class Prefabs
 {
+    // Where the brute king's two platforms stand, near the walls (he throws from nearer the middle)
+    public const float BRUTE_KING_PLATFORM_X = 30.0f;
     // The rivals: each hero's boss class and the AI it fights with, its own where the game has one
     private static readonly Dictionary<EnemyType, Type[]> RIVALS = new Dictionary<EnemyType, Type[]>
     {
@@ -32,7 +34,7 @@ public static partial class Prefabs
         Host.RegisterResource("Modules/SpecialRooms/AstralPreset/Boss1", BruteBrothersRoom("L"));
         Host.RegisterResource("Modules/SpecialRooms/AstralPreset/Boss2", BruteKingRoom("R"));
         Host.RegisterResource("Modules/SpecialRooms/AstralPreset/Boss3", StalkerRoom("L"));
-        Host.RegisterResource("Modules/SpecialRooms/AstralPreset/Boss4", StalkerRoom("R"));
+        Host.RegisterResource("Modules/SpecialRooms/AstralPreset/Boss4", SistersRoom("R"));
 
         // The "BossRooms/Level_N" rooms: entered from behind, left by the level exit; the floor
         // bosses' and the rival's and god's rooms are those of their own names
@@ -107,12 +109,12 @@ public static partial class Prefabs
         fight.m_rightJumpad = room.transform.FindChild("OtherJumpPad").gameObject;
         fight.m_loot = BossChest();
         fight.m_shockwavePosition = Point(room, "ShockwavePosition", Vector3.zero);
-        fight.m_leftPlatformPosition = Point(room, "LeftPlatformPosition", new Vector3(-25.0f, 0.0f, 0.0f));
-        fight.m_rightPlatformPosition = Point(room, "RightPlatformPosition", new Vector3(25.0f, 0.0f, 0.0f));
-        fight.m_leftRainPosition = Point(room, "LeftRainPosition", new Vector3(-32.0f, 0.0f, 0.0f));
-        fight.m_rightRainPosition = Point(room, "RightRainPosition", new Vector3(32.0f, 0.0f, 0.0f));
-        fight.m_leftPlatform = Platform(room, "LeftPlatform", -25.0f);
-        fight.m_rightPlatform = Platform(room, "RightPlatform", 25.0f);
+        fight.m_leftPlatformPosition = Point(room, "LeftPlatformPosition", new Vector3(-BRUTE_KING_PLATFORM_X, 0.0f, 0.0f));
+        fight.m_rightPlatformPosition = Point(room, "RightPlatformPosition", new Vector3(BRUTE_KING_PLATFORM_X, 0.0f, 0.0f));
+        fight.m_leftRainPosition = Point(room, "LeftRainPosition", new Vector3(-15.0f, 0.0f, 0.0f));
+        fight.m_rightRainPosition = Point(room, "RightRainPosition", new Vector3(15.0f, 0.0f, 0.0f));
+        fight.m_leftPlatform = Platform(room, "LeftPlatform", -BRUTE_KING_PLATFORM_X);
+        fight.m_rightPlatform = Platform(room, "RightPlatform", BRUTE_KING_PLATFORM_X);
         return room;
     }
 
@@ -195,44 +197,21 @@ public static partial class Prefabs
         return brute.gameObject;
     }
 
-    // The brute king (Characters/Enemies/BossBrute): a Brute with the king's AI, the points it
-    // throws from, its territory, the rock it throws and the fire its shockwaves leave
+    // The brute king (Characters/Enemies/BossBrute): a Brute with the king's AI and the fire his
+    // shockwaves leave
     private static GameObject BruteKing()
     {
-        GameObject boss = EnemyPrefab("BossBrute", typeof(Brute), typeof(AI_BruteKing));
-        boss.AddComponent<Animation>();
-        Brute king = boss.GetComponent<Brute>();
-        king.m_type = EnemyType.ENEMY_Brute;
-        // Guessed: the king's health, blow and timings; his shockwave as the brothers' (50 units in 2 s)
-        king.m_eMaxHealth = 3000;
-        king.m_eMeleePower = 50;
-        king.m_eKnockbackTime = 0.5f;
-        king.m_eDashTime = 0.3f;
-        king.ShockwaveMaxLength = 50.0f;
-        king.ShockwaveTotalTime = 2.0f;
-        king.ShockwaveTimestep = 0.05f;
-        king.m_startSpell = Spell(typeof(Spell_BruteRock));
-        king.m_castPoint = Point(boss, "CastPoint", new Vector3(1.5f, 5.0f, 0.0f));
-        king.ThrowPoint = king.m_castPoint;
-        Child(boss, "Territory", typeof(BoxCollider), typeof(WormTerritory)).GetComponent<BoxCollider>().isTrigger = true;
-        // Guessed: how long a flame of his burns
+        // Guessed: the king's health, and how long a flame of his burns
+        GameObject boss = BrutePrefab("BossBrute", 3000, typeof(AI_BruteKing));
         boss.GetComponent<AI_BruteKing>().m_fireObj = FirePrefab("BruteKingFire", 5.0f);
         return boss;
     }
 
-    // The stalker boss (Bosses/StalkerBoss): BossStalker with the stalker's AI, its cast point, the
-    // stars it throws and the trinkets its AI tints
+    // The stalker boss (Bosses/StalkerBoss): a stalker of the BossStalker class
     private static GameObject StalkerBoss()
     {
-        // Guessed: its health, blows, timings and the stars of a throw
-        BossStalker stalker = Boss<BossStalker>(EnemyType.ENEMY_BossStalker, typeof(AI_Stalker), 2500, Spell(typeof(Spell_NinjaStar)));
-        stalker.m_eMeleePower = 50;
-        stalker.m_eKnockbackTime = 0.5f;
-        stalker.m_eDashTime = 0.3f;
-        stalker.m_projectileCount = 3;
-        stalker.m_castPoint = Point(stalker.gameObject, "CastPoint", new Vector3(1.0f, 3.0f, 0.0f));
-        stalker.GetComponent<AI_Stalker>().m_dooDads = new[] { Child(stalker.gameObject, "DooDad", typeof(MeshRenderer)) };
-        return stalker.gameObject;
+        // Guessed: its health
+        return StalkerPrefab("StalkerBoss", EnemyType.ENEMY_BossStalker, 2500, typeof(BossStalker));
     }
 
     // What the rivals fight with besides their spells: the pots they throw, the fire pillars of

@@ -43,12 +43,18 @@ public static partial class Prefabs
         Host.RegisterResource("Modules/BossRooms/SonOfGrunty", SonOfGruntyRoom());
         Host.RegisterResource(EnemyType.ENEMY_Dragon.ResourcePath(), DragonPiece(DRAGON_BODY, true));
         Host.RegisterResource("Modules/BossRooms/Burrower", BurrowerRoom());
-        GameObject sisters;
-        SistersBossEvent flies = BossRoom<SistersBossEvent>("Sisters", new Vector3(-SISTERS_X, SISTERS_Y, 0.0f), out sisters);
-        flies.BossSpawnPosition2 = Point(sisters, "BossSpawnPosition2", new Vector3(SISTERS_X, SISTERS_Y, 0.0f)).gameObject;
-        Host.RegisterResource("Modules/BossRooms/Sisters", sisters);
+        Host.RegisterResource("Modules/BossRooms/Sisters", SistersRoom("B"));
         Host.RegisterResource(EnemyType.ENEMY_BossAlchemist.ResourcePath(), BossAlchemist().gameObject);
         Host.RegisterResource("Modules/BossRooms/Alchemist", AlchemistRoom());
+    }
+
+    // The Sisters' room, entered from a_entry (see BossRoom): where each comes in
+    public static GameObject SistersRoom(string a_entry)
+    {
+        GameObject sisters;
+        SistersBossEvent flies = BossRoom<SistersBossEvent>("Sisters", new Vector3(-SISTERS_X, SISTERS_Y, 0.0f), out sisters, a_entry);
+        flies.BossSpawnPosition2 = Point(sisters, "BossSpawnPosition2", new Vector3(SISTERS_X, SISTERS_Y, 0.0f)).gameObject;
+        return sisters;
     }
 
     // A floor boss's room, entered from behind: its event with the fields every boss event reads

@@ -332,10 +332,11 @@ public static partial class Prefabs
         return alchemist;
     }
 
-    // A stalker: the point it throws its stars from, its stars, how many and how far
-    public static GameObject StalkerPrefab(string a_name, EnemyType a_type, int a_health)
+    // A stalker (or of a_class, a kind of stalker): the point it throws its stars from, its
+    // stars, how many and how far
+    public static GameObject StalkerPrefab(string a_name, EnemyType a_type, int a_health, Type a_class = null)
     {
-        GameObject stalker = EnemyBody(a_name, a_type, typeof(Stalker), typeof(AI_Stalker), a_health, global::Weapon.WeaponType.TYPE_Staff, 6.0f);
+        GameObject stalker = EnemyBody(a_name, a_type, a_class ?? typeof(Stalker), typeof(AI_Stalker), a_health, global::Weapon.WeaponType.TYPE_Staff, 6.0f);
         Stalker body = stalker.GetComponent<Stalker>();
         body.m_castPoint = Part(stalker, "CastPoint", new Vector3(0.0f, 3.0f, 1.0f));
         body.m_startSpell = EnemySpell(typeof(Spell_NinjaStar), 25, 40.0f);
@@ -347,10 +348,10 @@ public static partial class Prefabs
     }
 
     // A brute: where it throws barrels and rocks from, the barrel and the rock, its shockwave,
-    // and the ground it guards (WormTerritory)
-    public static GameObject BrutePrefab(string a_name, int a_health)
+    // and the ground it guards (WormTerritory); with a_ai, another mind than the brute's own
+    public static GameObject BrutePrefab(string a_name, int a_health, Type a_ai = null)
     {
-        GameObject brute = EnemyBody(a_name, EnemyType.ENEMY_Brute, typeof(Brute), typeof(AI_Brute), a_health, global::Weapon.WeaponType.TYPE_Staff, 8.0f);
+        GameObject brute = EnemyBody(a_name, EnemyType.ENEMY_Brute, typeof(Brute), a_ai ?? typeof(AI_Brute), a_health, global::Weapon.WeaponType.TYPE_Staff, 8.0f);
         CharacterController controller = brute.GetComponent<CharacterController>();
         controller.height = 6.0f;
         controller.radius = 1.5f;
@@ -370,6 +371,10 @@ public static partial class Prefabs
         body.ShockwaveTimestep = 0.05f;
         Trigger(brute, "Territory", Vector3.one, typeof(WormTerritory));
         AI_Brute ai = brute.GetComponent<AI_Brute>();
+        if (ai == null)
+        {
+            return brute;
+        }
         ai.InMeleeRangeMeleeChance = 0.6f;
         ai.InMeleeRangeShockwaveChance = 0.2f;
         ai.InMeleeRangeThrowChance = 0.2f;

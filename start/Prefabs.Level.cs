@@ -101,7 +101,10 @@ public static partial class Prefabs
         rival.m_eMaxHealth = 3000;
         GameObject zone = Child(a_body, "DashDamageZone", typeof(BoxCollider), typeof(DamageZone));
         zone.GetComponent<BoxCollider>().isTrigger = true;
-        rival.m_spellCastPoint = Child(a_body, "SpellCastPoint").transform;
+        // Guessed: the reach of its dashing blade, and the hand it casts and throws from
+        zone.GetComponent<BoxCollider>().center = new Vector3(0.0f, 2.0f, 0.0f);
+        zone.GetComponent<BoxCollider>().size = new Vector3(4.0f, 4.0f, 4.0f);
+        rival.m_spellCastPoint = Point(a_body, "SpellCastPoint", new Vector3(0.0f, 2.5f, 0.0f));
         rival.m_leftHand = Child(a_body, "LeftHand").transform;
         Child(Child(a_body, "joints"), "Hips").transform.localPosition = new Vector3(0.0f, 2.0f, 0.0f);
         rival.m_startWeapon = Weapon(global::Weapon.WeaponType.TYPE_Generic);
@@ -132,7 +135,8 @@ public static partial class Prefabs
     private static GameObject PlayerBossRoom()
     {
         GameObject room;
-        PlayerBossEvent fight = BossRoom<PlayerBossEvent>("PlayerBoss", new Vector3(-20.0f, 2.0f, 0.0f), out room);
+        // The rival starts facing left, towards the way in
+        PlayerBossEvent fight = BossRoom<PlayerBossEvent>("PlayerBoss", new Vector3(30.0f, 2.0f, 0.0f), out room);
         fight.DashTrailLeft = Point(room, "DashTrailLeft", new Vector3(-ROOM_HALF_WIDTH + 4.0f, 0.0f, 0.0f));
         fight.DashTrailRight = Point(room, "DashTrailRight", new Vector3(ROOM_HALF_WIDTH - 4.0f, 0.0f, 0.0f));
         // Chulainn's four fires over the floor, Gilgamesh's rocks out of each wall, Midas's ten

@@ -198,7 +198,9 @@ public class LevelTests
         Assert.NotNull(rival);
         Assert.True(Play.ReadUntil(() => manager.State == GameManager.GameState.STATE_Active && manager.GUI.ActiveBossBar));
         Assert.IsType<AI_BossGilgamesh>(rival.GetComponent<EnemyAI>());
-        rival.TakeDamage(Play.Hero(), DamageType.DAMAGE_Melee, 1000000, 0, Vector3.zero, 0.0f);
+        Play.Hero().EquippedMeleeWeapon.m_damage = 400;
+        Assert.True(Play.HitWhileWaiting());
+        Assert.True(Play.FightUntil(() => rival == null || rival.CurrentHealth <= 0));
         Assert.True(Play.Until(() => Object.FindObjectOfType<GilgameshBossCutscene>() != null, 600));
         Assert.Equal(0, PlayerPrefs.GetInt("GMSK"));
         Assert.True(Play.ReadUntil(() => Application.loadedLevelName == "GameOver"));
@@ -250,10 +252,10 @@ public class LevelTests
         Play.WalkToRoom(a_room => a_room.Type == Module.ModuleType.MODULE_AstralFinalBoss);
         BossFinal god = Object.FindObjectOfType<BossFinal>();
         Assert.True(Play.ReadUntil(() => manager.GUI.ActiveBossBar));
-        Play.StrongHero(400);
-        bool hurt;
-        Assert.True(Play.Fight(() => PlayerPrefs.GetInt("CGSK") == 24 ? null : (Object.FindObjectsOfType<BossFinalItem>().FirstOrDefault(a_item => a_item.CurrentHealth > 0) ?? (Character)god), out hurt, 20000));
-        Assert.True(hurt);
+        Play.Hero().EquippedMeleeWeapon.m_damage = 400;
+        Play.WalkTo(0.0f);
+        Assert.True(Play.HitWhileWaiting());
+        Assert.True(Play.FightUntil(() => PlayerPrefs.GetInt("CGSK") == 24, null, a_foe => a_foe is BossFinalItem || Object.FindObjectsOfType<BossFinalItem>().All(a_item => a_item.CurrentHealth <= 0), 2000));
         Assert.Equal(24, PlayerPrefs.GetInt("CGSK"));
         Assert.Equal(1 << 2, PlayerPrefs.GetInt("DGWK") & (1 << 2));
         Assert.Equal(1, PlayerPrefs.GetInt("GDLK"));
