@@ -298,15 +298,16 @@ public static partial class Prefabs
     // (at its grab points) into the room and has the AI
     private static GameObject DragonPiece(int a_behind, bool a_head)
     {
-        DragonPiece piece = Boss<DragonPiece>(EnemyType.ENEMY_Dragon, a_head ? typeof(AI_Dragon) : null, a_head ? 6000 : 400, null);
+        DragonPiece piece = Boss<DragonPiece>(EnemyType.ENEMY_Dragon, a_head ? typeof(AI_Dragon) : null, a_head ? 4000 : 50, null);
         piece.name = a_head ? "DragonHead" : "DragonBody" + a_behind;
-        // Guessed: its bulk, pace along the paths, the gap between pieces and the hurt it deals
+        // Guessed: its bulk, pace along the paths, the gap between pieces and the hurt it deals;
+        // the health of its pieces (a launched grunt kills one, and costs the head 2000)
         CharacterController controller = piece.GetComponent<CharacterController>();
         controller.radius = 1.5f;
         controller.height = 3.0f;
         controller.center = Vector3.zero;
         piece.GetComponent<Movement>().m_gravity = 0.0f;
-        piece.GetComponent<Movement>().m_moveSpeed = 25.0f;
+        piece.GetComponent<Movement>().m_moveSpeed = 18.0f;
         piece.gameObject.AddComponent<Rigidbody>().isKinematic = true;
         piece.m_initialOffset = 4.0f;
         piece.m_damage = 50;
@@ -323,10 +324,11 @@ public static partial class Prefabs
     }
 
     // The Burrower's paths through its room (nodes in the room's space; it enters at the first):
-    // a rush through the middle, one along the floor, leaps in and out of the floor
+    // a rush through the middle, one along the floor, leaps in and out of the floor; all low
+    // enough for a launched grunt to reach
     private static readonly System.Collections.Generic.Dictionary<string, Vector3[]> DRAGON_PATHS = new System.Collections.Generic.Dictionary<string, Vector3[]>
     {
-        { "MidRush", new[] { new Vector3(-48.0f, 14.0f, 0.0f), new Vector3(-20.0f, 17.0f, 0.0f), new Vector3(0.0f, 18.0f, 0.0f), new Vector3(20.0f, 17.0f, 0.0f), new Vector3(48.0f, 14.0f, 0.0f) } },
+        { "MidRush", new[] { new Vector3(-48.0f, 4.0f, 0.0f), new Vector3(-20.0f, 6.0f, 0.0f), new Vector3(0.0f, 7.0f, 0.0f), new Vector3(20.0f, 6.0f, 0.0f), new Vector3(48.0f, 4.0f, 0.0f) } },
         { "GroundRush", new[] { new Vector3(-48.0f, -8.0f, 0.0f), new Vector3(-30.0f, 1.5f, 0.0f), new Vector3(0.0f, 2.0f, 0.0f), new Vector3(30.0f, 1.5f, 0.0f), new Vector3(48.0f, -8.0f, 0.0f) } },
         { "Shark", new[] { new Vector3(-44.0f, -8.0f, 0.0f), new Vector3(-28.0f, 10.0f, 0.0f), new Vector3(-12.0f, -8.0f, 0.0f), new Vector3(0.0f, 10.0f, 0.0f), new Vector3(12.0f, -8.0f, 0.0f), new Vector3(28.0f, 10.0f, 0.0f), new Vector3(44.0f, -8.0f, 0.0f) } },
     };
@@ -336,7 +338,7 @@ public static partial class Prefabs
     private static GameObject BurrowerRoom()
     {
         GameObject room;
-        DragonBossEvent fight = BossRoom<DragonBossEvent>("Burrower", new Vector3(-48.0f, 14.0f, 0.0f), out room);
+        DragonBossEvent fight = BossRoom<DragonBossEvent>("Burrower", new Vector3(-48.0f, 4.0f, 0.0f), out room);
         System.Collections.Generic.List<Transform> warnings = new System.Collections.Generic.List<Transform>();
         foreach (System.Collections.Generic.KeyValuePair<string, Vector3[]> path in DRAGON_PATHS)
         {

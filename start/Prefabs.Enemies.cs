@@ -150,9 +150,15 @@ public static partial class Prefabs
         head.tag = "EnemyCollider";
         head.layer = 11;
         head.transform.localPosition = new Vector3(0.0f, 3.5f, 0.0f);
-        GameObject launch = Trigger(a_enemy, "LaunchCollider", new Vector3(2.0f, 4.0f, 2.0f), typeof(EnemyLaunchCollider));
+        LaunchCollider(a_enemy);
+    }
+
+    // The launch collider under the body ("ChildCollider", as the bosses look it up) that hurts
+    // the foes a launched enemy flies into; spells and sight pass through it
+    public static void LaunchCollider(GameObject a_enemy)
+    {
+        GameObject launch = Trigger(a_enemy, "ChildCollider", new Vector3(2.0f, 4.0f, 2.0f), typeof(EnemyLaunchCollider));
         launch.tag = "EnemyCollider";
-        launch.layer = 11;
         launch.transform.localPosition = new Vector3(0.0f, 2.0f, 0.0f);
     }
 
@@ -241,6 +247,7 @@ public static partial class Prefabs
         GruntMage body = mage.GetComponent<GruntMage>();
         body.m_castPoint = Part(mage, "CastPoint", new Vector3(0.0f, 3.0f, 1.5f));
         body.m_startSpell = EnemySpell(typeof(Spell_GruntMage), 25, 30.0f);
+        LaunchCollider(mage);
         return mage;
     }
 

@@ -266,10 +266,13 @@ public static partial class Prefabs
         return root;
     }
 
-    // A grunt with its AI and the designer's stats its Start reads
+    // A grunt with its AI, the designer's stats its Start reads, the animation it rides the
+    // Burrower with and its launch collider
     private static GameObject GruntPrefab(string a_name, EnemyType a_type, int a_health)
     {
         GameObject enemy = EnemyPrefab(a_name, typeof(Grunt), typeof(AI_Grunt));
+        enemy.AddComponent<Animation>();
+        LaunchCollider(enemy);
         Grunt grunt = enemy.GetComponent<Grunt>();
         grunt.m_type = a_type;
         grunt.m_eMaxHealth = a_health;

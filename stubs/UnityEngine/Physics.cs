@@ -349,6 +349,12 @@ namespace UnityEngine
                     {
                         continue;
                     }
+                    if (Deeper(_box, _boxes[_i], _a, _d) && !(a_self is CharacterController && _others[_i] is CharacterController))
+                    {
+                        _d = 0f;
+                        _stop = _i;
+                        break;
+                    }
                     if (_d > 0f)
                     {
                         float _gap = _omin[_a] - _max[_a];
@@ -386,6 +392,29 @@ namespace UnityEngine
                 }
             }
             return _done;
+        }
+
+        // True when a_box is inside a_other (which moved into it) and a_motion along a_axis, the
+        // way out that is shortest, goes deeper towards a_other's middle: a body is pushed out of
+        // what it is in, never further in.
+        private static bool Deeper(Bounds a_box, Bounds a_other, int a_axis, float a_motion)
+        {
+            int _least = -1;
+            float _leastDepth = float.PositiveInfinity;
+            for (int _k = 0; _k < 3; _k++)
+            {
+                float _depth = Math.Min(a_box.max[_k] - a_other.min[_k], a_other.max[_k] - a_box.min[_k]);
+                if (_depth <= EPSILON)
+                {
+                    return false;
+                }
+                if (_depth < _leastDepth)
+                {
+                    _leastDepth = _depth;
+                    _least = _k;
+                }
+            }
+            return _least == a_axis && (a_other.center[a_axis] - a_box.center[a_axis]) * a_motion > 0f;
         }
 
         // True when a_transform is a_root or below it.

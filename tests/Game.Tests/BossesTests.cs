@@ -21,15 +21,14 @@ public class BossesTests
         Assert.True(room.ForceLock);
         Assert.True(manager.GUI.ActiveBossBar);
         Assert.Equal(0, PlayerPrefs.GetInt("BDFK") & (1 << 2));
-        // His grunts come between the hero and the hut: launched left, they hit its right side
-        Assert.True(Play.FightUntil(() => grunty.GetComponent<AI_Grunt>() != null, a_foe => a_foe.transform.position.x < hero.transform.position.x, a_foe => a_foe != grunty));
-        // A blow that fells a grunt, not Grunty when he stands among them
-        hero.EquippedMeleeWeapon.m_damage = 400;
-        Assert.True(Play.FightUntil(() => Object.FindObjectsOfType<Enemy>().All(a_foe => a_foe == grunty), null, a_foe => a_foe != grunty));
+        // His grunts come between the hero and the hut: launched into it, they tilt it
+        Bounds tower = grunty.transform.FindChild("ShittyTower").collider.bounds;
+        Vector3 hut = new Vector3(tower.max.x, tower.center.y, 0.0f);
+        Assert.True(Play.FightUntil(() => grunty.GetComponent<AI_Grunt>() != null, a_foe => Play.Beyond(a_foe, hut, 20.0f) ? true : (bool?)null, a_foe => a_foe != grunty));
         // Off his hut he fights like a grunt
         Play.WalkTo(grunty.transform.position.x + 3.0f);
-        int health = hero.CurrentHealth;
-        Assert.True(Play.Until(() => hero.CurrentHealth < health, 900));
+        Assert.True(Play.Until(() => grunty.StateMachine.CurrentState == CharacterStateMachine.CharacterState.STATE_MeleeSingleAttack, 900));
+        hero.EquippedMeleeWeapon.m_damage = 2000;
         Assert.True(Play.FightUntil(() => room.RoomChangeAllowed()));
         Assert.Equal(1 << 2, PlayerPrefs.GetInt("BDFK") & (1 << 2));
         Play.AssertBossRoomEnded(room, BossType.BOSS_Grunty, BossType.BOSS_Grunty);
@@ -60,5 +59,23 @@ public class BossesTests
         Assert.Equal(son.MaxHealth, son.CurrentHealth);
         Assert.True(Play.FightUntil(() => room.RoomChangeAllowed()));
         Play.AssertBossRoomEnded(room, BossType.BOSS_SonOfGrunty, BossType.BOSS_SonOfGruntyAlt);
+    }
+
+    // J22: the Burrower bursts through its room along its paths and drops grunts off; only what
+    // flies into it hurts it: the hero launches its grunts into its pieces until its head dies,
+    // then beats the grunts left
+    [Fact]
+    public void TheBurrowerIsBeatenWithItsOwnGrunts()
+    {
+        Play.StartRun();
+        SettingsManager.SetEightWayAiming(true);
+        Module room = Play.EnterBossRoom("Burrower", 100000, 5);
+        DragonPiece head = Object.FindObjectsOfType<DragonPiece>().Single(a_piece => a_piece.IsHead);
+        Assert.True(Play.Until(() => GameStats.GetNemesis(0) == EnemyType.ENEMY_Dragon.EnemyName(), 600));
+        // Grunts held staggered till a piece comes by low in front of them
+        Assert.True(Play.FightUntil(() => head == null, a_foe => Object.FindObjectsOfType<DragonPiece>().Any(a_piece => Play.Beyond(a_foe, a_piece.transform.position, 35.0f)), a_foe => !(a_foe is DragonPiece), 1000));
+        Play.Hero().EquippedMeleeWeapon.m_damage = 2000;
+        Assert.True(Play.FightUntil(() => room.RoomChangeAllowed()));
+        Play.AssertBossRoomEnded(room, BossType.BOSS_Burrower, BossType.BOSS_BurrowerAlt);
     }
 }

@@ -30,10 +30,19 @@ public static partial class Play
         Assert.True(FloorExit(Direction.DIRECTION_Special, ExitPoints.TransitionType.TRANSITION_Level).gameObject.activeInHierarchy);
     }
 
-    // Fights the nearest living enemy that a_target picks until a_done holds: walks to it, faces
-    // it and swings a short combo that ends in the power swing when a_launch says to launch it;
-    // false if a_done did not come within a_rounds rounds
-    public static bool FightUntil(Func<bool> a_done, Func<Enemy, bool> a_launch = null, Func<Enemy, bool> a_target = null, int a_rounds = 300)
+    // Whether a_target lies beyond a_foe as the hero faces it, far enough for the foe to gather
+    // speed when launched but within a_reach, and low enough for it to fly into
+    public static bool Beyond(Enemy a_foe, Vector3 a_target, float a_reach)
+    {
+        float ahead = (a_target.x - a_foe.transform.position.x) * Mathf.Sign(a_foe.transform.position.x - Hero().transform.position.x);
+        return ahead > 3.0f && ahead < a_reach && a_target.y > 0.5f && a_target.y < 8.0f;
+    }
+
+    // Fights the nearest living enemy that a_target picks until a_done holds, one move a round:
+    // walks to it, faces it, parries its swing, and otherwise swings; a staggered foe that
+    // a_launch says yes to is launched with the power swing, one it says no to is held until it
+    // says yes (null: it is beaten down); false if a_done did not come within a_rounds rounds
+    public static bool FightUntil(Func<bool> a_done, Func<Enemy, bool?> a_launch = null, Func<Enemy, bool> a_target = null, int a_rounds = 1000)
     {
         Player hero = Hero();
         for (int i = 0; i < a_rounds && !a_done(); ++i)
@@ -46,20 +55,24 @@ public static partial class Play
             }
             float dx = foe.transform.position.x - hero.transform.position.x;
             KeyCode toward = dx > 0.0f ? KeyCode.RightArrow : KeyCode.LeftArrow;
+            bool? launch = a_launch != null && foe.IsStaggered ? a_launch(foe) : null;
             if (Mathf.Abs(dx) > 4.0f)
             {
                 Hold(toward, 5);
-                continue;
             }
-            if ((dx > 0.0f) != (hero.Forward == Character.ForwardDirection.FORWARD_Right))
+            else if ((dx > 0.0f) != (hero.Forward == Character.ForwardDirection.FORWARD_Right))
             {
                 Tap(toward);
             }
-            bool launch = a_launch != null && a_launch(foe);
-            for (int swing = 0; swing < 3; ++swing)
+            else if (foe.StateMachine.CurrentState == CharacterStateMachine.CharacterState.STATE_MeleeSingleAttack)
             {
-                Tap(swing == 2 && launch ? KeyCode.Z : KeyCode.Y);
-                Frames(16);
+                Tap(KeyCode.A);
+                Frames(8);
+            }
+            else
+            {
+                Tap(launch == true ? KeyCode.Z : launch == false ? KeyCode.None : KeyCode.Y);
+                Frames(launch == true ? 30 : launch == false ? 2 : 14);
             }
         }
         return a_done();
