@@ -67,12 +67,12 @@ public static partial class Play
             else if (foe.StateMachine.CurrentState == CharacterStateMachine.CharacterState.STATE_MeleeSingleAttack)
             {
                 Tap(KeyCode.A);
-                Frames(8);
+                Until(a_done, 8);
             }
             else
             {
                 Tap(launch == true ? KeyCode.Z : launch == false ? KeyCode.None : KeyCode.Y);
-                Frames(launch == true ? 30 : launch == false ? 2 : 14);
+                Until(a_done, launch == true ? 30 : launch == false ? 2 : 14);
             }
         }
         return a_done();
