@@ -1,7 +1,8 @@
 // The rooms that give (Rooms area): the treasure rooms ("Modules/SpecialRooms/Treasure<Side>")
 // with their chest, the secret shop, heal and spirit rooms among the bonus rooms
-// ("Modules/SpecialRooms/BonusRoom") that a hidden altar leads to, and the start room's event and
-// resurrection altar. Built on the Level area's rooms with the game's own components.
+// ("Modules/SpecialRooms/BonusRoom") that a hidden altar leads to, the start room's event and
+// resurrection altar, and the loot of a cleared room. Built on the Level area's rooms with the
+// game's own components.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -48,7 +49,23 @@ public static partial class Prefabs
         foreach (GameObject start in starts)
         {
             Event<StartRoomEvent>(start, "Start");
-            TriggerBox(start, "ResurrectionAltar", RESURRECTION_ALTAR_X, new Vector3(4.0f, 6.0f, 4.0f), typeof(ResurrectionAltar), typeof(MeshRenderer));
+            Volume(start, "ResurrectionAltar", RESURRECTION_ALTAR_X, new Vector3(4.0f, 6.0f, 4.0f), typeof(ResurrectionAltar), typeof(MeshRenderer));
+        }
+
+        // Each room whose enemies come from its spawn points drops loot when it is cleared (and
+        // runs the heroes' weapon and blessing hooks of a cleared room): a half heart, influence
+        // or a stat chest that falls to the floor, or nothing (chances guessed)
+        GameObject[] loot = { Resources.Load("Loot/HealthHalf") as GameObject, Resources.Load("Loot/Influence") as GameObject, ChestPrefab(typeof(GenericStatChest), false) };
+        HashSet<GameObject> fights = new HashSet<GameObject>();
+        foreach (string path in ResourcePaths.FilepathsInDirectoryRecursive("Modules/"))
+        {
+            GameObject room = Resources.Load(path) as GameObject;
+            if (room.GetComponentInChildren<ArchetypeSpawner>() != null && fights.Add(room))
+            {
+                SpawnLootOnCompletion completion = Event<SpawnLootOnCompletion>(room, "CompletionLoot");
+                completion.m_loot = loot;
+                completion.m_spawnChances = new[] { 0.15f, 0.15f, 0.05f };
+            }
         }
     }
 

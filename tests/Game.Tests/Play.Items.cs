@@ -25,9 +25,15 @@ public static partial class Play
     // In spell stance, aimed right with the keys (eight-way aiming), one tap of melee: a cast
     public static void CastRight()
     {
+        Cast(KeyCode.RightArrow);
+    }
+
+    // The same, aimed with the arrow key given
+    public static void Cast(KeyCode a_aim)
+    {
         SettingsManager.SetEightWayAiming(true);
         Host.SetKey(KeyCode.V, true);
-        Host.SetKey(KeyCode.RightArrow, true);
+        Host.SetKey(a_aim, true);
         Frames(3);
         Tap(KeyCode.Y);
         Host.ReleaseAllInput();

@@ -211,10 +211,7 @@ public class RoomsTests
         Module room = Play.EnterBeyondStart("Modules/SpecialRooms/LowDifficultyBack/BattleRoomBack_MB", Module.ModuleType.MODULE_LowDifficultyExitBack);
         Assert.True(PersistentManager.GetEventRoomVisited(EventType.EVENT_Hachiman));
         Assert.False(room.RoomChangeAllowed());
-        Player hero = Play.Hero();
-        hero.EquippedMeleeWeapon.m_damage = 1000;
-        hero.MaxHealth = 1000;
-        hero.CurrentHealth = 1000;
+        Play.StrongHero(1000);
         int weapons = Object.FindObjectsOfType<Pickup_Weapon>().Length;
         Play.WalkTo(Prefabs.EVENT_X);
         Assert.Contains("给八幡证明你的实力", Host.ScreenText());
@@ -286,5 +283,75 @@ public class RoomsTests
         Assert.True(Play.Hero().transform.position.y < 1.0f);
         Assert.NotNull(Object.FindObjectOfType<StartRoomEvent>());
         Assert.Null(Object.FindObjectOfType<ResurrectionAltar>());
+    }
+
+    // J19: Gran Bwa's binding roots the hero at the room's middle and two grunt mages appear; he
+    // beats them with spells from where he stands, is let go, the doors open and the chest that
+    // proves his strength appears
+    [Fact]
+    public void BoundHeroBeatsTheMagesFromWhereHeStands()
+    {
+        Play.StartRun();
+        Module room = Play.EnterEventRoom("Bound");
+        Assert.True(PersistentManager.GetEventRoomVisited(EventType.EVENT_GranBwa));
+        Player hero = Play.StrongHero(50);
+        hero.EquippedSpell.m_spellDamage = 1000;
+        Play.WalkTo(Prefabs.EVENT_X, () => hero.CharacterMovement.Rooted);
+        Assert.True(Play.Until(() => room.EnemyCount == 2, 300));
+        foreach (KeyCode aim in new[] { KeyCode.LeftArrow, KeyCode.RightArrow })
+        {
+            hero.CurrentMana = hero.MaxMana;
+            Play.Cast(aim);
+            Play.Frames(30);
+        }
+        Assert.True(Play.Until(() => room.RoomChangeAllowed(), 60));
+        Assert.False(hero.CharacterMovement.Rooted);
+        Assert.NotNull(Object.FindObjectOfType<Event_ProveYourStrengthChest>());
+    }
+
+    // J20: the shooting gallery sets its target far off and a pot beside its trigger; the pot the
+    // hero knocks at the target fells it at the first try: the best prize, a spirit
+    [Fact]
+    public void GalleryTargetFelledByTheFirstPotGivesASpirit()
+    {
+        Play.StartRun();
+        Module room = Play.EnterEventRoom("ShootingGallery");
+        Assert.True(PersistentManager.GetEventRoomVisited(EventType.EVENT_ShootingGallery));
+        Play.WalkTo(Prefabs.EVENT_X);
+        Assert.True(Play.Until(() => room.EnemyCount == 1 && Object.FindObjectOfType<Pot>() != null, 120));
+        Pot pot = Object.FindObjectOfType<Pot>();
+        Transform target = Object.FindObjectOfType<Enemy>().transform;
+        bool left = target.position.x < pot.transform.position.x;
+        Play.WalkTo(pot.transform.position.x + (left ? 2.5f : -2.5f));
+        Play.Tap(left ? KeyCode.LeftArrow : KeyCode.RightArrow);
+        // The target comes at the hero: once it is near, a swing (which lands a moment after the
+        // press; the first may only turn the hero) knocks the pot into it
+        Assert.True(Play.Until(() => Mathf.Abs(target.position.x - pot.transform.position.x) < 8.0f, 300));
+        for (int i = 0; i < 3 && pot != null; ++i)
+        {
+            Play.Tap(KeyCode.Y);
+            Play.Until(() => pot == null, 40);
+        }
+        Assert.True(Play.Until(() => Host.ScreenText().Contains("神一般的出手！"), 120));
+        Assert.Equal(0, room.EnemyCount);
+        Assert.True(Play.Until(() => Object.FindObjectOfType<Pickup_Spirit>() != null, 60));
+    }
+
+    // J11: clearing a plain room runs the hooks of a cleared room: with Itzli's handblade in hand
+    // the hero gains 25 armoured health when the last of its enemies falls
+    [Fact]
+    public void ClearingARoomGivesTheHandbladesArmour()
+    {
+        Play.StartRun();
+        Play.Drop(Play.Loot("Loot/UniqueWeapons/ItzlisHandblade"));
+        Play.Tap(KeyCode.Y);
+        Assert.True(Play.Until(() => Host.ScreenText().Contains("装备新武器？")));
+        Play.Press(KeyCode.LeftShift);
+        Player hero = Play.StrongHero(1000);
+        Assert.IsType<ItzliDagger>(hero.EquippedMeleeWeapon);
+        Play.GoThrough(Direction.DIRECTION_Forward);
+        Module room = Play.Level.CurrentModule;
+        Assert.True(Play.FightUntil(() => room.RoomChangeAllowed(), a_foe => true));
+        Assert.True(Play.Until(() => hero.CurrentArmorHealth == 25, 30));
     }
 }
