@@ -37,7 +37,8 @@ public static partial class Prefabs
         Host.RegisterResource("Modules/SpecialRooms/AstralPreset/Boss4", SistersRoom("R"));
 
         // The "BossRooms/Level_N" rooms: entered from behind, left by the level exit; the floor
-        // bosses' and the rival's and god's rooms are those of their own names
+        // bosses' and the rival's and god's rooms are those of their own names, the fight rooms
+        // (Kamikaze, Tremors) the Rooms area's, entered from behind
         Dictionary<string, Func<GameObject>> rooms = new Dictionary<string, Func<GameObject>>
         {
             { "BruteBoss", () => BruteBrothersRoom("B") },
@@ -52,6 +53,8 @@ public static partial class Prefabs
             { "HumbabaBoss", () => Resources.Load("Modules/BossRooms/Humbaba") as GameObject },
             { "WormBoss", () => Resources.Load("Modules/BossRooms/Maw") as GameObject },
             { "PlayerBoss", () => Resources.Load("Modules/BossRooms/Player") as GameObject },
+            { "Kamikaze", () => Resources.Load("Modules/SpecialRooms/HighDifficultyBack/KamikazeBack") as GameObject },
+            { "Tremors", () => Resources.Load("Modules/SpecialRooms/HighDifficultyBack/TremorsBack") as GameObject },
             { "FinalBoss", () => Resources.Load("Modules/SpecialRooms/AstralPreset/FinalBoss") as GameObject },
         };
         Dictionary<string, GameObject> built = new Dictionary<string, GameObject>();
@@ -60,14 +63,9 @@ public static partial class Prefabs
             string folder = "Modules/BossRooms/Level_" + level;
             foreach (string file in ResourcePaths.FilesInPath(folder))
             {
-                Func<GameObject> build;
-                if (!rooms.TryGetValue(file, out build))
-                {
-                    continue;
-                }
                 if (!built.ContainsKey(file))
                 {
-                    built[file] = build();
+                    built[file] = rooms[file]();
                 }
                 Host.RegisterResource(folder + "/" + file, built[file]);
             }
