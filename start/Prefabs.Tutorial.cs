@@ -53,9 +53,6 @@ public static partial class Prefabs
     {
         GameObject grunt = GruntPrefab(a_name, EnemyType.ENEMY_Grunt, a_health);
         grunt.GetComponent<AI_Grunt>().enabled = a_withAI;
-        // The trigger a launched grunt hits the others with, wider than its body (named as DragonPiece
-        // looks it up on a grunt)
-        TriggerBox(grunt, "ChildCollider", 0.0f, new Vector3(4.0f, 4.0f, 4.0f), typeof(EnemyLaunchCollider)).layer = 2;
         return EnemyAt(grunt);
     }
 
