@@ -1,8 +1,8 @@
 // The items' prefabs (Items area): the custom spells blessings and the Linkblade cast
 // ("CustomSpells/Spell_*"), the objects blessings and breaths make ("AspectObjects/*"), the parts
 // of the particle effects that ParticleManager's callers take off them (Gran Bwa's leaves, Tiamat's
-// wave), the season title cards ("SeasonTitles/*"), the thrown projectiles ("Weapons/Projectiles/*")
-// and the hero's own pieces; built from the game's own components with blank art.
+// wave), the season title cards ("SeasonTitles/*"), the fire bomb's fires and the hero's own
+// pieces; built from the game's own components with blank art.
 using System;
 using UnityEngine;
 
@@ -43,13 +43,52 @@ public static partial class Prefabs
 
         // Gran Bwa's leaves on what a weapon hit (a trigger around it, its size a guess) and on
         // what a spell rooted; Tiamat's wave under what her dash launched
-        GameObject leaves = EffectParticle("Weapon/GranBwa", typeof(CapsuleCollider), typeof(GranBwaWeapon));
+        GameObject leaves = EffectParticle("SpellEffects/Weapon/GranBwa", typeof(CapsuleCollider), typeof(GranBwaWeapon));
         CapsuleCollider patch = leaves.GetComponent<CapsuleCollider>();
         patch.isTrigger = true;
         patch.radius = 4.0f;
         patch.height = 8.0f;
-        EffectParticle("Spell/GranBwa", typeof(GranBwaSpell));
-        EffectParticle("Player/Tiamat", typeof(TiamatPlayerWave));
+        EffectParticle("SpellEffects/Spell/GranBwa", typeof(GranBwaSpell));
+        EffectParticle("SpellEffects/Player/Tiamat", typeof(TiamatPlayerWave));
+
+        // A floor's title card: its dissolving card and the camera that shows it (one for every season)
+        GameObject title = Prefab("SeasonTitle", typeof(MeshRenderer));
+        Child(title, "IntroCamera", typeof(Camera), typeof(SeasonIntroRenderCamera));
+        foreach (string path in ResourcePaths.FilepathsInDirectoryRecursive("SeasonTitles"))
+        {
+            Host.RegisterResource(path, title);
+        }
+
+        // The fires a thrown fire bomb leaves where it breaks (how many: a guess)
+        WormSpit fireBomb = ((GameObject)Resources.Load(ProjectileType.PROJECTILE_FireBomb.ResourcePath())).GetComponent<WormSpit>();
+        fireBomb.ObjectSpawn = FirePrefab("Fire", 5.0f);
+        fireBomb.m_spawnAmount = 3;
+
+        // Influence comes to a hero who nears it (how near: a guess)
+        GameObject magnet = Child((GameObject)Resources.Load("Loot/Influence"), "Magnet", typeof(SphereCollider), typeof(Pickup_Magnetism));
+        magnet.GetComponent<SphereCollider>().isTrigger = true;
+        magnet.GetComponent<SphereCollider>().radius = 8.0f;
+    }
+
+    // A hero's own pieces: the bars of health and mana over him
+    private static void HeroPieces(GameObject a_hero)
+    {
+        GameObject bars = Child(a_hero, "HealthBar", typeof(PlayerHealthBar));
+        foreach (string bar in new[] { "MeterForegroundHealth", "MeterForegroundMana", "MeterBackground" })
+        {
+            Child(bars, bar, typeof(GUITexture));
+        }
+    }
+
+    // A follower for sale (a pickup only buying takes): a Grunt that joins the hero who buys it (its price a guess)
+    public static GameObject FollowerPickup()
+    {
+        GameObject follower = LootPickup("Follower", typeof(Pickup_Follower));
+        Pickup_Follower pickup = follower.GetComponent<Pickup_Follower>();
+        pickup.Follower = Grunt();
+        pickup.m_forSale = true;
+        pickup.m_price = 50;
+        return follower;
     }
 
     // A custom spell: its class with its damage, and its projectile
@@ -72,10 +111,10 @@ public static partial class Prefabs
         return rain;
     }
 
-    // The particle effect of "Particle/SpellEffects/<a_folder>" with the components its callers take off it
+    // The particle effect of "Particle/<a_folder>" with the components its callers take off it
     private static GameObject EffectParticle(string a_folder, params Type[] a_components)
     {
-        string folder = ParticleManager.PARTICLE_ROOT + "SpellEffects/" + a_folder;
+        string folder = ParticleManager.PARTICLE_ROOT + a_folder;
         string name = ResourcePaths.FilesInPath(folder)[0];
         GameObject particle = Particle(name);
         foreach (Type type in a_components)

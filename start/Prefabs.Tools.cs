@@ -16,7 +16,7 @@ public static partial class Prefabs
         s_battleRoomHeroes = Array.ConvertAll(Scenes.HEROES, Hero);
         // The Grunt first, then every other enemy of the Enemies area and the dummy
         s_battleRoomEnemies = Array.ConvertAll(BATTLE_ROOM_ENEMIES, a_name => Resources.Load("Characters/Enemies/" + a_name) as GameObject);
-        s_battleRoomPickups = new GameObject[] { Resources.Load("Loot/Health") as GameObject, Resources.Load("Loot/Influence") as GameObject };
+        s_battleRoomPickups = new GameObject[] { Resources.Load("Loot/Health") as GameObject, Resources.Load("Loot/Influence") as GameObject, Resources.Load("Loot/Breaths/BreathOfRaijin") as GameObject, FollowerPickup() };
     }
 
     // The sandbox: its room (bounds, floor, an enemy spawn point for re-theming with enemies) and

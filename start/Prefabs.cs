@@ -104,6 +104,7 @@ public static partial class Prefabs
         InputManager input = hero.GetComponent<InputManager>();
         input.m_castDirectionArrow = Child(hero, "CastDirectionArrow", typeof(MeshRenderer));
         input.m_spellCastPoint = castPoint;
+        HeroPieces(hero);
         Weapon.WeaponType weaponType;
         Enum.TryParse("TYPE_" + (a_heroType == typeof(Gilgamesh) ? "Gil" : a_heroType.Name), out weaponType);
         player.m_startWeapon = Weapon(weaponType);

@@ -16,10 +16,10 @@ public static class Scenes
     {
         Host.RegisterScene(SPLASH, () => { Camera(false); Persistent(); Root("SplashScreen").AddComponent<SplashScreen>(); });
         Host.RegisterScene("Title", () => { Camera(false); Persistent(); Title(); });
-        Host.RegisterScene("Tutorial", () => { Camera(true); Persistent(); MinimapCamera(); });
+        Host.RegisterScene("Tutorial", () => { Camera(true); Persistent(); });
         Host.RegisterScene("GameLevel", () => { Camera(true); Persistent(); MinimapCamera(); });
-        Host.RegisterScene("GameOver", () => { Camera(false); Persistent(); GameOver(); });
-        Host.RegisterScene("Victory", () => { Camera(false); Persistent(); });
+        Host.RegisterScene("GameOver", () => { Camera(false); Persistent(); FadingScreen<GameOverScreen>(); });
+        Host.RegisterScene("Victory", () => { Camera(false); Persistent(); FadingScreen<VictoryScreen>(); });
         Host.RegisterScene("BattleRoom", () => { Camera(true); Persistent(); BattleRoom(); });
         Host.RegisterScene("iTweenSample", Prefabs.ITweenSample);
         Prefabs.Register();
@@ -111,6 +111,7 @@ public static class Scenes
         Add<PlayerHUD>(Child(gui, "PlayerHUD"));
         Add<MiniMap>(Child(gui, "MiniMap"));
         Add<AspectHUD>(Child(gui, "AspectHUD"));
+        Add<AspectEquipConflictHUD>(Child(gui, "AspectEquipConflictHUD"));
         Add<WeaponHUD>(Child(gui, "WeaponHUD"));
         Add<MessageHUD>(Child(gui, "MessageHUD"));
         Add<SpellHUD>(Child(gui, "SpellHUD"));
@@ -202,12 +203,13 @@ public static class Scenes
         return icons;
     }
 
-    private static void GameOver()
+    // A screen that fades in: the screen's class beside its Fade
+    private static void FadingScreen<T>() where T : MonoBehaviour
     {
-        GameObject screen = Root("GameOverScreen");
+        GameObject screen = Root(typeof(T).Name);
         screen.SetActive(false);
         Add<Fade>(screen);
-        Add<GameOverScreen>(screen);
+        Add<T>(screen);
         screen.SetActive(true);
     }
 

@@ -107,10 +107,9 @@ public class ItemsTests
         Play.Tap(KeyCode.Y);
         Grunt grunt = Play.SpawnGrunt(6.0f, false, 1000);
         // The storm hurts on each tenth of a second that a physics step follows; at exactly 60
-        // frames a second it keeps the phase it starts with (one in six never meets one): one frame
-        // on from the boot, it starts in a phase that does
-        Play.Frames(1);
-        Assert.True(Play.PressUntil(KeyCode.T, () => Play.Hero().StateMachine.CurrentState == CharacterStateMachine.CharacterState.STATE_UseItem));
+        // frames a second it keeps the phase it starts with (one in six never meets one): used at
+        // a frame of the six-frame cycle of physics steps whose phase does
+        Assert.True(Play.UseBreathAtPhase(4));
         Assert.True(Play.Until(() => grunt.CurrentHealth <= 900, 120));
         Assert.Equal(0, (1000 - grunt.CurrentHealth) % 25);
     }
@@ -135,5 +134,19 @@ public class ItemsTests
         Play.Frames(60);
         Assert.True(grunt.CurrentHealth < health);
         Assert.Equal(0, (health - grunt.CurrentHealth) % 10);
+    }
+
+    // J23: a floor opens with its season's title card, which dissolves away before play begins
+    [Fact]
+    public void FloorOpensWithItsTitleCard()
+    {
+        Play.Boot();
+        Play.Press(KeyCode.LeftShift);
+        Assert.True(Play.Until(() => Host.ScreenText().Contains("按开始加入")));
+        Play.Press(KeyCode.LeftShift);
+        Assert.True(Play.Until(() => Object.FindObjectOfType<SeasonIntroRenderCamera>() != null));
+        Assert.NotEqual(GameManager.GameState.STATE_Active, Play.Manager.State);
+        Assert.True(Play.Until(() => Object.FindObjectOfType<SeasonIntroRenderCamera>() == null, 600));
+        Assert.True(Play.Until(() => Play.Manager.State == GameManager.GameState.STATE_Active, 60));
     }
 }

@@ -49,4 +49,20 @@ public static partial class Play
             return pickup;
         };
     }
+
+    // Uses the breath with a tap made at the frame a_phase of the six-frame cycle of physics steps
+    // (at 60 frames a second, a physics step each fiftieth); true once the hero uses it
+    public static bool UseBreathAtPhase(int a_phase)
+    {
+        for (int i = 0; i < 10; ++i)
+        {
+            Until(() => Mathf.RoundToInt(Time.time * 60.0f) % 6 == a_phase, 6);
+            Tap(KeyCode.T);
+            if (Hero().StateMachine.CurrentState == CharacterStateMachine.CharacterState.STATE_UseItem)
+            {
+                return true;
+            }
+        }
+        return false;
+    }
 }
