@@ -16,7 +16,7 @@ public static class Scenes
     {
         Host.RegisterScene(SPLASH, () => { Camera(false); Persistent(); Root("SplashScreen").AddComponent<SplashScreen>(); });
         Host.RegisterScene("Title", () => { Camera(false); Persistent(); Title(); });
-        Host.RegisterScene("Tutorial", () => { Camera(true); Persistent(); });
+        Host.RegisterScene("Tutorial", () => { Camera(true); Persistent(); MinimapCamera(); });
         Host.RegisterScene("GameLevel", () => { Camera(true); Persistent(); MinimapCamera(); });
         Host.RegisterScene("GameOver", () => { Camera(false); Persistent(); FadingScreen<GameOverScreen>(); });
         Host.RegisterScene("Victory", () => { Camera(false); Persistent(); FadingScreen<VictoryScreen>(); });

@@ -411,7 +411,7 @@ public class TutorialBoundRoom : RoomEvent
 				{
 					if (m_enemy4 != null)
 					{
-						m_enemy4.TakeDamage(this, DamageType.DAMAGE_Phantom, 5 - m_enemy4.CurrentHealth, 0, Vector3.left, 0.25f, true, true);
+						m_enemy4.TakeDamage(this, DamageType.DAMAGE_Phantom, m_enemy4.CurrentHealth - 5, 0, Vector3.left, 0.25f, true, true);
 					}
 					NextPhase();
 				}
@@ -488,7 +488,7 @@ public class TutorialBoundRoom : RoomEvent
 				{
 					if (m_enemy5 != null)
 					{
-						m_enemy5.TakeDamage(this, DamageType.DAMAGE_Phantom, 5 - m_enemy5.CurrentHealth, 0, Vector3.right, 0.25f, true, true);
+						m_enemy5.TakeDamage(this, DamageType.DAMAGE_Phantom, m_enemy5.CurrentHealth - 5, 0, Vector3.right, 0.25f, true, true);
 					}
 					NextPhase();
 				}

@@ -459,7 +459,7 @@ namespace UnityEngine
                 {
                     Collider _a = _all[_i];
                     Collider _b = _all[_j];
-                    if ((_a.isTrigger || _b.isTrigger) && _a.gameObject != _b.gameObject && _boxes[_i].Intersects(_boxes[_j]) && !IsIgnored(_a, _b))
+                    if ((_a.isTrigger || _b.isTrigger) && (Moves(_a) || Moves(_b)) && _a.gameObject != _b.gameObject && _boxes[_i].Intersects(_boxes[_j]) && !IsIgnored(_a, _b))
                     {
                         Pair _pair = new Pair(_a, _b);
                         _now.Add(_pair);
@@ -482,6 +482,12 @@ namespace UnityEngine
             {
                 SendBoth(_pair, _beforeSet.Contains(_pair) ? "OnTriggerStay" : "OnTriggerEnter");
             }
+        }
+
+        // Two colliders of which neither has a body (a rigidbody above it, or a character controller) send no trigger messages
+        private static bool Moves(Collider a_collider)
+        {
+            return a_collider is CharacterController || a_collider.AttachedBody() != null;
         }
 
         private static void SendBoth(Pair a_pair, string a_message)

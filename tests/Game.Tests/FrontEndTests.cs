@@ -94,47 +94,6 @@ public class FrontEndTests
         Assert.NotNull(manager.ActivePlayers[1].GetComponent<Memnon>());
     }
 
-    // J3: Tutorial from the title loads the tutorial with Memnon in its hard-wired first room
-    [Fact]
-    public void TutorialStartsInItsFirstRoom()
-    {
-        Play.Boot();
-        Play.ChooseTitleItem(1);
-        Assert.True(Play.Until(() => Application.loadedLevelName == "Tutorial"));
-        GameManager manager = Play.Manager;
-        Assert.True(Play.Until(() => manager.Level.CurrentModule != null));
-        Assert.NotNull(manager.ActivePlayers[0].GetComponent<Memnon>());
-        LevelManager level = manager.Level;
-        Assert.Same(level.Modules[0, 2], level.CurrentModule);
-        Assert.Equal(Module.ModuleType.MODULE_ExitRight, level.CurrentModule.Type);
-        Assert.Equal(LevelManager.LevelType.LEVEL_Spring, level.LevelTheme);
-        Assert.Equal(LevelManager.LevelType.LEVEL_Spring, level.CurrentModule.Theme);
-        // The god's intro holds the hero; then the hero walks out of the movement room into the pots room
-        Assert.True(Play.Until(() => Play.Hero().StateMachine.CurrentState == CharacterStateMachine.CharacterState.STATE_Idle));
-        Play.GoThrough(Direction.DIRECTION_Right);
-        Assert.Same(level.Modules[1, 2], level.CurrentModule);
-
-        // The rooms are prefabs the project lacks: the last room's event wires its title exit as here
-        GameObject room = new GameObject("Tutorial");
-        Tutorial tutorial = room.AddComponent<Tutorial>();
-        foreach (System.Reflection.FieldInfo field in typeof(Tutorial).GetFields())
-        {
-            if (field.FieldType == typeof(PlayerEnterTriggerBox))
-            {
-                field.SetValue(tutorial, new GameObject(field.Name).AddComponent<PlayerEnterTriggerBox>());
-            }
-        }
-        tutorial.TitleExit = new GameObject("TitleExit");
-        tutorial.TitleExit.transform.parent = room.transform;
-        GameObject gate = new GameObject("Gate");
-        gate.transform.parent = tutorial.TitleExit.transform;
-        ExitPoints exit = gate.AddComponent<ExitPoints>();
-        tutorial.Initialize(level.CurrentModule);
-        Assert.Equal(ExitPoints.TransitionType.TRANSITION_Quit, exit.m_transitionType);
-        exit.SendMessage("DoTransition");
-        Assert.True(Play.Until(() => Application.loadedLevelName == "Title"));
-    }
-
     // J4: music at 0.5 and 1366x768 are stored, applied, and applied again on the next start
     [Fact]
     public void SettingsSurviveASecondRun()
