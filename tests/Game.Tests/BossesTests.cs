@@ -78,4 +78,46 @@ public class BossesTests
         Assert.True(Play.FightUntil(() => room.RoomChangeAllowed()));
         Play.AssertBossRoomEnded(room, BossType.BOSS_Burrower, BossType.BOSS_BurrowerAlt);
     }
+
+    // J22: the Hermit swipes, vomits and sends slime round its room; beaten low it hides in its
+    // shell, safe from blows, until a rock it brings down from the roof strikes the shell
+    [Fact]
+    public void TheHermitIsBeatenInAndOutOfItsShell()
+    {
+        Play.StartRun();
+        Module room = Play.EnterBossRoom("Hermit", 100000, 300);
+        Snail hermit = Object.FindObjectOfType<Snail>();
+        bool hid = false;
+        Assert.True(Play.FightUntil(() => GameStats.GetNemesis(0) == EnemyType.ENEMY_Snail.EnemyName()));
+        Assert.True(Play.FightUntil(() => (hid |= hermit != null && hermit.Hidden) && room.RoomChangeAllowed()));
+        Play.AssertBossRoomEnded(room, BossType.BOSS_Hermit, BossType.BOSS_HermitAlt);
+    }
+
+    // J22: the Master Alchemist throws his pots from behind his shield, open to blows only while
+    // he laughs; beaten low he hides and sends his lab assistants, then comes back for more
+    [Fact]
+    public void TheMasterAlchemistIsBeatenWhileHeLaughs()
+    {
+        Play.StartRun();
+        Module room = Play.EnterBossRoom("Alchemist", 100000, 300);
+        Assert.True(Play.FightUntil(() => GameStats.GetNemesis(0) == EnemyType.ENEMY_BossAlchemist.EnemyName()));
+        bool assistants = false;
+        Assert.True(Play.FightUntil(() => (assistants |= Object.FindObjectsOfType<Grunt>().Length > 0) && room.RoomChangeAllowed()));
+        Play.AssertBossRoomEnded(room, BossType.BOSS_Alchemist, BossType.BOSS_AlchemistAlt);
+    }
+
+    // J22: the Sisters fly high out of reach and lay eggs that hatch flies at the hero; his
+    // spells cast up at them bring them down
+    [Fact]
+    public void TheSistersAreShotDownWithSpells()
+    {
+        Play.StartRun();
+        SettingsManager.SetEightWayAiming(true);
+        Module room = Play.EnterBossRoom("Sisters", 100000, 300);
+        Play.Hero().EquippedSpell.m_spellDamage = 1000;
+        Assert.True(Play.Until(() => Object.FindObjectOfType<Egg>() != null, 900));
+        Assert.True(Play.FightUntil(() => Object.FindObjectsOfType<SisterFly>().Length == 0, null, a_foe => a_foe is SisterFly, 1000, true));
+        Assert.True(Play.FightUntil(() => room.RoomChangeAllowed()));
+        Play.AssertBossRoomEnded(room, BossType.BOSS_Sisters, BossType.BOSS_SistersAlt);
+    }
 }

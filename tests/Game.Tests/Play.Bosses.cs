@@ -8,6 +8,9 @@ using Xunit;
 
 public static partial class Play
 {
+    // How long the hero's spell takes to climb a unit up a diagonal
+    private const float SPELL_FLIGHT = 0.04f;
+
     // Walks into the boss room of the file (under Modules/BossRooms) beyond the start room, with
     // the hero's health and weapon damage raised
     public static Module EnterBossRoom(string a_file, int a_health, int a_damage)
@@ -39,10 +42,11 @@ public static partial class Play
     }
 
     // Fights the nearest living enemy that a_target picks until a_done holds, one move a round:
-    // walks to it, faces it, parries its swing, and otherwise swings; a staggered foe that
-    // a_launch says yes to is launched with the power swing, one it says no to is held until it
-    // says yes (null: it is beaten down); false if a_done did not come within a_rounds rounds
-    public static bool FightUntil(Func<bool> a_done, Func<Enemy, bool?> a_launch = null, Func<Enemy, bool> a_target = null, int a_rounds = 1000)
+    // walks to it (and, with a_cast, casts up at it when it is out of reach above), faces it,
+    // parries its swing, and otherwise swings; a staggered foe that a_launch says yes to is
+    // launched with the power swing, one it says no to is held until it says yes (null: it is
+    // beaten down); false if a_done did not come within a_rounds rounds
+    public static bool FightUntil(Func<bool> a_done, Func<Enemy, bool?> a_launch = null, Func<Enemy, bool> a_target = null, int a_rounds = 1000, bool a_cast = false)
     {
         Player hero = Hero();
         for (int i = 0; i < a_rounds && !a_done(); ++i)
@@ -56,7 +60,31 @@ public static partial class Play
             float dx = foe.transform.position.x - hero.transform.position.x;
             KeyCode toward = dx > 0.0f ? KeyCode.RightArrow : KeyCode.LeftArrow;
             bool? launch = a_launch != null && foe.IsStaggered ? a_launch(foe) : null;
-            if (Mathf.Abs(dx) > 4.0f)
+            float dy = foe.transform.position.y - hero.transform.position.y;
+            if (a_cast && dy > 5.0f)
+            {
+                // Out of reach above: a spell cast up at it from as far to its side as it is high,
+                // where it will be when the spell gets there
+                float x = foe.transform.position.x + foe.GetComponent<CharacterController>().velocity.x * dy * SPELL_FLIGHT;
+                float side = Mathf.Abs(x - dy * Mathf.Sign(dx)) < Prefabs.ROOM_HALF_WIDTH - 2.0f ? -Mathf.Sign(dx) : Mathf.Sign(dx);
+                float spot = x + side * dy - hero.transform.position.x;
+                if (Mathf.Abs(spot) > 1.0f)
+                {
+                    Hold(spot > 0.0f ? KeyCode.RightArrow : KeyCode.LeftArrow, Mathf.Abs(spot) > 5.0f ? 8 : 1);
+                    continue;
+                }
+                KeyCode aim = side < 0.0f ? KeyCode.RightArrow : KeyCode.LeftArrow;
+                Host.SetKey(KeyCode.V, true);
+                Host.SetKey(KeyCode.UpArrow, true);
+                Host.SetKey(aim, true);
+                Frames(3);
+                Tap(KeyCode.Y);
+                Host.SetKey(aim, false);
+                Host.SetKey(KeyCode.UpArrow, false);
+                Host.SetKey(KeyCode.V, false);
+                Until(a_done, 10);
+            }
+            else if (Mathf.Abs(dx) > 4.0f)
             {
                 Hold(toward, 5);
             }
