@@ -37,6 +37,27 @@ public class ContainersTests
         Assert.True(pots[0].gameObject.activeInHierarchy);
     }
 
+    // J9: a plain room's one-way platform lets a hero jumping from under it through, and holds
+    // him up once he comes down on it
+    [Fact]
+    public void AHeroJumpsUpThroughAOneWayPlatformOntoIt()
+    {
+        Play.StartRun();
+        Play.EnterBeyondStart("Modules/E1_B/B_1", Module.ModuleType.MODULE_IntersectionBack);
+        Play.ClearRoom();
+        Player hero = Play.Hero();
+        // Beside what the spawn point over the platform set down there
+        Play.WalkTo(Prefabs.PLATFORM_X - 4.0f);
+        // A jump starts when the key is down in a physics step
+        Host.SetKey(KeyCode.LeftShift, true);
+        Assert.True(Play.Until(() => hero.transform.position.y > 1.0f, 10));
+        Host.SetKey(KeyCode.LeftShift, false);
+        Assert.True(Play.Until(() => hero.transform.position.y > Prefabs.PLATFORM_TOP, 60));
+        // A hero's jump is a long one
+        Assert.True(Play.Until(() => hero.CharacterMovement.Controller.isGrounded, 900));
+        Assert.Equal(Prefabs.PLATFORM_TOP, hero.transform.position.y, 1);
+    }
+
     // J13: a room chest the spawn point set: the hero presses melee in it, it opens and gives
     // room loot
     [Fact]
