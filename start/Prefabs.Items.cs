@@ -1,4 +1,4 @@
-// The items' prefabs (Items area): the custom spells blessings and the Linkblade cast
+// The items' prefabs (Items area): the custom spells that blessings and the Linkblade cast
 // ("CustomSpells/Spell_*"), the objects blessings and breaths make ("AspectObjects/*"), the parts
 // of the particle effects that ParticleManager's callers take off them (Gran Bwa's leaves, Tiamat's
 // wave), the season title cards ("SeasonTitles/*"), the fire bomb's fires and the hero's own
