@@ -245,7 +245,8 @@ public static partial class Prefabs
     {
         GameObject mage = EnemyBody(a_name, a_type, typeof(GruntMage), typeof(AI_GruntMage), a_health, global::Weapon.WeaponType.TYPE_Staff, 6.0f);
         GruntMage body = mage.GetComponent<GruntMage>();
-        body.m_castPoint = Part(mage, "CastPoint", new Vector3(0.0f, 3.0f, 1.5f));
+        // The end of its staff, held at its middle: it aims from there at the middle of its foe (guessed)
+        body.m_castPoint = Part(mage, "CastPoint", new Vector3(0.0f, 2.0f, 1.5f));
         body.m_startSpell = EnemySpell(typeof(Spell_GruntMage), 25, 30.0f);
         LaunchCollider(mage);
         return mage;
@@ -286,8 +287,8 @@ public static partial class Prefabs
         SpitWorm body = worm.GetComponent<SpitWorm>();
         body.m_spitProjectile = Resources.Load(ProjectileType.PROJECTILE_WormSpit.ResourcePath()) as GameObject;
         body.m_spitCastPoint = Part(worm, "SpitCastPoint", new Vector3(0.0f, 4.0f, 1.0f)).gameObject;
-        // The force per unit of distance that lands a spit near a target 20 units away: guessed
-        body.m_spitRange = 40.0f;
+        // The force per unit of distance that lands a spit on a target 15 to 20 units away: guessed
+        body.m_spitRange = 33.0f;
         body.m_spitMinRange = 5.0f;
         body.ProjectileCount = a_spits;
         return worm;
@@ -320,7 +321,7 @@ public static partial class Prefabs
     }
 
     // An alchemist (fire, ice or lightning): head and launch collider, the hand it throws from,
-    // its spell (thrown from floor 9, or frost for the ice one); the lightning one's body zone
+    // its spell (thrown from floor 9, or frost for the ice one); the lightning one's storm zone
     public static GameObject AlchemistPrefab(string a_name, Type a_class, int a_health)
     {
         GameObject alchemist = EnemyBody(a_name, EnemyType.ENEMY_Alchemist, a_class, typeof(AI_Alchemist), a_health, global::Weapon.WeaponType.TYPE_Generic, 6.0f);
@@ -331,8 +332,9 @@ public static partial class Prefabs
         body.m_startSpell = EnemySpell(typeof(Spell_Bullet), 25, 30.0f);
         if (a_class == typeof(LightningAlchemist))
         {
-            GameObject zone = Trigger(alchemist, "LightningZone", new Vector3(8.0f, 6.0f, 4.0f));
-            zone.transform.localPosition = new Vector3(0.0f, 3.0f, 0.0f);
+            // The storm it calls down reaches 15 units either side of it, whichever way it turns: guessed
+            GameObject zone = Trigger(alchemist, "LightningZone", new Vector3(30.0f, 10.0f, 30.0f));
+            zone.transform.localPosition = new Vector3(0.0f, 5.0f, 0.0f);
             zone.SetActive(false);
             alchemist.GetComponent<LightningAlchemist>().m_damageZone = zone;
         }
@@ -351,6 +353,12 @@ public static partial class Prefabs
         body.m_castRange = 30.0f;
         body.m_projectileCount = 3;
         stalker.GetComponent<AI_Stalker>().MagnetRange = 15.0f;
+        // The trimmings its AI recolours from level 5
+        stalker.GetComponent<AI_Stalker>().m_dooDads = new[] { Child(stalker, "DooDad", typeof(MeshRenderer)) };
+        // Its dash carries it 20 units (half a second at 40 a second), past the slash it sweeps
+        // 8 units ahead of it: guessed
+        body.m_eDashTime = 0.5f;
+        stalker.GetComponent<Movement>().m_dashSpeed = 40.0f;
         return stalker;
     }
 
@@ -389,6 +397,12 @@ public static partial class Prefabs
         ai.InEngagementThrowChance = 0.5f;
         ai.InEngagementThrowOnlyChance = 0.2f;
         ai.ShockwaveRange = 20.0f;
+        // Each quarter of its health lost it may (from floor 7) go berserk, one time in two: guessed
+        ai.BerserkCheckHPAmount = a_health / 4;
+        ai.BerserkChance = 0.5f;
+        // What it wears from level 7, hidden before
+        ai.m_dooDad = Child(brute, "DooDad", typeof(MeshRenderer));
+        ai.m_dooDad.SetActive(false);
         return brute;
     }
 
@@ -400,10 +414,27 @@ public static partial class Prefabs
         pot.transform.FindChild("Renderer").gameObject.AddComponent<Animation>();
         DemonPot body = pot.GetComponent<DemonPot>();
         body.m_castPoint = Part(pot, "CastPoint", new Vector3(0.0f, 4.0f, 0.0f));
-        body.m_startSpell = EnemySpell(typeof(Spell_Bullet), 25, 25.0f);
-        // It wakes when the hero comes within 25 units
-        Trigger(pot, "Sight", new Vector3(50.0f, 20.0f, 20.0f), typeof(DemonPotCollider));
+        // It lobs (its spell falls) a magic ball (the ball whose sounds are the demon pot's) that
+        // hops about where it lands, some 15 units off at 18 a second: guessed
+        body.m_startSpell = EnemySpell(typeof(Spell_Spawner), 25, 18.0f);
+        body.m_startSpell.GetComponent<Spell_Spawner>().SpawnObject = MagicBall();
+        // It wakes when the hero comes within 25 units, whichever way it turns
+        Trigger(pot, "Sight", new Vector3(50.0f, 20.0f, 50.0f), typeof(DemonPotCollider));
         return pot;
+    }
+
+    // The demon pot's magic ball: hops about for its lifetime, hurting whom it touches
+    public static GameObject MagicBall()
+    {
+        GameObject ball = Prefab("MagicBall", typeof(SphereCollider), typeof(Rigidbody), typeof(DancingSlimeball));
+        ball.tag = "CleanUp";
+        ball.GetComponent<DancingSlimeball>().m_magicBall = true;
+        // Heavy enough (guessed) that a hop lands before the next one; it is set down facing out of
+        // the ground it lands on, its body on that ground
+        ball.GetComponent<Rigidbody>().mass = 3.0f;
+        ball.GetComponent<SphereCollider>().center = new Vector3(0.0f, 0.0f, 0.5f);
+        Trigger(ball, "DamageZone", new Vector3(2.0f, 2.0f, 2.0f), typeof(DamageZone)).transform.localPosition = new Vector3(0.0f, 0.0f, 0.5f);
+        return ball;
     }
 
     // Humbaba's frozen orb: drifts (FlyMovement, no gravity) and shoots its shots in bursts

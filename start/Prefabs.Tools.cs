@@ -9,12 +9,12 @@ public static partial class Prefabs
     private static GameObject[] s_battleRoomHeroes;
     private static GameObject[] s_battleRoomEnemies;
     private static GameObject[] s_battleRoomPickups;
-    private static readonly string[] BATTLE_ROOM_ENEMIES = { "Grunt", "ShieldGrunt", "FlySmall", "Fly", "FireFly", "LoveBug", "SpitFly", "MamaFly", "GruntMage", "Worm", "SpitWorm", "SuicideGrunt", "SuicideGruntFast", "BurningSuicideGrunt", "MegaSuicideGrunt", "Alchemist", "IceAlchemist", "LightningAlchemist", "Stalker", "Brute", "DemonPot", "TestDummy" };
+    private static readonly string[] BATTLE_ROOM_ENEMIES = { "Grunt", "ShieldGrunt", "FlySmall", "Fly", "FireFly", "LoveBug", "SpitFly", "MamaFly", "GruntMage", "Worm", "SpitWorm", "SuicideGrunt", "SuicideGruntFast", "BurningSuicideGrunt", "MegaSuicideGrunt", "Alchemist", "IceAlchemist", "LightningAlchemist", "Stalker", "Brute", "DemonPot" };
 
     static partial void RegisterTools()
     {
         s_battleRoomHeroes = Array.ConvertAll(Scenes.HEROES, Hero);
-        // The Grunt first, then every other enemy of the Enemies area and the dummy
+        // The Grunt first, then every other fighting enemy of the Enemies area
         s_battleRoomEnemies = Array.ConvertAll(BATTLE_ROOM_ENEMIES, a_name => Resources.Load("Characters/Enemies/" + a_name) as GameObject);
         s_battleRoomPickups = new GameObject[] { Resources.Load("Loot/Health") as GameObject, Resources.Load("Loot/Influence") as GameObject, Resources.Load("Loot/Breaths/BreathOfRaijin") as GameObject, FollowerPickup() };
     }

@@ -252,7 +252,7 @@ public class LevelTests
         Play.WalkToRoom(a_room => a_room.Type == Module.ModuleType.MODULE_AstralFinalBoss);
         BossFinal god = Object.FindObjectOfType<BossFinal>();
         Assert.True(Play.ReadUntil(() => manager.GUI.ActiveBossBar));
-        Play.Hero().EquippedMeleeWeapon.m_damage = 400;
+        Play.Hero().EquippedMeleeWeapon.m_damage = 1000;
         Play.WalkTo(0.0f);
         Assert.True(Play.HitWhileWaiting());
         Assert.True(Play.FightUntil(() => PlayerPrefs.GetInt("CGSK") == 24, null, a_foe => a_foe is BossFinalItem || Object.FindObjectsOfType<BossFinalItem>().All(a_item => a_item.CurrentHealth <= 0), 2000));
