@@ -27,6 +27,10 @@ public static partial class Prefabs
     public const float SISTERS_Y = 20.0f;
     // Where the Master Alchemist stands and brews, at the right
     public const float ALCHEMIST_X = 28.0f;
+    // Where Humbaba stands, at the right
+    public const float HUMBABA_X = 30.0f;
+    // Where the Maw comes up, at either side of its room
+    public const float MAW_X = 20.0f;
 
     static partial void RegisterBosses()
     {
@@ -46,6 +50,22 @@ public static partial class Prefabs
         Host.RegisterResource("Modules/BossRooms/Sisters", SistersRoom("B"));
         Host.RegisterResource(EnemyType.ENEMY_BossAlchemist.ResourcePath(), BossAlchemist().gameObject);
         Host.RegisterResource("Modules/BossRooms/Alchemist", AlchemistRoom());
+        Host.RegisterResource(EnemyType.ENEMY_Humbaba.ResourcePath(), Humbaba().gameObject);
+        Host.RegisterResource("Modules/BossRooms/Humbaba", HumbabaRoom());
+        GameObject appendage = SpitWormPrefab("BossWormAppendage", 250, 1);
+        appendage.GetComponent<Enemy>().m_type = EnemyType.ENEMY_WormBossAppendage;
+        // It takes a while to go under and come up
+        Clips(appendage.transform, "hide", 0.8f, "unhide", 0.5f);
+        Host.RegisterResource(EnemyType.ENEMY_WormBossAppendage.ResourcePath(), appendage);
+        Host.RegisterResource(EnemyType.ENEMY_BossWorm.ResourcePath(), BossWorm().gameObject);
+        GameObject maw;
+        WormBossEvent mawFight = BossRoom<WormBossEvent>("Maw", Vector3.zero, out maw);
+        mawFight.LeftEmergePoint = Point(maw, "LeftEmergePoint", new Vector3(-MAW_X, 0.0f, 0.0f));
+        mawFight.RightEmergePoint = Point(maw, "RightEmergePoint", new Vector3(MAW_X, 0.0f, 0.0f));
+        // The tunnels it comes up through (their first piece holds the parts)
+        mawFight.m_extensionsForLayerChange = new[] { Child(maw, "Tunnels") };
+        Child(Child(mawFight.m_extensionsForLayerChange[0], "Tunnel"), "Piece", typeof(MeshRenderer));
+        Host.RegisterResource("Modules/BossRooms/Maw", maw);
     }
 
     // The Sisters' room, entered from a_entry (see BossRoom): where each comes in
@@ -456,6 +476,102 @@ public static partial class Prefabs
         spikes.hurtboxes = new[] { TriggerBox(spikes.gameObject, "SpikeHurtbox", 0.0f, new Vector3(ROOM_HALF_WIDTH * 2.0f, 1.5f, 4.0f), typeof(Spikes)) };
         spikes.hurtboxes[0].GetComponent<Spikes>().isGroundSpike = true;
         return spikes.gameObject;
+    }
+
+    // Humbaba, the winter giant: slams the floor so ice pillars burst up one after another towards
+    // the hero, calls frozen orbs from his staff, raises the ice age (pillars all along the floor
+    // but for a gap), and roars: spiked platforms rise, the floor's ice spikes rise, a tear to
+    // the astral opens. He looks left.
+    private static Humbaba Humbaba()
+    {
+        Humbaba humbaba = Boss<Humbaba>(EnemyType.ENEMY_Humbaba, typeof(AI_Humbaba), 5000, Spell(typeof(Spell_HumbabaShard)));
+        // Guessed: his bulk, where his staff calls orbs, and his pillars' size
+        CharacterController controller = humbaba.GetComponent<CharacterController>();
+        controller.radius = 2.0f;
+        controller.height = 8.0f;
+        controller.center = new Vector3(0.0f, 4.0f, 0.0f);
+        Bone(humbaba, "OrbSpawnPosition", new Vector3(0.0f, 10.0f, 3.0f));
+        humbaba.m_icePillarPrefab = IcePillar("IcePillar");
+        humbaba.m_iceAgePrefabs = new[] { IcePillar("IceAgePillar"), IcePillar("IceAgeShard") };
+        return humbaba;
+    }
+
+    // An ice pillar that bursts up out of the floor, hurting whom it strikes
+    private static GameObject IcePillar(string a_name)
+    {
+        GameObject pillar = Prefab(a_name, typeof(BoxCollider), typeof(MeshRenderer), typeof(IcePillar));
+        pillar.GetComponent<BoxCollider>().isTrigger = true;
+        pillar.GetComponent<BoxCollider>().size = new Vector3(2.0f, 8.0f, 4.0f);
+        return pillar;
+    }
+
+    // Humbaba's room: where he stands (the right, facing the room), the stretch his slam freezes,
+    // the spots of the ice age along the floor, the floor's ice spikes, the spiked platforms his
+    // first roar raises (hidden, on the layer characters pass through till they are up), where
+    // the astral tear opens, and the winter's rocks floating by
+    private static GameObject HumbabaRoom()
+    {
+        GameObject room;
+        HumbabaBossEvent fight = BossRoom<HumbabaBossEvent>("Humbaba", new Vector3(HUMBABA_X, 0.0f, 0.0f), out room);
+        fight.FloorSpikesObject = IceSpikes(room);
+        fight.FlashFreezeLeft = Point(room, "FlashFreezeLeft", new Vector3(2.0f - ROOM_HALF_WIDTH, 0.0f, 0.0f)).gameObject;
+        fight.FlashFreezeRight = Point(room, "FlashFreezeRight", new Vector3(HUMBABA_X - 4.0f, 0.0f, 0.0f)).gameObject;
+        fight.SpikeLaunchPositions = new Transform[13];
+        for (int i = 0; i < fight.SpikeLaunchPositions.Length; ++i)
+        {
+            fight.SpikeLaunchPositions[i] = Point(room, "SpikeLaunchPosition" + i, new Vector3(4.0f - ROOM_HALF_WIDTH + 5.0f * i, 0.0f, 0.0f));
+        }
+        fight.AstralTearSpawnPoint = Point(room, "AstralTearSpawnPoint", new Vector3(0.0f, 20.0f, 0.0f)).gameObject;
+        fight.SpikedPlatforms = new GameObject[2];
+        for (int i = 0; i < fight.SpikedPlatforms.Length; ++i)
+        {
+            GameObject platform = Child(room, "SpikedPlatform" + i, typeof(BoxCollider), typeof(Rigidbody), typeof(MeshRenderer));
+            platform.transform.localPosition = new Vector3(-20.0f + 16.0f * i, 4.0f, 0.0f);
+            platform.GetComponent<BoxCollider>().size = new Vector3(8.0f, 1.0f, 20.0f);
+            platform.GetComponent<BoxCollider>().enabled = false;
+            platform.GetComponent<Rigidbody>().isKinematic = true;
+            platform.layer = 12;
+            TriggerBox(platform, "DamageZone", 0.0f, new Vector3(8.0f, 4.0f, 4.0f), typeof(SpikedPlatform)).transform.localPosition = Vector3.down * 4.0f;
+            platform.SetActive(false);
+            fight.SpikedPlatforms[i] = platform;
+        }
+        // Guessed: how the rocks drift and turn
+        foreach (float x in new[] { -30.0f, 10.0f })
+        {
+            WinterRock rock = Child(room, "WinterRock", typeof(MeshRenderer), typeof(WinterRock)).GetComponent<WinterRock>();
+            rock.transform.localPosition = new Vector3(x, 30.0f, 8.0f);
+            rock.xRotationSpeed = rock.yRotationSpeed = rock.zRotationSpeed = 0.2f;
+            rock.xTranslationSpeed = rock.yTranslationSpeed = rock.zTranslationSpeed = 0.5f;
+        }
+        return room;
+    }
+
+    // The Maw: a giant worm that burrows and comes up at either side of its room, swings, spits a
+    // living slimeball (its spell) or a fan of spit; beaten low it hides and sends its spitting
+    // appendages (BossWormAppendage), and its teeth around it fall away
+    private static BossWorm BossWorm()
+    {
+        GameObject spit = Spell(typeof(Spell_LivingSpit));
+        spit.GetComponent<Spell_LivingSpit>().SpawnObject = DancingSlimeball("LivingSpitSlimeball");
+        BossWorm worm = Boss<BossWorm>(EnemyType.ENEMY_BossWorm, typeof(AI_BossWorm), 3000, spit);
+        // Guessed: its bulk and where it spits from
+        CharacterController controller = worm.GetComponent<CharacterController>();
+        controller.radius = 2.0f;
+        controller.height = 8.0f;
+        controller.center = new Vector3(0.0f, 4.0f, 0.0f);
+        worm.m_spitCastPoint = Bone(worm, "SpitCastPoint", new Vector3(0.0f, 2.0f, 2.0f));
+        // It takes a while to go under and come up, and to wind up and swing
+        Clips(worm, "hide", 0.8f, "unhide", 0.5f, "windUp", 0.5f, "swing", 0.4f, "spitWindUp", 0.5f, "spitSwing", 0.4f);
+        worm.m_spitProjectile = Resources.Load(ProjectileType.PROJECTILE_WormSpit.ResourcePath()) as GameObject;
+        LaunchCollider(worm.gameObject);
+        worm.m_appendages = new GameObject[3];
+        for (int i = 0; i < worm.m_appendages.Length; ++i)
+        {
+            worm.m_appendages[i] = Child(worm.gameObject, "Appendage" + i, typeof(Animation), typeof(AppendageAnimRandom));
+            worm.m_appendages[i].transform.localPosition = new Vector3(-3.0f + 3.0f * i, 0.0f, -2.0f);
+            Child(worm.m_appendages[i], "Renderer", typeof(MeshRenderer));
+        }
+        return worm;
     }
 
     // Sets a public field by name, when the object's class has it

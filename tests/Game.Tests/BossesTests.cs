@@ -120,4 +120,36 @@ public class BossesTests
         Assert.True(Play.FightUntil(() => room.RoomChangeAllowed()));
         Play.AssertBossRoomEnded(room, BossType.BOSS_Sisters, BossType.BOSS_SistersAlt);
     }
+
+    // J22: Humbaba freezes the floor into pillars, calls frozen orbs and the ice age; beaten low
+    // he roars three times (spiked platforms, the floor's spikes, a tear to the astral), out of
+    // reach of blows, before he can be beaten
+    [Fact]
+    public void HumbabaIsBeatenAfterHisThreeRoars()
+    {
+        Play.StartRun();
+        SettingsManager.SetEightWayAiming(true);
+        Module room = Play.EnterBossRoom("Humbaba", 100000, 600);
+        Play.Hero().EquippedSpell.m_spellDamage = 1000;
+        Humbaba humbaba = Object.FindObjectOfType<Humbaba>();
+        int roars = 0;
+        Assert.True(Play.FightUntil(() => GameStats.GetNemesis(0) == EnemyType.ENEMY_Humbaba.EnemyName()));
+        Assert.True(Play.FightUntil(() => (roars = humbaba != null ? humbaba.WintersRoarStage : roars) == 3 && room.RoomChangeAllowed(), null, null, 1000, true));
+        Play.AssertBossRoomEnded(room, BossType.BOSS_Humbaba, BossType.BOSS_Humbaba);
+    }
+
+    // J22: the Maw comes up at either side of its room and spits at the hero; beaten low it
+    // hides, out of reach, till its spitting appendages are beaten, then comes up again
+    [Fact]
+    public void TheMawIsBeatenOnceItsAppendagesAre()
+    {
+        Play.StartRun();
+        Module room = Play.EnterBossRoom("Maw", 100000, 1);
+        BossWorm maw = Object.FindObjectOfType<BossWorm>();
+        Assert.True(Play.FightUntil(() => Object.FindObjectsOfType<SpellMovement>().Any(a_spit => a_spit.Caster == maw) || Object.FindObjectsOfType<WormSpit>().Any(a_spit => a_spit.Caster == maw)));
+        Play.Hero().EquippedMeleeWeapon.m_damage = 1500;
+        bool appendages = false;
+        Assert.True(Play.FightUntil(() => (appendages |= Object.FindObjectOfType<SpitWorm>() != null) && room.RoomChangeAllowed()));
+        Play.AssertBossRoomEnded(room, BossType.BOSS_Maw, BossType.BOSS_MawAlt);
+    }
 }

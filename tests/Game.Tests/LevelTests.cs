@@ -155,7 +155,7 @@ public class LevelTests
         Play.Boot();
         BossManager.Reset();
         string[] rooms = Enumerable.Range(0, 3).Select(a_draw => BossManager.GetBoss(3).name).OrderBy(a_name => a_name).ToArray();
-        Assert.Equal(new[] { "Room_BossMaw", "Room_Grunty", "Room_Sisters" }, rooms);
+        Assert.Equal(new[] { "Room_Grunty", "Room_Maw", "Room_Sisters" }, rooms);
     }
 
     // J23: the level exit of floor 2 leads to floor 3, early summer, with the summer music

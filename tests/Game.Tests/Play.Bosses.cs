@@ -41,7 +41,8 @@ public static partial class Play
         return ahead > 3.0f && ahead < a_reach && a_target.y > 0.5f && a_target.y < 8.0f;
     }
 
-    // Fights the nearest living enemy that a_target picks until a_done holds, one move a round:
+    // Fights the nearest living enemy in sight (not hidden) that a_target picks until a_done
+    // holds, one move a round:
     // walks to it (and, with a_cast, casts up at it when it is out of reach above), faces it,
     // parries its swing, and otherwise swings; a staggered foe that a_launch says yes to is
     // launched with the power swing, one it says no to is held until it says yes (null: it is
@@ -49,9 +50,11 @@ public static partial class Play
     public static bool FightUntil(Func<bool> a_done, Func<Enemy, bool?> a_launch = null, Func<Enemy, bool> a_target = null, int a_rounds = 1000, bool a_cast = false)
     {
         Player hero = Hero();
+        // A parry, then a blow: a foe that keeps attacking (a spitting worm) is not parried for ever
+        bool parried = false;
         for (int i = 0; i < a_rounds && !a_done(); ++i)
         {
-            Enemy foe = UnityEngine.Object.FindObjectsOfType<Enemy>().Where(a_enemy => a_enemy.CurrentHealth > 0 && (a_target == null || a_target(a_enemy))).OrderBy(a_enemy => Mathf.Abs(a_enemy.transform.position.x - hero.transform.position.x)).FirstOrDefault();
+            Enemy foe = UnityEngine.Object.FindObjectsOfType<Enemy>().Where(a_enemy => a_enemy.CurrentHealth > 0 && (a_enemy.collider == null || a_enemy.collider.enabled) && (a_target == null || a_target(a_enemy))).OrderBy(a_enemy => Mathf.Abs(a_enemy.transform.position.x - hero.transform.position.x)).FirstOrDefault();
             if (foe == null)
             {
                 Frames(10);
@@ -92,13 +95,16 @@ public static partial class Play
             {
                 Tap(toward);
             }
-            else if (foe.StateMachine.CurrentState == CharacterStateMachine.CharacterState.STATE_MeleeSingleAttack)
+            else if (foe.StateMachine.CurrentState == CharacterStateMachine.CharacterState.STATE_MeleeSingleAttack && !parried)
             {
                 Tap(KeyCode.A);
                 Until(a_done, 8);
+                parried = true;
+                continue;
             }
             else
             {
+                parried = false;
                 Tap(launch == true ? KeyCode.Z : launch == false ? KeyCode.None : KeyCode.Y);
                 Until(a_done, launch == true ? 30 : launch == false ? 2 : 14);
             }
