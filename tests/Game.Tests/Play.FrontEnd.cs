@@ -23,15 +23,17 @@ public static partial class Play
     private static bool s_bootedOnce;
 
     // The game's static classes that keep scene objects (PersistentManager keeps the GameManager and
-    // writes the first-start defaults; SoundManager keeps the GameManager and makes its audio sources)
-    // set up once a process, at first use. Each boot is a new run of the game, after Host.Reset took
-    // those objects: from the second boot on, their static constructors run again.
+    // writes the first-start defaults; SoundManager keeps the GameManager and makes its audio sources;
+    // ParticleManager keeps the particles the BattleRoom loads) set up once a process, at first use.
+    // Each boot is a new run of the game, after Host.Reset took those objects: from the second boot
+    // on, their static constructors run again.
     public static void NewRun()
     {
         if (s_bootedOnce)
         {
             RunStaticConstructor(typeof(PersistentManager));
             RunStaticConstructor(typeof(SoundManager));
+            RunStaticConstructor(typeof(ParticleManager));
         }
         s_bootedOnce = true;
     }
