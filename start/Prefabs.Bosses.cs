@@ -57,7 +57,12 @@ public static partial class Prefabs
         // It takes a while to go under and come up
         Clips(appendage.transform, "hide", 0.8f, "unhide", 0.5f);
         Host.RegisterResource(EnemyType.ENEMY_WormBossAppendage.ResourcePath(), appendage);
-        Host.RegisterResource(EnemyType.ENEMY_BossWorm.ResourcePath(), BossWorm().gameObject);
+        BossWorm worm = BossWorm();
+        Host.RegisterResource(EnemyType.ENEMY_BossWorm.ResourcePath(), worm.gameObject);
+        Host.RegisterResource("CustomSpells/LivingSpitSlimeball", worm.m_startSpell.GetComponent<Spell_LivingSpit>().SpawnObject);
+        // The Sisters' eggs the spirit of the Sisters lays: a fly's, and a poison cloud's
+        Host.RegisterResource("CustomSpells/SisterEgg", EggPrefab("SisterEgg", Resources.Load(EnemyType.ENEMY_Fly.ResourcePath()) as GameObject));
+        Host.RegisterResource("CustomSpells/SisterEggPoison", EggPrefab("SisterEggPoison", PoisonCloudPrefab()));
         GameObject maw;
         WormBossEvent mawFight = BossRoom<WormBossEvent>("Maw", Vector3.zero, out maw);
         mawFight.LeftEmergePoint = Point(maw, "LeftEmergePoint", new Vector3(-MAW_X, 0.0f, 0.0f));

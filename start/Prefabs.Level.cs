@@ -44,8 +44,7 @@ public static partial class Prefabs
             }
             foreach (string file in ResourcePaths.FilesInPath("Modules/" + folder))
             {
-                // Each boss has its own room (named after it); the others share one
-                Host.RegisterResource("Modules/" + folder + "/" + file, folder == "BossRooms" ? ModuleRoom(folder, file) : room);
+                Host.RegisterResource("Modules/" + folder + "/" + file, room);
             }
         }
         Host.RegisterResource("Modules/SpecialRooms/BonusRoom/SecretMoneyRoom", SecretMoneyRoom());
@@ -342,7 +341,7 @@ public static partial class Prefabs
     }
 
     // A plain room for a module folder: its exits follow the module type the folder serves.
-    private static GameObject ModuleRoom(string a_folder, string a_file = "")
+    private static GameObject ModuleRoom(string a_folder)
     {
         string name = a_folder.Substring(a_folder.LastIndexOf('/') + 1);
         if (a_folder.StartsWith("E", StringComparison.Ordinal) && a_folder.Contains("_"))
@@ -358,9 +357,6 @@ public static partial class Prefabs
                 return Room("Room_" + name, "", false, ExitPoints.TransitionType.TRANSITION_Return);
             case "SpecialRooms/AstralLeftRight":
                 return Room("Room_" + name, "LR", true);
-            case "BossRooms":
-                // A boss room is entered from behind; its level exit leads to the next floor
-                return Room("Room_Boss" + a_file, "B", false, ExitPoints.TransitionType.TRANSITION_Level);
         }
         if (a_folder.StartsWith("SpecialRooms/", StringComparison.Ordinal))
         {
