@@ -50,6 +50,11 @@ public static partial class Prefabs
         patch.height = 8.0f;
         EffectParticle("SpellEffects/Spell/GranBwa", typeof(GranBwaSpell));
         EffectParticle("SpellEffects/Player/Tiamat", typeof(TiamatPlayerWave));
+        // The casting glow's two systems, and the systems under Kali's head that SpellCastParticle plays
+        Child(Child(EffectParticle("CombatEffects/SpellCast/Glow"), "FX_SpellCastGlow", typeof(ParticleSystem)), "FX_SpellCastGlowLarge", typeof(ParticleSystem));
+        GameObject kaliCast = Child(EffectParticle("SpellEffects/Spell/Kali").transform.FindChild("KALI_Head").gameObject, "FX_SpellCastParticles", typeof(ParticleSystem));
+        Child(kaliCast, "FX_SpellCastGlowLarge", typeof(ParticleSystem));
+        Child(kaliCast, "FX_SpellCastGlow", typeof(ParticleSystem));
 
         // A floor's title card: its dissolving card and the camera that shows it (one for every season)
         GameObject title = Prefab("SeasonTitle", typeof(MeshRenderer));
@@ -78,6 +83,8 @@ public static partial class Prefabs
         {
             Child(bars, bar, typeof(GUITexture));
         }
+        // The glow at the casting hand (and Kali's head over the hero when he casts)
+        Child(a_hero.transform.FindChild("SpellCastPoint").gameObject, "SpellCastParticle", typeof(SpellCastParticle));
     }
 
     // A follower for sale (a pickup only buying takes): a Grunt that joins the hero who buys it (its price a guess)

@@ -1,6 +1,8 @@
 // The loot prefabs LootManager loads (Resources "Loot/..."), chests and the chest particle: built
 // from the game's own pickup, weapon, spell and chest components with the children their code
-// reads. Amounts are the prefabs' field values; art stays blank.
+// reads. Amounts are the prefabs' field values; art stays blank. What a shop asks for each (in
+// influence, and in health at the blood shop, multiples of 25 as Pickup rounds them) was a prefab
+// value too, and is guessed: the full heart at 60, up to 150 for a blessing or unique weapon.
 using System;
 using UnityEngine;
 
@@ -15,19 +17,19 @@ public static partial class Prefabs
 
     static partial void RegisterLoot()
     {
-        Host.RegisterResource("Loot/Key", Key(1));
+        Host.RegisterResource("Loot/Key", Price(Key(1), 25, 25));
         // The code asks for both spellings
-        GameObject keyRing = Key(3);
+        GameObject keyRing = Price(Key(3), 60, 50);
         Host.RegisterResource("Loot/KeyRing", keyRing);
         Host.RegisterResource("Loot/Keyring", keyRing);
         Host.RegisterResource("Loot/Influence", LootPickup("Influence", typeof(Pickup_Influence)));
-        Host.RegisterResource("Loot/HealthQuarter", Heart(typeof(Pickup_Health), 25));
-        Host.RegisterResource("Loot/HealthHalf", Heart(typeof(Pickup_Health), 50));
-        Host.RegisterResource("Loot/Health", Heart(typeof(Pickup_Health), 100));
-        Host.RegisterResource("Loot/ArmoredHealthQuarter", Heart(typeof(Pickup_Armor), 25));
-        Host.RegisterResource("Loot/ArmoredHealthHalf", Heart(typeof(Pickup_Armor), 50));
-        Host.RegisterResource("Loot/ArmoredHealth", Heart(typeof(Pickup_Armor), 100));
-        Host.RegisterResource("Loot/Milk", StatOrb(StatBoost.BoostType.BOOST_Milk, 1));
+        Host.RegisterResource("Loot/HealthQuarter", Price(Heart(typeof(Pickup_Health), 25), 15, 25));
+        Host.RegisterResource("Loot/HealthHalf", Price(Heart(typeof(Pickup_Health), 50), 30, 25));
+        Host.RegisterResource("Loot/Health", Price(Heart(typeof(Pickup_Health), 100), 60, 50));
+        Host.RegisterResource("Loot/ArmoredHealthQuarter", Price(Heart(typeof(Pickup_Armor), 25), 20, 25));
+        Host.RegisterResource("Loot/ArmoredHealthHalf", Price(Heart(typeof(Pickup_Armor), 50), 40, 25));
+        Host.RegisterResource("Loot/ArmoredHealth", Price(Heart(typeof(Pickup_Armor), 100), 75, 50));
+        Host.RegisterResource("Loot/Milk", Price(StatOrb(StatBoost.BoostType.BOOST_Milk, 1), 50, 50));
         string[] tiers = { "I", "II", "III" };
         for (int tier = 0; tier < tiers.Length; ++tier)
         {
@@ -41,13 +43,13 @@ public static partial class Prefabs
         string[] generic = { "Axe", "Dagger", "Maul", "Spear", "Sword" };
         foreach (string name in generic)
         {
-            Host.RegisterResource("Loot/TierIWeapons/" + name, Weapon((global::Weapon.WeaponType)Enum.Parse(typeof(global::Weapon.WeaponType), "TYPE_" + name)));
+            Host.RegisterResource("Loot/TierIWeapons/" + name, Price(Weapon((global::Weapon.WeaponType)Enum.Parse(typeof(global::Weapon.WeaponType), "TYPE_" + name)), 50, 50));
         }
         for (int i = 0; i < WEAPON_NAMES.Length; ++i)
         {
-            Host.RegisterResource("Loot/TierIWeapons/" + WEAPON_NAMES[i], Weapon(WEAPON_TYPES[i]));
-            Host.RegisterResource("Loot/TierIIWeapons/" + WEAPON_NAMES[i] + " 1", Weapon(WEAPON_TYPES[i], typeof(Weapon_TierII)));
-            Host.RegisterResource("Loot/TierIIIWeapons/" + WEAPON_NAMES[i] + " 2", Weapon(WEAPON_TYPES[i], typeof(Weapon_TierIII)));
+            Host.RegisterResource("Loot/TierIWeapons/" + WEAPON_NAMES[i], Price(Weapon(WEAPON_TYPES[i]), 50, 50));
+            Host.RegisterResource("Loot/TierIIWeapons/" + WEAPON_NAMES[i] + " 1", Price(Weapon(WEAPON_TYPES[i], typeof(Weapon_TierII)), 75, 75));
+            Host.RegisterResource("Loot/TierIIIWeapons/" + WEAPON_NAMES[i] + " 2", Price(Weapon(WEAPON_TYPES[i], typeof(Weapon_TierIII)), 100, 100));
         }
         Host.RegisterResource("Loot/UniqueWeapons/TheKey", Weapon(global::Weapon.WeaponType.TYPE_UniqueKey, typeof(KeySword)));
         Host.RegisterResource("Loot/UniqueWeapons/SwordOfFortuna", Weapon(global::Weapon.WeaponType.TYPE_UniqueFortuna, typeof(SwordOfFortuna)));
@@ -62,13 +64,17 @@ public static partial class Prefabs
         GameObject masher = Weapon(global::Weapon.WeaponType.TYPE_UniqueMasher, typeof(Masher));
         Child(masher.transform.FindChild("Weapon").gameObject, "1Spikes", typeof(MasherSpikes));
         Host.RegisterResource("Loot/UniqueWeapons/TheMasher", masher);
+        foreach (string name in ResourcePaths.FilesInPath("Loot/UniqueWeapons"))
+        {
+            Price((GameObject)Resources.Load("Loot/UniqueWeapons/" + name), 150, 150);
+        }
 
         // Spells by tier (the folder's names: "2" marks the higher tier of a kind)
-        TieredSpell("Loot/TierISpells/", global::Spell.SpellTier.TIER_I, typeof(Spell_Boomerang), typeof(Spell_Burst), typeof(Spell_Shotgun), typeof(Spell_Stopper), typeof(Spell_Turret));
-        TieredSpell("Loot/TierIISpells/", global::Spell.SpellTier.TIER_II, typeof(Spell_Boomerang), typeof(Spell_Bullet), typeof(Spell_Bursterang), typeof(Spell_Shotgunerang), typeof(Spell_Stopper), typeof(Spell_Turret));
-        TieredSpell("Loot/TierIIISpells/", global::Spell.SpellTier.TIER_III, typeof(Spell_Burst), typeof(Spell_Bursterang), typeof(Spell_Shotgun), typeof(Spell_Shotgunerang), typeof(Spell_Stopper));
-        TieredSpell("Loot/UniqueSpells/", global::Spell.SpellTier.TIER_Unique, typeof(Spell_Bomb), typeof(Spell_Grenade), typeof(Spell_LivingSpit), typeof(Spell_Totgun), typeof(Spell_Turst));
-        GameObject pillar = Spell(typeof(Spell_Spawner));
+        TieredSpell("Loot/TierISpells/", global::Spell.SpellTier.TIER_I, 50, typeof(Spell_Boomerang), typeof(Spell_Burst), typeof(Spell_Shotgun), typeof(Spell_Stopper), typeof(Spell_Turret));
+        TieredSpell("Loot/TierIISpells/", global::Spell.SpellTier.TIER_II, 75, typeof(Spell_Boomerang), typeof(Spell_Bullet), typeof(Spell_Bursterang), typeof(Spell_Shotgunerang), typeof(Spell_Stopper), typeof(Spell_Turret));
+        TieredSpell("Loot/TierIIISpells/", global::Spell.SpellTier.TIER_III, 100, typeof(Spell_Burst), typeof(Spell_Bursterang), typeof(Spell_Shotgun), typeof(Spell_Shotgunerang), typeof(Spell_Stopper));
+        TieredSpell("Loot/UniqueSpells/", global::Spell.SpellTier.TIER_Unique, 125, typeof(Spell_Bomb), typeof(Spell_Grenade), typeof(Spell_LivingSpit), typeof(Spell_Totgun), typeof(Spell_Turst));
+        GameObject pillar = Price(Spell(typeof(Spell_Spawner)), 125, 125);
         pillar.GetComponent<Spell>().m_tier = global::Spell.SpellTier.TIER_Unique;
         Host.RegisterResource("Loot/UniqueSpells/Spell_FirePillar", pillar);
 
@@ -80,7 +86,7 @@ public static partial class Prefabs
                 continue;
             }
             string god = type.ToString().Substring("ASPECT_".Length);
-            GameObject aspect = LootPickup(god + "Aspect", typeof(Pickup_Aspect));
+            GameObject aspect = Price(LootPickup(god + "Aspect", typeof(Pickup_Aspect)), 150, 100);
             aspect.GetComponent<Pickup_Aspect>().m_aspectType = type;
             Host.RegisterResource(type == Aspect.AspectType.ASPECT_Fortuna ? "Loot/FortunaAspect" : "Loot/Aspects/" + god + "Aspect", aspect);
         }
@@ -91,13 +97,13 @@ public static partial class Prefabs
                 continue;
             }
             string name = "BreathOf" + type.ToString().Substring("BREATH_".Length);
-            GameObject breath = LootPickup(name, typeof(Pickup_Breath));
+            GameObject breath = Price(LootPickup(name, typeof(Pickup_Breath)), 75, 50);
             breath.GetComponent<Pickup_Breath>().m_breathType = type;
             Host.RegisterResource(type == Breath.BreathType.BREATH_Fortuna ? "Loot/BreathOfFortuna" : "Loot/Breaths/" + name, breath);
         }
 
         // A spirit: the pickup beside the Spirit, whose colours go to "Outer" and "Outer/Inner"
-        GameObject spirit = LootPickup("Spirit", typeof(Spirit), typeof(Pickup_Spirit));
+        GameObject spirit = Price(LootPickup("Spirit", typeof(Spirit), typeof(Pickup_Spirit)), 100, 75);
         Child(Child(spirit, "Outer", typeof(MeshRenderer)), "Inner", typeof(MeshRenderer));
         Host.RegisterResource("Loot/Spirit", spirit);
 
@@ -124,6 +130,15 @@ public static partial class Prefabs
         SphereCollider trigger = a_pickup.GetComponent<SphereCollider>();
         trigger.isTrigger = true;
         trigger.radius = PICKUP_RADIUS;
+    }
+
+    // What a shop asks for the loot, in influence and in health
+    private static GameObject Price(GameObject a_loot, int a_price, int a_bloodPrice)
+    {
+        Pickup pickup = a_loot.GetComponentInChildren<Pickup>();
+        pickup.m_price = a_price;
+        pickup.m_bloodPrice = a_bloodPrice;
+        return a_loot;
     }
 
     private static GameObject Key(int a_amount)
@@ -156,11 +171,11 @@ public static partial class Prefabs
         return orb;
     }
 
-    private static void TieredSpell(string a_folder, Spell.SpellTier a_tier, params Type[] a_spellTypes)
+    private static void TieredSpell(string a_folder, Spell.SpellTier a_tier, int a_price, params Type[] a_spellTypes)
     {
         foreach (Type type in a_spellTypes)
         {
-            GameObject spell = Spell(type);
+            GameObject spell = Price(Spell(type), a_price, a_price);
             spell.GetComponent<Spell>().m_tier = a_tier;
             Host.RegisterResource(a_folder + type.Name, spell);
         }

@@ -150,18 +150,22 @@ public class GodsTests
         Assert.Contains(Object.FindObjectsOfType<Pickup_Aspect>(), a_aspect => a_aspect.m_aspectType == Aspect.AspectType.ASPECT_Raijin);
     }
 
-    // Shiva gives two spells to choose from; the hero takes one
+    // Shiva gives two things to choose from: a spell, and another or (one time in twenty) her
+    // blessing; the hero takes the first spell
     [Fact]
     public void ShivaSpellTaken()
     {
         Play.StartRun();
         Play.EnterEventRoom("Shiva");
         Assert.True(PersistentManager.GetEventRoomVisited(EventType.EVENT_Shiva));
-        Pickup_Spell[] spells = Object.FindObjectsOfType<Pickup_Spell>().OrderBy(a_spell => a_spell.transform.position.x).ToArray();
-        Assert.Equal(2, spells.Length);
-        Spell spell = spells[1].transform.root.GetComponent<Spell>();
+        Assert.Equal(2, Object.FindObjectsOfType<Pickup_Spell>().Length + Object.FindObjectsOfType<Pickup_Aspect>().Length);
+        float first = Object.FindObjectOfType<ShivaRoom>().m_itemSpawnPointOne.position.x;
+        Pickup_Spell offer = Object.FindObjectsOfType<Pickup_Spell>().First(a_spell => Mathf.Abs(a_spell.transform.position.x - first) < 1.0f);
+        Spell spell = offer.transform.root.GetComponent<Spell>();
         Player hero = Play.Hero();
-        Play.WalkTo(spells[1].transform.position.x);
+        Play.WalkTo(first);
+        // The offers bob up and down: the hero reaches the spell as it comes down to him
+        Assert.True(Play.Until(() => offer.transform.position.y < 3.0f, 120));
         Assert.True(Play.TapUntil(KeyCode.Y, () => Host.ScreenText().Contains("装备新法术？")));
         Play.Press(KeyCode.LeftShift);
         Play.Frames(5);

@@ -106,7 +106,6 @@ public class RoomsTests
         Assert.Equal(4, Object.FindObjectsOfType<Pickup>().Count(a_pickup => a_pickup.ForSale));
         Pickup heart = Play.ForSale(1);
         Assert.IsType<Pickup_Health>(heart);
-        heart.m_price = 60;
         Player.CurrentInfluence = 50;
         int spent = GameStats.GetInfluenceSpentAsInt();
         Play.WalkTo(heart.transform.position.x);
@@ -233,6 +232,11 @@ public class RoomsTests
         Assert.Equal(0, room.EnemyCount);
         Play.WalkTo(bait.transform.position.x);
         Assert.True(Play.TapUntil(KeyCode.Y, () => bait.ItemActivated));
+        // A spell or weapon bait first asks whether it takes the place of the hero's own
+        if (Host.ScreenText().Contains("装备新"))
+        {
+            Play.Press(KeyCode.LeftShift);
+        }
         Play.Frames(30);
         Assert.Equal(2, room.EnemyCount);
     }
@@ -258,7 +262,6 @@ public class RoomsTests
     public void SecretShopSellsAtHalfPrice()
     {
         Play.StartRun();
-        (Resources.Load("Loot/Health") as GameObject).GetComponent<Pickup>().m_price = 60;
         Module room = Play.EnterRoomHolding("BonusAltar");
         ((Module)room.LoadRoomData("EXITPOINT_SAVED_MODULE")).Prefab = Resources.Load("Modules/SpecialRooms/BonusRoom/SecretShop") as GameObject;
         Play.UseBonusAltar();

@@ -157,14 +157,7 @@ public class TutorialTests
         Play.Press(KeyCode.LeftShift);
         Shows("战斗或死亡。杀掉所有的敌人然后离开。");
         // (its last word, "Proceed.", shows for a frame as the last one falls)
-        for (int i = 0; i < 20 && Play.Level.CurrentModule.ForceLock; ++i)
-        {
-            Play.Until(() => Nearest() != null && Nearest().CharacterMovement.Controller.isGrounded || !Play.Level.CurrentModule.ForceLock, 600);
-            if (Nearest() != null)
-            {
-                Finish(Nearest());
-            }
-        }
+        Assert.True(Play.FightUntil(() => !Play.Level.CurrentModule.ForceLock));
         Play.GoThrough(Direction.DIRECTION_Back);
 
         // 7: the HUD, piece by piece; then the map: tapped on, on to the floor, off, and held
