@@ -99,12 +99,12 @@ public class ContainersTests
         bonus.Prefab = Resources.Load("Modules/SpecialRooms/BonusRoom/SecretShop 1") as GameObject;
         Player hero = Play.Hero();
         hero.AdjustHealth(-50);
-        Assert.Same(bonus, Play.UseBonusAltar());
+        Assert.Same(bonus, Play.UseAltar(Play.Level.CurrentModule.BonusRoomExit));
         Assert.Equal(hero.GetTotalMaxHealth(), hero.CurrentHealth);
-        Assert.Same(room, Play.UseAltarExit(ExitPoints.TransitionType.TRANSITION_Return));
+        Assert.Same(room, Play.UseAltar(ExitPoints.TransitionType.TRANSITION_Return));
         Assert.Equal(room.BonusRoomExit.transform.position.x, hero.transform.position.x, 0);
         hero.AdjustHealth(-50);
-        Assert.Same(bonus, Play.UseBonusAltar());
+        Assert.Same(bonus, Play.UseAltar(Play.Level.CurrentModule.BonusRoomExit));
         Assert.Same(bonus, room.LoadRoomData("EXITPOINT_SAVED_MODULE"));
         Assert.Equal(hero.GetTotalMaxHealth() - 50, hero.CurrentHealth);
     }

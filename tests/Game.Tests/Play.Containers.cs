@@ -2,7 +2,6 @@
 // container spawn points hold the given containers for sure (the first at CONTAINER_X[2], the
 // others further left); uses a room's bonus altar.
 using UnityEngine;
-using Xunit;
 
 public static partial class Play
 {
@@ -15,15 +14,5 @@ public static partial class Play
         }
         Host.RegisterResource("Modules/Tests/" + a_containers[0], room);
         return EnterBeyondStart("Modules/Tests/" + a_containers[0], Module.ModuleType.MODULE_IntersectionBack);
-    }
-
-    // Walks to the room's bonus altar and presses melee there; the bonus room once it plays
-    public static Module UseBonusAltar()
-    {
-        Module from = Level.CurrentModule;
-        WalkTo(from.BonusRoomExit.transform.position.x);
-        Assert.True(TapUntil(KeyCode.Y, () => Hero().StateMachine.CurrentState == CharacterStateMachine.CharacterState.STATE_RoomTransition));
-        Assert.True(Until(() => Level.CurrentModule != from && Manager.State == GameManager.GameState.STATE_Active, 600), "the altar did not lead on");
-        return Level.CurrentModule;
     }
 }

@@ -135,16 +135,21 @@ public static partial class Play
         Assert.True(Until(() => Manager.State != GameManager.GameState.STATE_Transitioning, 600));
     }
 
-    // Walks onto the room's altar of a transition and presses melee there; waits until the room
-    // it leads to is playing
-    public static void UseAltar(ExitPoints.TransitionType a_transition)
+    // Walks to the room's altar exit of the transition and presses melee there; the room it leads to
+    public static Module UseAltar(ExitPoints.TransitionType a_transition)
+    {
+        return UseAltar(Level.CurrentModule.GeometryInstance.GetComponentsInChildren<ExitPoints>().First(a_exit => a_exit.m_transitionType == a_transition).gameObject);
+    }
+
+    // Walks to the altar and presses melee there; the room it leads to, once it plays
+    public static Module UseAltar(GameObject a_altar)
     {
         Module from = Level.CurrentModule;
-        ExitPoints altar = FloorExit(Direction.DIRECTION_Special, a_transition);
-        WalkOnto(altar, () => altar.collider.bounds.Contains(Hero().transform.position));
-        Frames(10);
-        Assert.True(PressUntil(KeyCode.Y, () => Hero().StateMachine.CurrentState == CharacterStateMachine.CharacterState.STATE_RoomTransition));
-        Assert.True(Until(() => Level.CurrentModule != from && Manager.State == GameManager.GameState.STATE_Active, 600));
+        WalkTo(a_altar.transform.position.x);
+        Assert.True(TapUntil(KeyCode.Y, () => Hero().StateMachine.CurrentState == CharacterStateMachine.CharacterState.STATE_RoomTransition));
+        Assert.True(Until(() => Level.CurrentModule != from && Manager.State == GameManager.GameState.STATE_Active, 600), "the altar did not lead on");
+        Frames(2);
+        return Level.CurrentModule;
     }
 
     // Walks from room to room, clearing each, along the shortest way to the first room that

@@ -48,20 +48,7 @@ public static partial class Play
     public static Module EnterShop()
     {
         EnterBeyondStart("Modules/SpecialRooms/ShopBack/B_ShopAlter", Module.ModuleType.MODULE_ShopExitBack);
-        return UseAltarExit(ExitPoints.TransitionType.TRANSITION_Shop);
-    }
-
-    // Walks to the room's altar exit of the transition and presses melee there; the room it leads to
-    public static Module UseAltarExit(ExitPoints.TransitionType a_transition)
-    {
-        GameManager manager = Manager;
-        Module from = manager.Level.CurrentModule;
-        ExitPoints altar = from.GeometryInstance.GetComponentsInChildren<ExitPoints>().First(a_exit => a_exit.m_transitionType == a_transition);
-        WalkTo(altar.transform.position.x);
-        Assert.True(TapUntil(KeyCode.Y, () => Hero().StateMachine.CurrentState == CharacterStateMachine.CharacterState.STATE_RoomTransition));
-        Assert.True(Until(() => manager.Level.CurrentModule != from && manager.State == GameManager.GameState.STATE_Active, 600), "the altar did not lead on");
-        Frames(2);
-        return manager.Level.CurrentModule;
+        return UseAltar(ExitPoints.TransitionType.TRANSITION_Shop);
     }
 
     // The pickup for sale on the shop altar at a spawn point (0 Bonus, 1 Health, 2 Spirit, 3 Spell)

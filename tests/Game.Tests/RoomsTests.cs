@@ -127,8 +127,8 @@ public class RoomsTests
         Play.UseShop("RealShop");
         Module shop = Play.EnterShop();
         Pickup[] stock = Object.FindObjectsOfType<Pickup>().Where(a_pickup => a_pickup.ForSale).ToArray();
-        Assert.True(Play.UseAltarExit(ExitPoints.TransitionType.TRANSITION_Return).IsShopRoomEntrance);
-        Assert.Same(shop, Play.UseAltarExit(ExitPoints.TransitionType.TRANSITION_Shop));
+        Assert.True(Play.UseAltar(ExitPoints.TransitionType.TRANSITION_Return).IsShopRoomEntrance);
+        Assert.Same(shop, Play.UseAltar(ExitPoints.TransitionType.TRANSITION_Shop));
         Pickup[] again = Object.FindObjectsOfType<Pickup>().Where(a_pickup => a_pickup.ForSale).ToArray();
         Assert.Equal(stock.OrderBy(a_pickup => a_pickup.GetInstanceID()), again.OrderBy(a_pickup => a_pickup.GetInstanceID()));
         // Their altars hold them again (an altar takes its pickup's collider off)
@@ -264,7 +264,7 @@ public class RoomsTests
         Play.StartRun();
         Module room = Play.EnterRoomHolding("BonusAltar");
         ((Module)room.LoadRoomData("EXITPOINT_SAVED_MODULE")).Prefab = Resources.Load("Modules/SpecialRooms/BonusRoom/SecretShop") as GameObject;
-        Play.UseBonusAltar();
+        Play.UseAltar(Play.Level.CurrentModule.BonusRoomExit);
         Pickup heart = Play.ForSale(1);
         Assert.Equal(30, heart.m_price);
         Player.CurrentInfluence = 100;
