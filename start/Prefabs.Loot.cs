@@ -22,7 +22,11 @@ public static partial class Prefabs
         GameObject keyRing = Price(Key(3), 60, 50);
         Host.RegisterResource("Loot/KeyRing", keyRing);
         Host.RegisterResource("Loot/Keyring", keyRing);
-        Host.RegisterResource("Loot/Influence", LootPickup("Influence", typeof(Pickup_Influence)));
+        // Guessed: the prefab's amount as LootManager's room loot (ROOM_LOOT_INFLUENCE_AMOUNT), which a
+        // cleared room drops as it is; LootManager's other drops set their own
+        GameObject influence = LootPickup("Influence", typeof(Pickup_Influence));
+        influence.GetComponent<Pickup_Influence>().m_influenceAmount = 10;
+        Host.RegisterResource("Loot/Influence", influence);
         Host.RegisterResource("Loot/HealthQuarter", Price(Heart(typeof(Pickup_Health), 25), 15, 25));
         Host.RegisterResource("Loot/HealthHalf", Price(Heart(typeof(Pickup_Health), 50), 30, 25));
         Host.RegisterResource("Loot/Health", Price(Heart(typeof(Pickup_Health), 100), 60, 50));

@@ -30,8 +30,9 @@ public static partial class Prefabs
         // A brain-dead grunt's AI is off: it stands as a target, and attacks only when a lesson makes it
         s_tutorialBrainDead = TutorialGrunt("TutorialBrainDeadGrunt", 500, false);
         TutorialGrunt("BrainDeadGrunt", 500, false);
-        // The tutorial's mage, flier and worm: the Enemies area's families (health guessed as theirs)
-        s_tutorialMage = EnemyAt(GruntMagePrefab("TutorialGruntMage", EnemyType.ENEMY_GruntMage, 150));
+        // The tutorial's mage, flier and worm: the Enemies area's families (health guessed as theirs,
+        // but the mage's as the tutorial grunt's: the dash lesson's retry needs it alive after a parried bolt)
+        s_tutorialMage = EnemyAt(GruntMagePrefab("TutorialGruntMage", EnemyType.ENEMY_GruntMage, 1000));
         // Guessed: the tutorial's mage casts at the hero's height, so the bolt it aims straight ahead
         // meets a hero who neither dashes nor parries
         s_tutorialMage.GetComponent<GruntMage>().m_castPoint.localPosition = new Vector3(0.0f, 1.0f, 1.5f);

@@ -41,17 +41,17 @@ public static class Program
             UnityEngine.Random.seed = seed.Value;
         }
 
-        string shownScene = null;
+        int shownLoads = 0;
         string shownScreen = null;
         Host.LoadScene(scene);
         for (int frame = 0; frame < frames && !Host.QuitRequested; ++frame)
         {
             script.Apply(frame);
             Host.Step();
-            if (Application.loadedLevelName != shownScene)
+            if (Host.SceneLoads != shownLoads)
             {
-                shownScene = Application.loadedLevelName;
-                Console.WriteLine("== frame " + frame + ": scene \"" + shownScene + "\"");
+                shownLoads = Host.SceneLoads;
+                Console.WriteLine("== frame " + frame + ": scene \"" + Application.loadedLevelName + "\"");
             }
             string screen = Host.ScreenText();
             if (screen != shownScreen)

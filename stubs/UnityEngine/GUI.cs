@@ -10,6 +10,9 @@ namespace UnityEngine
         private static List<GuiItem> s_items = new List<GuiItem>();
         private static readonly Stack<Vector2> s_groups = new Stack<Vector2>();
         private static Vector2 s_groupOffset;
+        // What the open groups let show, on screen: the screen within the groups' rects.
+        private static readonly Stack<Rect> s_clips = new Stack<Rect>();
+        private static Rect s_clip;
         private static readonly GUIStyle s_plainStyle = new GUIStyle();
 
         public static Color color { get; set; } = Color.white;
@@ -24,6 +27,8 @@ namespace UnityEngine
             s_items = new List<GuiItem>();
             s_groups.Clear();
             s_groupOffset = Vector2.zero;
+            s_clips.Clear();
+            s_clip = new Rect(0f, 0f, Screen.width, Screen.height);
             color = Color.white;
             matrix = Matrix4x4.identity;
             tooltip = string.Empty;
@@ -54,7 +59,11 @@ namespace UnityEngine
         internal static Rect Record(string a_kind, Rect a_rect, string a_text, string a_tooltip)
         {
             Rect _screen = ToScreen(a_rect);
-            s_items.Add(new GuiItem(a_kind, _screen, a_text ?? string.Empty));
+            GuiItem _item = new GuiItem(a_kind, _screen, a_text ?? string.Empty);
+            // Drawn wholly outside what the screen and the open groups show, it is not seen
+            _item.Shown = s_clip.width > 0f && s_clip.height > 0f && _screen.xMax >= s_clip.xMin && _screen.xMin < s_clip.xMax
+                && _screen.yMax >= s_clip.yMin && _screen.yMin < s_clip.yMax;
+            s_items.Add(_item);
             if (!string.IsNullOrEmpty(a_tooltip) && _screen.Contains(Input.guiMousePosition))
             {
                 tooltip = a_tooltip;
@@ -128,6 +137,9 @@ namespace UnityEngine
         public static void BeginGroup(Rect a_position)
         {
             s_groups.Push(s_groupOffset);
+            s_clips.Push(s_clip);
+            Rect _group = ToScreen(a_position);
+            s_clip = Rect.MinMaxRect(Math.Max(s_clip.xMin, _group.xMin), Math.Max(s_clip.yMin, _group.yMin), Math.Min(s_clip.xMax, _group.xMax), Math.Min(s_clip.yMax, _group.yMax));
             s_groupOffset = new Vector2(s_groupOffset.x + a_position.x, s_groupOffset.y + a_position.y);
         }
 
@@ -141,6 +153,7 @@ namespace UnityEngine
         public static void EndGroup()
         {
             s_groupOffset = s_groups.Count > 0 ? s_groups.Pop() : Vector2.zero;
+            s_clip = s_clips.Count > 0 ? s_clips.Pop() : new Rect(0f, 0f, Screen.width, Screen.height);
         }
 
         internal static GUIStyle plainStyle { get { return s_plainStyle; } }
@@ -152,6 +165,7 @@ namespace UnityEngine
         public string Kind;
         public Rect Area;
         public string Text;
+        public bool Shown = true;
 
         public GuiItem(string a_kind, Rect a_area, string a_text)
         {

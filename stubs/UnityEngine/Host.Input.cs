@@ -47,13 +47,13 @@ namespace UnityEngine
             get { return GUI.recordedItems; }
         }
 
-        // The texts of the last OnGUI pass, one per line, skipping empty ones.
+        // The texts of the last OnGUI pass, one per line, skipping empty ones and those not seen.
         public static string ScreenText()
         {
             StringBuilder _text = new StringBuilder();
             foreach (GuiItem _item in GUI.recordedItems)
             {
-                if (!string.IsNullOrEmpty(_item.Text))
+                if (!string.IsNullOrEmpty(_item.Text) && _item.Shown)
                 {
                     _text.AppendLine(_item.Text);
                 }

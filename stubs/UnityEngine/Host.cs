@@ -46,6 +46,9 @@ namespace UnityEngine
 
         public static bool QuitRequested { get { return Loop.s_quitRequested; } }
 
+        // How many scenes have loaded (a scene loaded again under its own name counts too)
+        public static int SceneLoads { get { return Loop.s_sceneLoads; } }
+
         // The scene's index is the registration order.
         public static void RegisterScene(string a_name, Action a_build)
         {

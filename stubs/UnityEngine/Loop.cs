@@ -28,6 +28,7 @@ namespace UnityEngine
         private static readonly List<KeyValuePair<Object, float>> s_destroys = new List<KeyValuePair<Object, float>>();
         internal static readonly List<KeyValuePair<string, Action>> s_scenes = new List<KeyValuePair<string, Action>>();
         internal static string s_pendingLoad;
+        internal static int s_sceneLoads;
         internal static bool s_quitRequested;
         private static bool s_quitSent;
         private static bool s_dirty;
@@ -449,6 +450,7 @@ namespace UnityEngine
             Compact();
             Application.s_loadedLevelName = a_name;
             Application.s_loadedLevel = _index;
+            s_sceneLoads++;
             Time.LevelLoaded();
             s_building = true;
             try

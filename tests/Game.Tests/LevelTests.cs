@@ -97,7 +97,7 @@ public class LevelTests
     }
 
     // J11: a room's enemies move and keep the exits shut; when the last dies the exits
-    // open and the minimap shows the floor again
+    // open, the minimap shows the floor again and the room's loot, here influence, drops worth 10
     [Fact]
     public void ClearingARoomOpensItsExits()
     {
@@ -111,6 +111,7 @@ public class LevelTests
         Enemy[] grunts = room.EnemyList.Select(a_enemy => a_enemy.GetComponent<Enemy>()).ToArray();
         Player hero = Play.Hero();
         Vector3[] before = grunts.Select(a_grunt => a_grunt.transform.position).ToArray();
+        UnityEngine.Object.FindObjectOfType<SpawnLootOnCompletion>().m_spawnChances = new[] { 0.0f, 1.0f, 0.0f };
         Play.Frames(60);
         Assert.True(grunts.Where((a_grunt, i) => a_grunt.transform.position != before[i]).Any());
         // One at a time, as long as any is left (a love bug splits off a fly when hit)
@@ -123,6 +124,11 @@ public class LevelTests
         Assert.True(room.RoomChangeAllowed());
         Assert.Equal(0, room.EnemyCount);
         Assert.Equal(MinimapManager.MinimapState.STATE_LevelMap, SettingsManager.MinimapState);
+        Pickup_Influence influence = null;
+        Assert.True(Play.Until(() => (influence = UnityEngine.Object.FindObjectOfType<Pickup_Influence>()) != null));
+        Play.WalkTo(influence.transform.position.x, () => Player.CurrentInfluence > 0);
+        Play.Until(() => Player.CurrentInfluence > 0);
+        Assert.Equal(10, Player.CurrentInfluence);
     }
 
     // J11: a room spawns enemies at its spawn points until the floor's budget is spent: 15 + 5 per

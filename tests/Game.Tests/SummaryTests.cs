@@ -105,12 +105,15 @@ public class SummaryTests
         Assert.False(PersistentManager.GetMidasUnlocked());
     }
 
-    // J29: Start pauses (time stops, the HUD takes input); Resume lets time run again; Info shows the
-    // hero's equipment; Quit asks, Decline goes back to the menu, Quit to title loads the title
+    // J29: Start pauses (time stops, the HUD takes input), once a discovery has slid away too; Resume
+    // lets time run again; Info shows the hero's equipment; Quit asks, Decline goes back to the menu,
+    // Quit to title loads the title
     [Fact]
     public void PauseMenuStopsTimeShowsInfoAndQuits()
     {
         GameManager manager = Play.StartRun();
+        manager.GUI.SendDiscoveryText(JournalPage.PAGE_Razor);
+        Assert.True(Play.Until(() => !MessageHUD.DiscoveryActive));
         Play.Press(KeyCode.Escape);
         Assert.Equal(0.0f, Time.timeScale);
         Assert.Equal(GameManager.GameState.STATE_ActiveHUD, manager.State);

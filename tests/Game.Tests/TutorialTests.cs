@@ -92,8 +92,12 @@ public class TutorialTests
         Play.Frames(200);
         Play.GoThrough(Direction.DIRECTION_Right);
 
-        // 4.5: dash through the mage's bolt, from the left, the right and the left again
+        // 4.5: dash through the mage's bolt, from the left, the right and the left again; a bolt
+        // parried instead is refused, and the mage, still standing, casts again
         Walk(-26.0f);
+        Shows("冲刺通过投弹。");
+        Parry();
+        Shows("不要招架");
         Shows("冲刺通过投弹。");
         foreach (KeyCode dash in new[] { KeyCode.R, KeyCode.W, KeyCode.R })
         {

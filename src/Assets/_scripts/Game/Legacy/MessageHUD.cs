@@ -519,7 +519,7 @@ public class MessageHUD : MonoBehaviour
         {
             m_discoveryGroup.xMin += m_moveSpeed * DeltaTime() * 3.0f;
 
-            if (m_discoveryGroup.xMin > Screen.width)
+            if (m_discoveryGroup.xMin >= Screen.width)
             {
                 m_discoveryGroup.xMin = Screen.width * 2.0f;
                 s_discoveryPage = JournalPage.PAGE_Invalid;
