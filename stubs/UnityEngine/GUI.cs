@@ -153,7 +153,11 @@ namespace UnityEngine
         public static void EndGroup()
         {
             s_groupOffset = s_groups.Count > 0 ? s_groups.Pop() : Vector2.zero;
-            s_clip = s_clips.Count > 0 ? s_clips.Pop() : new Rect(0f, 0f, Screen.width, Screen.height);
+            // With no group open, the clip is the screen already
+            if (s_clips.Count > 0)
+            {
+                s_clip = s_clips.Pop();
+            }
         }
 
         internal static GUIStyle plainStyle { get { return s_plainStyle; } }
@@ -165,7 +169,7 @@ namespace UnityEngine
         public string Kind;
         public Rect Area;
         public string Text;
-        public bool Shown = true;
+        public bool Shown;
 
         public GuiItem(string a_kind, Rect a_area, string a_text)
         {

@@ -126,8 +126,8 @@ public class LevelTests
         Assert.Equal(MinimapManager.MinimapState.STATE_LevelMap, SettingsManager.MinimapState);
         Pickup_Influence influence = null;
         Assert.True(Play.Until(() => (influence = UnityEngine.Object.FindObjectOfType<Pickup_Influence>()) != null));
-        Play.WalkTo(influence.transform.position.x, () => Player.CurrentInfluence > 0);
-        Play.Until(() => Player.CurrentInfluence > 0);
+        Play.WalkTo(influence.transform.position.x);
+        Assert.True(Play.Until(() => Player.CurrentInfluence > 0));
         Assert.Equal(10, Player.CurrentInfluence);
     }
 
