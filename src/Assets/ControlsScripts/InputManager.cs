@@ -615,7 +615,7 @@ public class InputManager : MonoBehaviour
 		for (int i = 1; i < s_KeyboardAxisDown.Length - 1; ++i)
 		{
 			ButtonType tmpButton = ControlsManager.KeyboardControls[(ControlsType)i];
-			s_KeyboardAxisDown[i] = GetAxisHelper(tmpButton.ToString(), 0.9f);
+			s_KeyboardAxisDown[i] = GetAxisHelper(tmpButton.ToString(), 0.8f);
 		}
 
 		for (int i = 1; i < s_JoystickOneAxisDown.Length - 1; ++i)
