@@ -78,7 +78,7 @@ public class IceAlchemist : Alchemist
             return;
         }
         m_stateMachine.ChangeState(CharacterStateMachine.CharacterState.STATE_MeleePreSwingAttack);
-        StartCoroutine(Attack2(a_direction));
+        StartCoroutine("Attack2", a_direction);
     }
     public override void StopAttacks()
     {
