@@ -29,4 +29,19 @@ public class EnemiesTests
         Assert.Equal(1, room.EnemyCount);
         Assert.True(Play.Until(() => hero.CurrentHealth < 1000, 1200), a_family + " did not hurt the hero");
     }
+
+    // The lightning alchemist's storm strikes for a second, then is gone
+    [Fact]
+    public void TheLightningAlchemistsStormPasses()
+    {
+        GameManager manager = Play.StartRun();
+        Player hero = Play.Hero();
+        hero.MaxHealth = 1000;
+        hero.CurrentHealth = 1000;
+        GameObject alchemist = Object.Instantiate(Resources.Load("Characters/Enemies/LightningAlchemist"), hero.transform.position + Vector3.right * 10.0f, Quaternion.identity) as GameObject;
+        manager.Level.CurrentModule.UpdateCurrentEnemyRoomCount(alchemist);
+        GameObject storm = alchemist.GetComponent<LightningAlchemist>().m_damageZone;
+        Assert.True(Play.Until(() => storm.activeSelf, 1200));
+        Assert.True(Play.Until(() => !storm.activeSelf, 90));
+    }
 }

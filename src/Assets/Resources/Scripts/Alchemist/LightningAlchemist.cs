@@ -58,6 +58,7 @@ public class LightningAlchemist : Alchemist
         yield return new WaitForSeconds(PARRY_TIME);
         m_damageZone.SetActive(true);
         yield return new WaitForSeconds(1.0f);
+        m_damageZone.SetActive(false);
         SoundManager.PlayOneShotAudioClip(SoundType.SOUND_AlchemistAttack);
         PlayCustomAnimation("Laugh", 3.0f, true);
         while (!StateMachine.IsIdle)
