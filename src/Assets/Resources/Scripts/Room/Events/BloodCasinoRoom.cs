@@ -180,6 +180,10 @@ public class BloodCasinoRoom : RoomEvent
                 for (int i = 0; i < m_favorableSpawnChances.Length; i++)
                 {
                     chanceIndex += m_favorableSpawnChances[i];
+                    if (m_favorableLoot[i] != LootType.LOOT_Invalid)
+                    {
+                        lootIndex = i;
+                    }
                     if (r <= chanceIndex)
                     {
                         lootIndex = i;
