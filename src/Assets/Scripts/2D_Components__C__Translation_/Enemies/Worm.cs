@@ -274,6 +274,7 @@ public override void MoveToOptimalPosition(Vector3 a_position, Direction a_oldDi
 	
 	IEnumerator DeathAnim(Vector3 a_momentum)
 	{
+		bool _canSpawnPoison = m_ai != null && m_ai.CanSpawnPoison;
 		Destroy(m_ai);
 		
 		m_controller.enabled = false;
@@ -296,7 +297,7 @@ public override void MoveToOptimalPosition(Vector3 a_position, Direction a_oldDi
 		
 		ParticleManager.SpawnWormDeathParticle(transform.position);
 		
-		if (m_ai != null && m_ai.CanSpawnPoison)
+		if (_canSpawnPoison)
 		{
 			PoisonCloud _poisonCloud = ((GameObject)Instantiate(m_hardPoisonSpawn, transform.position, Quaternion.identity)).GetComponent<PoisonCloud>();
 			_poisonCloud.PoisonFaction = Faction;
