@@ -1290,7 +1290,7 @@ public class AspectHUD : MonoBehaviour
 					m_confirmSelection = ConflictConfirmType.CONFIRM_No;
 				}
 			}
-			else
+			else if( !GUI.tooltip.Equals( "Decline" ) )
 			{
 				SelectionType tempSelection = (SelectionType)(int)System.Enum.Parse(typeof (SelectionType), GUI.tooltip );
 				if( m_currentSelection != tempSelection )
