@@ -69,7 +69,7 @@ public class FirePillar : DamageZone {
 
     private IEnumerator SlowShrink() {
         yield return new WaitForSeconds(1.35f);
-        while (!m_shrinking) {
+        while (m_shrinking) {
             m_shrinkSpeed -= Time.deltaTime;
             if (m_shrinkSpeed < 0f) {
                 m_shrinkSpeed = 0f;
