@@ -536,7 +536,10 @@ public class AI_Brute : EnemyAI
     public override void OnTakeDamage(Character a_dmgSource)
     {
         base.OnTakeDamage(a_dmgSource);
-        m_aiState = BruteAIState.AI_Chase;
+        if (m_aiState != BruteAIState.AI_Init && m_aiState != BruteAIState.AI_Setup)
+        {
+            m_aiState = BruteAIState.AI_Chase;
+        }
     }
 
     private void ResetState() 
