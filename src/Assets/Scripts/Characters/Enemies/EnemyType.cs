@@ -127,6 +127,7 @@ public static class EnemyTypeExtensions
         return Localize.String ("Fly");
         case EnemyType.ENEMY_SmallFly:
         case EnemyType.ENEMY_LovebugSmall: 
+        case EnemyType.ENEMY_SmallFlySerket:
         return Localize.String ("小苍蝇");
         case EnemyType.ENEMY_SpitFly:
         return Localize.String ("吐苍蝇");
@@ -141,8 +142,11 @@ public static class EnemyTypeExtensions
          return Localize.String ("吐虫 ");
         case EnemyType.ENEMY_Stalker:
         case EnemyType.ENEMY_ShieldStalker:
+        case EnemyType.ENEMY_BossStalker:
          return Localize.String ("潜行者");
       case EnemyType.ENEMY_Brute:
+      case EnemyType.ENEMY_BossBruteAOE:
+      case EnemyType.ENEMY_BossBruteAreaDenial:
       return Localize.String("畜生");
       case EnemyType.ENEMY_Alchemist:
       return Localize.String("炼金术士");
