@@ -495,6 +495,9 @@ public class BossAlchemist : Enemy {
         SetShielded(!a_isHidden);
         ParticleManager.SpawnEnemyPoofParticle(collider.bounds.center);
         if (a_isHidden) {
+            collider.enabled = false;
+            m_launchCollider.collider.enabled = false;
+            m_launchCollider.GetComponent<EnemyLaunchCollider>().enabled = false;
             SoundManager.PlayOneShotAudioClip(SoundType.SOUND_AlchemistPoofOut);
         } else {
             SoundManager.PlayOneShotAudioClip(SoundType.SOUND_AlchemistPoofIn);
