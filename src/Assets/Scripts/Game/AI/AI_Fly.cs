@@ -361,7 +361,7 @@ public class AI_Fly : EnemyAI
                 if (faceCheck.magnitude < m_Fly.EquippedMeleeWeapon.Range && Vector3.Angle(m_Fly.LookDirection, faceCheck.normalized) < 45.0f)
                 {
                     m_Fly.Forward = (Character.ForwardDirection)Mathf.Sign(faceCheck.x);
-                    m_Fly.MeleeAttack();
+                    Attack();
                     m_flyMovement.ForwardInput = 0.0f;
                 }
                 else
