@@ -122,6 +122,9 @@ public class GranBwaSpell : MonoBehaviour
 		}
 
 		if(m_clipGranBwaWind != null) { Destroy(m_clipGranBwaWind, 1.5f); }
+
+		Destroy(gameObject, particleTimer);
+		enabled = false;
 	}
 
 #endregion
