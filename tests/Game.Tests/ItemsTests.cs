@@ -106,10 +106,9 @@ public class ItemsTests
         Play.Drop(Play.Loot("Loot/Breaths/BreathOfTlaloc"));
         Play.Tap(KeyCode.Y);
         Grunt grunt = Play.SpawnGrunt(6.0f, false, 1000);
-        // The storm hurts on each tenth of a second that a physics step follows; at exactly 60
-        // frames a second it keeps the phase it starts with (one in six never meets one): used at
-        // a frame of the six-frame cycle of physics steps whose phase does
-        Assert.True(Play.UseBreathAtPhase(4));
+        // The storm counts its tenths of a second in the physics steps that hurt: used at the frame
+        // of the six-frame cycle of physics steps whose tenths, were they counted per frame, never meet one
+        Assert.True(Play.UseBreathAtPhase(2));
         Assert.True(Play.Until(() => grunt.CurrentHealth <= 900, 120));
         Assert.Equal(0, (1000 - grunt.CurrentHealth) % 25);
     }

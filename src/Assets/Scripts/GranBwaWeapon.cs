@@ -42,7 +42,7 @@ public class GranBwaWeapon : MonoBehaviour
 	///  Private Inherited Methods
 	//////////////////////////////////////////////////////////////////////////
 	
-	private void Update()
+	private void FixedUpdate()
 	{
 		m_damageTimer += Time.deltaTime;
 
@@ -55,7 +55,7 @@ public class GranBwaWeapon : MonoBehaviour
 		{
 			m_damageEnemies = false;
 		}
-	}  // End of Update()
+	}  // End of FixedUpdate()
 
 	//////////////////////////////////////////////////////////////////////////
 	///  Inherited MonoBehaviour Methods

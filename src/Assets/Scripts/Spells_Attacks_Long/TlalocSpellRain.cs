@@ -86,7 +86,7 @@ public class TlalocSpellRain : MonoBehaviour
         }
     }
 
-    private void Update()
+    private void FixedUpdate()
     {
         if (m_dissolveFinished)
         {

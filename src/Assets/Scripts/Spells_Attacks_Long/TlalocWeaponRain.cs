@@ -111,7 +111,7 @@ public class TlalocWeaponRain : MonoBehaviour
 		}
 	}
 	
-	private void Update()
+	private void FixedUpdate()
 	{
 		if(m_dissolveFinished)
 		{	
