@@ -237,7 +237,7 @@ public static class PersistentManager
 
         int maxAttachmentTypes = totalAttachmentTypes - preSpiritAttachTypes;
 
-        if (m_spiritUsedAttachments.Count == maxAttachmentTypes)
+        if (m_spiritUsedAttachments != null && m_spiritUsedAttachments.Count == maxAttachmentTypes)
         {
             ClearSpiritUsedAttachments();
             m_spiritUsedAttachments.Add(a_type);
@@ -259,7 +259,7 @@ public static class PersistentManager
 
         int maxAttachmentTypes = totalAttachmentTypes - preTierTwoAttachTypes;
 
-        if (m_weaponTierTwoUsedAttachments.Count == maxAttachmentTypes)
+        if (m_weaponTierTwoUsedAttachments != null && m_weaponTierTwoUsedAttachments.Count == maxAttachmentTypes)
         {
             ClearTierTwoUsedAttachments();
             m_weaponTierTwoUsedAttachments.Add(a_type);
@@ -277,7 +277,7 @@ public static class PersistentManager
     {
         int maxAttachmentPairs = 100;
 
-        if (m_weaponTierThreeUsedAttachments.Count >= maxAttachmentPairs)
+        if (m_weaponTierThreeUsedAttachments != null && m_weaponTierThreeUsedAttachments.Count >= maxAttachmentPairs)
         {
             ClearTierThreeUsedAttachments();
             m_weaponTierThreeUsedAttachments.Add(a_pair);
