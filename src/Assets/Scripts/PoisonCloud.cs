@@ -87,10 +87,10 @@ public class PoisonCloud : MonoBehaviour
 					if(characterReference.Faction != 1)
 					{
 						characterReference.TakeDamage(this, m_kindOfDamage, m_damage, 0, Vector3.zero, 0.25f, true, true);
+						
+						// Also, slow.
+						characterReference.GiveSlowEffect(m_slowAmount, m_slowTime, false);
 					}
-					
-					// Also, slow.
-					characterReference.GiveSlowEffect(m_slowAmount, m_slowTime, false);
 				}
 			}
 		}
@@ -124,10 +124,10 @@ public class PoisonCloud : MonoBehaviour
 					if(characterReference.Faction != 1)
 					{
 						characterReference.TakeDamage(this, m_kindOfDamage, m_damage, 0, Vector3.zero, 0.25f, true, true);
+						
+						// Also, slow.
+						characterReference.GiveSlowEffect(m_slowAmount, m_slowTime, false);
 					}
-					
-					// Also, slow.
-					characterReference.GiveSlowEffect(m_slowAmount, m_slowTime, false);
 				}			
 			}
 		}
