@@ -16,7 +16,7 @@ public class Masher : Weapon
 
 	public override void EquipWeapon(Character a_character, bool a_updatePersistentList = true)
 	{
-		base.EquipWeapon(a_character);
+		base.EquipWeapon(a_character, a_updatePersistentList);
 		m_spikeChild.gameObject.layer = Layer.Default;
 		m_spikeChild.Equip();
 		SoundManager.PlayBGMAudio(SoundType.SOUND_MasherMetal, true, true);
