@@ -41,12 +41,12 @@ public class RaijinChain : MonoBehaviour
         foreach (Collider collider in colliders) 
         {
             Character _character = collider.GetComponent<Character>();   // Select character from collider
-            RaycastHit hit;
 
             if (_character != null &&    // If a character exists
                 FactionManager.IsEnemy(m_owner, _character) &&  // And they are my enemy
                 !m_chainedCharacters.Contains(_character) &&    // And they haven't been charged
-                Physics.Raycast(position, _character.transform.position - position, out hit, Mathf.Infinity)) // And nothing is blocking the path
+                !System.Array.Exists(Physics.RaycastAll(position, _character.collider.bounds.center - position, Vector3.Distance(position, _character.collider.bounds.center)),
+                    a_hit => a_hit.collider.CompareTag("Seasonal"))) // And nothing is blocking the path
             {
                 // Then add them to the list of possible targets
                 _targets.Add(_character);
