@@ -49,6 +49,8 @@ public class SecretBreathRoom : RoomEvent
                 if (m_breaths[i].ItemActivated)
                 {
                     DestroyOtherBreaths(m_breaths[i]);
+                    m_eventRunning = false;
+                    break;
                 }
             }
         }
