@@ -88,7 +88,7 @@ public class Alchemist : Enemy
             return;
 
         m_stateMachine.ChangeState(CharacterStateMachine.CharacterState.STATE_MeleePreSwingAttack);
-        StartCoroutine(Attack(a_direction));
+        StartCoroutine("Attack", a_direction);
     }
     public void Hide()
     {
@@ -147,10 +147,20 @@ public class Alchemist : Enemy
         {
             while(m_stateMachine.CurrentState != CharacterStateMachine.CharacterState.STATE_MeleeSingleAttack)
             {
+                if(m_stateMachine.CurrentState == CharacterStateMachine.CharacterState.STATE_Hit)
+                {
+                    yield break;
+                }
+
                 yield return null;
             }
 
             yield return new WaitForSeconds(0.06f);
+
+            if(m_stateMachine.CurrentState == CharacterStateMachine.CharacterState.STATE_Hit)
+            {
+                yield break;
+            }
 
             SpawnSpell(m_throwOrigin.position, (a_target - DravalixMath.ZeroZ(m_throwOrigin.position)).normalized);
         }
