@@ -557,7 +557,7 @@ public class BossBrute : Enemy {
 
             // advance
             timeConsumed += ShockwaveTimestep;
-            yield return ShockwaveTimestep;
+            yield return new WaitForSeconds(ShockwaveTimestep);
         }
 	}
 
