@@ -62,7 +62,11 @@ public class ShamashDashTrigger : MonoBehaviour
             }
         }
         
-        //allow enemies to take damage
+    }
+
+    //allow enemies to take damage, once per physics step
+    private void FixedUpdate()
+    {
         m_damageTimer += Time.deltaTime;
 
         if (m_damageTimer >= m_damageRate)
