@@ -81,7 +81,6 @@ public class ShivaDamageTrigger : MonoBehaviour
                 if (character != null && FactionManager.IsEnemy(m_character, character))
                 {
                     character.TakeDamage(m_character, DamageType.DAMAGE_GenericAspect, m_damageAmount, 0, Vector3.zero, 0.0f, false, false);
-                    return;
                 }
             }
         }
