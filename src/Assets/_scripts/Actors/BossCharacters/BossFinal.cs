@@ -441,7 +441,7 @@ public class BossFinal : Enemy
         m_gameManager.GUI.ActiveBossBar = true;
         while (CurrentHealth < (MaxHealth * 0.5f))
         {
-            CurrentHealth = Mathf.FloorToInt(Mathf.MoveTowards(CurrentHealth, (MaxHealth * 0.5f), MaxHealth * 0.01f));
+            CurrentHealth = Mathf.CeilToInt(Mathf.MoveTowards(CurrentHealth, (MaxHealth * 0.5f), MaxHealth * 0.01f));
             yield return null;
         }
 	
