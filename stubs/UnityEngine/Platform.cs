@@ -19,6 +19,7 @@ namespace UnityEngine
         public static int frameCount { get { return s_frameCount; } }
         public static float time { get { return (float)(s_inFixedStep ? s_fixedTime : s_time); } }
         public static float deltaTime { get { return s_inFixedStep ? fixedDeltaTime : s_deltaTime; } }
+        public static float unscaledDeltaTime { get { return FRAME; } }
         public static float realtimeSinceStartup { get { return s_frameCount * FRAME; } }
         public static float timeSinceLevelLoad { get { return (float)(s_time - s_levelLoadTime); } }
 

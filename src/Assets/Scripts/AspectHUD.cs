@@ -271,7 +271,7 @@ public class AspectHUD : MonoBehaviour
 			// Update input timer
 			if( !m_acceptingInput )
 			{
-				m_inputTimer += ( Time.realtimeSinceStartup /Time.frameCount );
+				m_inputTimer += Time.unscaledDeltaTime;
 				
 				if( m_inputTimer >= IN_INPUT_DELAY )
 				{
@@ -748,7 +748,7 @@ public class AspectHUD : MonoBehaviour
 				m_pickup.ChooseSlot( m_player, (((int)m_currentSelection +2) %3), m_currentSelection );
 				DeactivateHUD();
 			}
-			m_finishTimer += ( Time.realtimeSinceStartup /Time.frameCount );
+			m_finishTimer += Time.unscaledDeltaTime;
 			if( m_finishTimer > IN_OUTRO_DELAY )
 			{
 				m_finishTimer = 0.0f;

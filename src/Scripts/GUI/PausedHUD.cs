@@ -110,7 +110,7 @@ public class PausedHUD : MonoBehaviour
 
 		if(!m_acceptingInput)
 		{
-			m_inputTimer += Time.realtimeSinceStartup / Time.frameCount;
+			m_inputTimer += Time.unscaledDeltaTime;
 
 			if(m_inputTimer >= ACCEPT_INPUT_TIME)
 			{

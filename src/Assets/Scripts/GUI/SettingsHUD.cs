@@ -98,7 +98,7 @@ public class SettingsHUD : MonoBehaviour
 		// Check for user input or whatever
 		if (!m_acceptingInput)
 		{
-			m_inputTimer += Time.realtimeSinceStartup/Time.frameCount;
+			m_inputTimer += Time.unscaledDeltaTime;
 			if (m_inputTimer >= 0.2f)
 			{
 				m_inputTimer = 0.0f;

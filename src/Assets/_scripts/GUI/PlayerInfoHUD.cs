@@ -100,7 +100,7 @@ public class PlayerInfoHUD : MonoBehaviour
 	{
 		if ( !m_acceptingInput )
 		{
-			m_inputTimer += Time.realtimeSinceStartup / Time.frameCount;
+			m_inputTimer += Time.unscaledDeltaTime;
 			if ( m_inputTimer >= ACCEPT_INPUT_DELAY )
 			{
 				m_inputTimer = 0.0f;

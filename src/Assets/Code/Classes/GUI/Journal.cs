@@ -92,7 +92,7 @@ public class Journal
         //Wait a short delay before accepting input again.
         if (!m_acceptingInput)
         {
-            m_inputTimer += (Time.realtimeSinceStartup / Time.frameCount);
+            m_inputTimer += Time.unscaledDeltaTime;
             if (m_inputTimer >= ACCEPT_INPUT_DELAY)
             {
                 m_inputTimer = 0.0f;

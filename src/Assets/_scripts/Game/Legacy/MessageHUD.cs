@@ -275,6 +275,8 @@ public class MessageHUD : MonoBehaviour
 
         if (a_pause == true)
             StartCoroutine("PauseMessage");
+        else if (m_playingMovieMessage == true && s_movieMessageFinished == false)
+            StartCoroutine("ShowMovieMessage");
         else
             StartCoroutine("UnpauseMessage");
     }
@@ -352,7 +354,7 @@ public class MessageHUD : MonoBehaviour
                 float _xLoc = (Screen.width - _textLength) / 2.0f;
 
                 // Draw text and icons.
-                for (int i = 0; i < m_iconMessage.Length + m_messageIcons.Count; ++i)
+                for (int i = 0; i < m_iconMessage.Length * 2 - 1; ++i)
                 {
                     int _textIndex = i / 2;
 
@@ -419,7 +421,7 @@ public class MessageHUD : MonoBehaviour
     
     private float DeltaTime()
     {
-        return Time.realtimeSinceStartup / Time.frameCount;
+        return Time.unscaledDeltaTime;
     }
 
     public static bool CutSceneMessageFinished
