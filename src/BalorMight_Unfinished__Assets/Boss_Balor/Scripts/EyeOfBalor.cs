@@ -97,6 +97,7 @@ public class EyeOfBalor : MonoBehaviour
     {
         StopCoroutine("Berserk");
         StopCoroutine("CastBerserkSpells");
+        m_inBerserk = false;
         m_activeBreath = false;
     }
 
@@ -283,6 +284,7 @@ public class EyeOfBalor : MonoBehaviour
                     RaycastHit[] hits = Physics.RaycastAll(transform.position, 
                         (character.collider.bounds.center - transform.position).normalized,
                         Vector3.Distance(transform.position, character.collider.bounds.center));
+                    bool blocked = false;
                     for (int j = 0; j < hits.Length; j++)
                     {
                         // 确定是否击中了视线内的物体。
@@ -290,12 +292,14 @@ public class EyeOfBalor : MonoBehaviour
                             hits[j].collider.CompareTag("OneWay") ||
                             hits[j].collider.tag.Contains("Boundary"))
                         {
+                            blocked = true;
                             break;
                         }
                     }
 
                     // 确定目标指向位置。
-                    target = character;
+                    if (!blocked)
+                        target = character;
                 }
             }
 
