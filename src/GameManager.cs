@@ -744,7 +744,8 @@ public class GameManager : MonoBehaviour
         // ARTIFICIAL DELAY
         float _timer = 0.0f;
         bool _firstFrame = true;
-        while (_timer < a_time * Time.timeScale)
+        float _scale = Time.timeScale;
+        while (_timer < a_time * _scale)
         {
             if (_firstFrame) // skip frame for preceeding frame flash effect
             {

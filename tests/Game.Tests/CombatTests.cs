@@ -73,6 +73,10 @@ public class CombatTests
         // The counter staggers the Grunt and strikes back
         Assert.True(Play.Until(() => grunt.WasParried, 10));
         Assert.True(grunt.CurrentHealth < grunt.MaxHealth);
+        // Paused in the counter's slow motion, time stays stopped
+        Play.Press(KeyCode.Escape);
+        Play.Frames(90);
+        Assert.Equal(0.0f, Time.timeScale);
     }
 
     // A parry made at the wind-up has closed when the swing lands: the hero is hit, nothing counted
