@@ -577,7 +577,7 @@ public static class SoundManager
             }
             else
             {
-                if (s_audioChannels[i].Priority < a_priority)
+                if (a_priority < s_audioChannels[i].Priority)
                     highestPrioritySlot = i;
             }
         }
@@ -595,7 +595,7 @@ public static class SoundManager
             }
             else
             {
-                if (s_mutedAudioChannels[i].Priority < a_priority)
+                if (a_priority < s_mutedAudioChannels[i].Priority)
                     highestPrioritySlot = i;
             }
         }
