@@ -25,7 +25,8 @@ public class BossesTests
         Bounds tower = grunty.transform.FindChild("ShittyTower").collider.bounds;
         Vector3 hut = new Vector3(tower.max.x, tower.center.y, 0.0f);
         Assert.True(Play.FightUntil(() => grunty.GetComponent<AI_Grunt>() != null, a_foe => Play.Beyond(a_foe, hut, 20.0f) ? true : (bool?)null, a_foe => a_foe != grunty));
-        // Off his hut he fights like a grunt
+        // Off his hut he fights like a grunt, once his grunts are beaten
+        Assert.True(Play.FightUntil(() => Object.FindObjectsOfType<Enemy>().All(a_foe => a_foe == grunty || a_foe.CurrentHealth <= 0), null, a_foe => a_foe != grunty));
         Play.WalkTo(grunty.transform.position.x + 3.0f);
         Assert.True(Play.Until(() => grunty.StateMachine.CurrentState == CharacterStateMachine.CharacterState.STATE_MeleeSingleAttack, 900));
         hero.EquippedMeleeWeapon.m_damage = 2000;

@@ -38,7 +38,7 @@ public static partial class Play
     public static bool Beyond(Enemy a_foe, Vector3 a_target, float a_reach)
     {
         float ahead = (a_target.x - a_foe.transform.position.x) * Mathf.Sign(a_foe.transform.position.x - Hero().transform.position.x);
-        return ahead > 3.0f && ahead < a_reach && a_target.y > 0.5f && a_target.y < 8.0f;
+        return ahead > 6.0f && ahead < a_reach && a_target.y > 0.5f && a_target.y < 8.0f;
     }
 
     // Fights the nearest living enemy in sight (not hidden) that a_target picks until a_done

@@ -386,10 +386,10 @@ public abstract class Player : Character
                                 m_forwardDirection = ForwardDirection.FORWARD_Left;
                         }
 
-                        Vector3 reflectDirection = (((WormSpit)a_damageSource).Caster.collider.bounds.center - ((WormSpit)a_damageSource).transform.position).normalized;
+                        Vector3 reflectDirection = ((WormSpit)a_damageSource).Caster != null ? (((WormSpit)a_damageSource).Caster.collider.bounds.center - ((WormSpit)a_damageSource).transform.position).normalized : Vector3.right * (int)m_forwardDirection;
                         ((WormSpit)a_damageSource).rigidbody.useGravity = false;
                         ((WormSpit)a_damageSource).rigidbody.velocity = Vector3.zero;
-                        if ((a_damageSource as WormSpit).Caster.IsBoss)
+                        if ((a_damageSource as WormSpit).Caster != null && (a_damageSource as WormSpit).Caster.IsBoss)
                         {
                             (a_damageSource as WormSpit).Caster = this;
                             (a_damageSource as WormSpit).LaunchSpit(reflectDirection, (a_damageSource as WormSpit).Magnitude * 3.0f, (a_damageSource as WormSpit).Impulse, 5);
@@ -1315,7 +1315,7 @@ public abstract class Player : Character
                     _nextComboNum = 4;
                     break;
                 default:
-                    m_stateMachine.ChangeState(CharacterStateMachine.CharacterState.STATE_MeleeComboOne);
+                    m_stateMachine.ChangeState(CharacterStateMachine.CharacterState.STATE_MeleeAirComboOne);
                     _nextComboNum = 0;
                     break;
             }
@@ -1855,7 +1855,7 @@ public abstract class Player : Character
             Debug.LogError("无效的挥杆数字");
         }
 
-        Vector3 _currentDirection = new Vector3(m_startAttackVector[_swingNum].x, m_startAttackVector[_swingNum].y, 0.0f);
+        Vector3 _currentDirection = new Vector3(m_startAttackVector[_swingNum].x * (int)m_forwardDirection, m_startAttackVector[_swingNum].y, 0.0f);
         Quaternion _incrementor = Quaternion.AngleAxis((_angleOffset * _swingDir), Vector3.forward);
 
         while (_raysUsedSoFar < _totalRays)
