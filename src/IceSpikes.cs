@@ -35,11 +35,13 @@ public class IceSpikes : MonoBehaviour
 			if( m_spikesActive )
 			{
 				SoundManager.PlayOneShotAudioClip( SoundType.SOUND_BossAlchIceSpikesRising );
+				StopCoroutine( "LowerSpikes" );
 				StartCoroutine( "RaiseSpikes" );
 			}
 			else
 			{
 				SoundManager.PlayOneShotAudioClip( SoundType.SOUND_BossAlchIceSpikesLowering );
+				StopCoroutine( "RaiseSpikes" );
 				StartCoroutine( "LowerSpikes" );
 			}
 		}
@@ -55,6 +57,11 @@ public class IceSpikes : MonoBehaviour
 	
 	IEnumerator RaiseSpikes()
 	{	
+		if( m_iceParticle != null )
+		{
+			ParticleManager.KillParticleTrail( m_iceParticle );
+		}
+
 		if( !m_useHumbabaParticles )
 		{
 			m_iceParticle = ParticleManager.SpawnAlchemistIceFog( this.transform.position + new Vector3( 9.0f, -4.5f, 0.0f ) );
@@ -97,6 +104,7 @@ public class IceSpikes : MonoBehaviour
 
 		yield return new WaitForSeconds( 0.5f );
 		ParticleManager.KillParticleTrail( m_iceParticle );
+		m_iceParticle = null;
 	}
 	
 	public void KillSpikes()
