@@ -217,7 +217,7 @@ public class AI_MamaFly : EnemyAI
     public override void SetAttackTarget(Character a_target)
     {
         base.SetAttackTarget(a_target);
-        if (a_target != null && m_aiState != FlyAIState.AI_Init || m_aiState != FlyAIState.AI_Setup)
+        if (a_target != null && m_aiState != FlyAIState.AI_Init && m_aiState != FlyAIState.AI_Setup)
         {
             m_aiState = FlyAIState.AI_Patrol;
         }
