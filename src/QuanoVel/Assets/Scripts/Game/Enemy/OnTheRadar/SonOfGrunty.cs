@@ -46,6 +46,7 @@ public class SonOfGrunty : Enemy
     System.Action m_cinematicCallback;
 
     bool m_damagedByEffect;
+    GameObject m_heldBomb;
 
     protected override void Awake()
     {
@@ -309,6 +310,12 @@ public class SonOfGrunty : Enemy
         m_canMove = false;
         CancelInvoke("ThrowShitInvoke");
         StopCoroutine("ThrowShit");
+        if (m_heldBomb != null)
+        {
+            m_heldBomb.transform.parent = null;
+            m_heldBomb.rigidbody.useGravity = true;
+            m_heldBomb = null;
+        }
         m_flySpeed = BASE_FLY_SPEED;
 
         if (a_callbackFunction != null)
@@ -520,6 +527,7 @@ public class SonOfGrunty : Enemy
 
         _bomb.transform.parent = m_gruntyJuniorHand;
         _bomb.rigidbody.useGravity = false;
+        m_heldBomb = _bomb;
 
         while (!m_gruntyJunior.StateMachine.IsIdle)
         {
@@ -533,6 +541,7 @@ public class SonOfGrunty : Enemy
 
         _bomb.transform.parent = null;
         _bomb.rigidbody.useGravity = true;
+        m_heldBomb = null;
         _bomb.rigidbody.AddForce(new Vector3(0.25F * (int) Forward, -0.75F, 0.0F) * 55.0F, ForceMode.Impulse);
 
         if (m_hardMode)
