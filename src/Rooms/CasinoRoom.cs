@@ -196,6 +196,10 @@ public class CasinoRoom : RoomEvent
 				for ( int i = 0; i < m_favorableSpawnChances.Length; ++i )
 				{
 					_currChance += m_favorableSpawnChances[i];
+					if ( m_favorableLoot[i] != LootType.LOOT_Invalid )
+					{
+						_index = i;
+					}
 					if ( _chanceLoot <= _currChance )
 					{
 						_index = i;
