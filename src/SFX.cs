@@ -8,6 +8,8 @@ public class SFX
 
 		private static Dictionary<string, AudioClip> m_SoundCache;
 
+		private static AudioSource m_PausedSource;
+
 		static SFX()
 		{
 			m_SoundCache = new Dictionary<string, AudioClip>();
@@ -205,10 +207,12 @@ public class SFX
 				} else {
 
 						AudioClip clip = m_SoundCache [file];
-						AudioSource tempSource = GameObject.FindGameObjectWithTag ("SFXSource").AddComponent<AudioSource> ();
+						if (m_PausedSource == null) {
+								m_PausedSource = GameObject.FindGameObjectWithTag ("SFXSource").AddComponent<AudioSource> ();
+						}
+						AudioSource tempSource = m_PausedSource;
 						tempSource.volume = SettingsManager.SFXVolume;
-						tempSource.clip = clip;
-						tempSource.Play ();
+						tempSource.PlayOneShot (clip);
 				}
 		}
 }

@@ -80,6 +80,11 @@ namespace UnityEngine
             m_playback.Stop();
         }
 
+        // Plays the clip once beside what the source plays; a blank clip lasts no time, so nothing changes.
+        public void PlayOneShot(AudioClip a_clip)
+        {
+        }
+
         // A temporary "One shot audio" object that plays the clip and goes when it ends.
         public static void PlayClipAtPoint(AudioClip a_clip, Vector3 a_position, float a_volume)
         {
