@@ -97,12 +97,12 @@ public class SpitFly : Enemy
         SoundManager.PlayOneShotAudioClip(SoundType.SOUND_SpitFlyAttack);
 
         int _angleCorrection = Mathf.FloorToInt(m_projectileAmount / 2);
-        float _angle = -2.0f * _angleCorrection;
+        float _angle = -2.0f * _angleCorrection - 2.0f;
 
         for (int i = 0; i < m_projectileAmount; i++)
         {
             _angle += 2.0f;
-            var _spitDirection = a_direction;
+            var _spitDirection = Quaternion.AngleAxis(_angle, Vector3.forward) * a_direction;
 
             GameObject _projectile = (GameObject)Instantiate(m_equippedSpell.Projectile, new Vector3(m_spitCastPoint.transform.position.x, m_spitCastPoint.transform.position.y, 0), Quaternion.identity * m_equippedSpell.Projectile.transform.rotation);
             _projectile.GetComponent<SpellMovement>().InitializeProjectile(this, m_equippedSpell.Type, _spitDirection, m_equippedSpell.Projectile, null, null);
