@@ -83,6 +83,7 @@ public class AI_FrozenOrb : EnemyAI
 				check[i].transform.tag.Contains("CameraBoundary"))
 			{
 				m_moveDirection *= -1.0f;
+				break;
 			}
 		}
 	}
