@@ -43,7 +43,7 @@ public static class DravalixMath
 		if(totalDegreesToRotate < 0) totalDegreesToRotate += 360;
 
 		//the degrees to rotate by each increment 
-		float degrees = totalDegreesToRotate / (a_numIntermediary-1);
+		float degrees = totalDegreesToRotate / (a_numIntermediary+1);
 
 		int numVectors = a_numIntermediary + 2;
 
