@@ -220,7 +220,8 @@ public abstract class Spell : MonoBehaviour
         m_parent.localRotation = m_pickupRotation;  // now the scroll can be destroyed with 'B'. :D
         m_pickup.SetActive(true);
         m_pickup.GetComponent<Pickup>().AwakeFromContainer();
-        GameObject.FindGameObjectWithTag("GameManager").GetComponent<GameManager>().Level.CurrentModule.UpdatePersistentObjectList(m_parent.gameObject, true);
+        if (GameObject.FindGameObjectWithTag("GameManager").GetComponent<GameManager>().Level.CurrentModule != null)
+            GameObject.FindGameObjectWithTag("GameManager").GetComponent<GameManager>().Level.CurrentModule.UpdatePersistentObjectList(m_parent.gameObject, true);
     }
 
     public virtual void SpawnHitParticle(Vector3 a_position, Player a_player, Vector3 a_hitDir)
