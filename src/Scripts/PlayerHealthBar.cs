@@ -25,6 +25,13 @@ public class PlayerHealthBar : MonoBehaviour
 		m_backBar.transform.parent = null;
 	}
 
+	private void OnDestroy()
+	{
+		if (m_healthBar != null) Destroy(m_healthBar.gameObject);
+		if (m_manaBar != null) Destroy(m_manaBar.gameObject);
+		if (m_backBar != null) Destroy(m_backBar.gameObject);
+	}
+
 	private void Update()
 	{
 		if (m_player == null)
