@@ -168,8 +168,8 @@ public class BossFinalSpell : BossFinalItem
             int j = 0;
 			while (j < 1 + Mathf.CeilToInt(m_boss.Threshold / 2f))
 			{
-				Quaternion t_rotUp = Quaternion.AngleAxis(SHOTGUN_OFFSET_ANGLE * (j / 2 + 1), Vector3.forward);
-				Quaternion t_rotDown = Quaternion.AngleAxis(-SHOTGUN_OFFSET_ANGLE * (j / 2 + 1), Vector3.forward);
+				Quaternion t_rotUp = Quaternion.AngleAxis(SHOTGUN_OFFSET_ANGLE * (j + 1), Vector3.forward);
+				Quaternion t_rotDown = Quaternion.AngleAxis(-SHOTGUN_OFFSET_ANGLE * (j + 1), Vector3.forward);
 				SpawnSpell(collider.bounds.center, t_rotUp * t_targetDir);
 				SpawnSpell(collider.bounds.center, t_rotDown * t_targetDir);
 				j++;
