@@ -35,7 +35,7 @@ public class ShivaBreathEffect : MonoBehaviour
 
     private void Level_ModuleChanged()
     {
-        Destroy(this);
+        m_timer = m_time;
     }
 
     protected void OnDestroy()
