@@ -649,16 +649,18 @@ public class SpellMovement : MonoBehaviour
 					
 					if( _enemy != null || _dynamicObject != null )
 					{
+						Vector3 _targetLaunch = _launchVector;
+						
 						if( _enemy != null && _enemy.IsBoss )
 						{
-							_launchVector = Vector3.zero;
+							_targetLaunch = Vector3.zero;
 						}
 						else
 						{
-							_launchVector *= 50;
+							_targetLaunch *= 50;
 						}
 						
-						DamageObject( _inRange[i].transform, _damage, _staggerDamage, _launchVector );
+						DamageObject( _inRange[i].transform, _damage, _staggerDamage, _targetLaunch );
 					}
 				}
 			}
