@@ -23,7 +23,7 @@ public class TutorialCombatRoomTrigger : MonoBehaviour
     {
         if ((other.transform.root.GetComponent<Player>() != null) && m_gameManager.State != GameManager.GameState.STATE_Transitioning)
         {
-            m_player = other.transform.GetComponentInChildren<Player>();
+            m_player = other.transform.root.GetComponent<Player>();
 
             StartCoroutine("TeleportPlayers", other);
             m_bindParticle.SetActive(true);
