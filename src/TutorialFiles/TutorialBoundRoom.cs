@@ -396,7 +396,7 @@ public class TutorialBoundRoom : RoomEvent
 						m_canAttack = true;
 					}
 				}
-				if (m_canAttack == true && m_enemy4.StateMachine.IsInCombat == false)
+				if (m_canAttack == true && m_enemy4 != null && m_enemy4.StateMachine.IsInCombat == false)
 				{
 					if (m_enemy4 != null)
 					{
@@ -473,7 +473,7 @@ public class TutorialBoundRoom : RoomEvent
 						m_canAttack = true;
 					}
 				}
-				if (m_canAttack == true && m_enemy5.StateMachine.IsInCombat == false)
+				if (m_canAttack == true && m_enemy5 != null && m_enemy5.StateMachine.IsInCombat == false)
 				{
 					if (m_enemy5 != null)
 					{
