@@ -28,7 +28,7 @@ public class TutorialMovement : RoomEvent {
 	// Enter Room
 	protected void OnTriggerEnter(Collider a_other)
 	{
-		if (a_other.CompareTag("Player") && !m_triggered)
+		if (m_active && a_other.CompareTag("Player") && !m_triggered)
 		{
 			m_player = a_other.transform.GetComponentInChildren<Player>();
 			m_triggered = true;
