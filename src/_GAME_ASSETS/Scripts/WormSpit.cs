@@ -141,8 +141,8 @@ public class WormSpit : MonoBehaviour
 				if( c.transform.GetComponent<Character>() && m_caster != null && FactionManager.IsEnemy( m_caster, c.transform.GetComponent<Character>() ) )
 				{
 					Vector3 enemyPos = c.transform.position;
-					position -= new Vector3(0.0f, 5.0f, 0.0f);
-					Vector3 fromThis = enemyPos - position;
+					Vector3 origin = position - new Vector3(0.0f, 5.0f, 0.0f);
+					Vector3 fromThis = enemyPos - origin;
 					
 					c.transform.GetComponent<Character>().TakeDamage( this, DamageType.DAMAGE_FlamingProjectile, m_spitDamage, 0, fromThis.normalized * m_explosionPower, 0.25f, true, true );
 				}
