@@ -130,6 +130,11 @@ public partial class AI_SuicideGrunt : EnemyAI
     private void Chase()
     {
 		if(m_character == null) return;
+		if(m_attackTarget == null)
+		{
+			ResetState();
+			return;
+		}
 		// melee attack if in melee range
 		if(Vector3.Distance(this.transform.position,m_attackTarget.transform.position) <= m_character.EquippedMeleeWeapon.Range && m_swingCount > 0)
 		{
