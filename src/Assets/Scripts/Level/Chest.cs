@@ -86,7 +86,10 @@ public class Chest : MonoBehaviour
 			{
 				if(!m_insideTriggerThisFrame.Contains(m_insideChestTrigger[i]))							// now gone
 				{
-					m_insideChestTrigger[i].Indicator(false);
+					if(m_insideChestTrigger[i] != null)
+					{
+						m_insideChestTrigger[i].Indicator(false);
+					}
 					m_insideChestTrigger.RemoveAt(i);
 				}
 				else if (m_insideChestTrigger[i] != null)												// still there!

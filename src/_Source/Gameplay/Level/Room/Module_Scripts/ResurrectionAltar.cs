@@ -48,7 +48,10 @@ public class ResurrectionAltar : MonoBehaviour
 				if ( !m_insideTriggerThisFrame.Contains( m_insideAltarTrigger[ i ] ) )
 				{
 					// Turn off the indicator.
-					m_insideAltarTrigger[i].Indicator(false);
+					if ( m_insideAltarTrigger[ i ] != null )
+					{
+						m_insideAltarTrigger[i].Indicator(false);
+					}
 
 					// Remove the player. We know the list iterates from the top to avoid confusion.
 					m_insideAltarTrigger.RemoveAt(i);
