@@ -1,4 +1,4 @@
-// Issue 19 (second half): the late bosses in their rooms ("BossRooms/Level_N", which the astral
+// The late bosses in their rooms ("BossRooms/Level_N", which the astral
 // floor's boss rooms hold too), each met in a run, landing a blow on the hero, and beaten by the
 // hero's moves driven by keys.
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Job J22 (floor bosses): each boss room entered in a run, the boss fighting the hero, and the
+// The floor bosses: each boss room entered in a run, the boss fighting the hero, and the
 // hero beating it with keys (melee, launching, spells) until the room ends.
 using System.Linq;
 using UnityEngine;
@@ -6,7 +6,7 @@ using Xunit;
 
 public class BossesTests
 {
-    // J22: Grunty sits out of reach on his hut and sends his grunts; the hero launches them into
+    // Grunty sits out of reach on his hut and sends his grunts; the hero launches them into
     // the hut until it falls, then beats Grunty, who swings at him; the room ends: Grunty's bit
     // is set, the room opens, the bar goes, his chest drops and the level exit shows
     [Fact]
@@ -35,7 +35,7 @@ public class BossesTests
         Play.AssertBossRoomEnded(room, BossType.BOSS_Grunty, BossType.BOSS_Grunty);
     }
 
-    // J22: the Automaton shoots, sprays fire and sweeps its laser at the hero; its shield holds
+    // The Automaton shoots, sprays fire and sweeps its laser at the hero; its shield holds
     // off his blows a while after the first lands, but he beats it before it rises
     [Fact]
     public void TheAutomatonIsBeatenBeforeItsShieldRises()
@@ -47,7 +47,7 @@ public class BossesTests
         Play.AssertBossRoomEnded(room, BossType.BOSS_Automaton, BossType.BOSS_AutomatonAlt);
     }
 
-    // J22: Son of Grunty flies from side to side throwing and spitting at the hero; his fly's
+    // Son of Grunty flies from side to side throwing and spitting at the hero; his fly's
     // shield holds off blows but when it drops after a charge along the floor, where the hero
     // beats him
     [Fact]
@@ -62,7 +62,7 @@ public class BossesTests
         Play.AssertBossRoomEnded(room, BossType.BOSS_SonOfGrunty, BossType.BOSS_SonOfGruntyAlt);
     }
 
-    // J22: the Burrower bursts through its room along its paths and drops grunts off; only what
+    // The Burrower bursts through its room along its paths and drops grunts off; only what
     // flies into it hurts it: the hero launches its grunts into its pieces until its head dies,
     // then beats the grunts left
     [Fact]
@@ -80,7 +80,7 @@ public class BossesTests
         Play.AssertBossRoomEnded(room, BossType.BOSS_Burrower, BossType.BOSS_BurrowerAlt);
     }
 
-    // J22: the Hermit swipes, vomits and sends slime round its room; beaten low it hides in its
+    // The Hermit swipes, vomits and sends slime round its room; beaten low it hides in its
     // shell, safe from blows, until a rock it brings down from the roof strikes the shell
     [Fact]
     public void TheHermitIsBeatenInAndOutOfItsShell()
@@ -94,7 +94,7 @@ public class BossesTests
         Play.AssertBossRoomEnded(room, BossType.BOSS_Hermit, BossType.BOSS_HermitAlt);
     }
 
-    // J22: the Master Alchemist throws his pots from behind his shield, open to blows only while
+    // The Master Alchemist throws his pots from behind his shield, open to blows only while
     // he laughs; beaten low he hides and sends his lab assistants, then comes back for more
     [Fact]
     public void TheMasterAlchemistIsBeatenWhileHeLaughs()
@@ -107,7 +107,7 @@ public class BossesTests
         Play.AssertBossRoomEnded(room, BossType.BOSS_Alchemist, BossType.BOSS_AlchemistAlt);
     }
 
-    // J22: the Sisters fly high out of reach and lay eggs that hatch flies at the hero; his
+    // The Sisters fly high out of reach and lay eggs that hatch flies at the hero; his
     // spells cast up at them bring them down
     [Fact]
     public void TheSistersAreShotDownWithSpells()
@@ -122,7 +122,7 @@ public class BossesTests
         Play.AssertBossRoomEnded(room, BossType.BOSS_Sisters, BossType.BOSS_SistersAlt);
     }
 
-    // J22: Humbaba freezes the floor into pillars, calls frozen orbs and the ice age; beaten low
+    // Humbaba freezes the floor into pillars, calls frozen orbs and the ice age; beaten low
     // he roars three times (spiked platforms, the floor's spikes, a tear to the astral), out of
     // reach of blows, before he can be beaten
     [Fact]
@@ -139,7 +139,7 @@ public class BossesTests
         Play.AssertBossRoomEnded(room, BossType.BOSS_Humbaba, BossType.BOSS_Humbaba);
     }
 
-    // J22: the Maw comes up at either side of its room and spits at the hero; beaten low it
+    // The Maw comes up at either side of its room and spits at the hero; beaten low it
     // hides, out of reach, till its spitting appendages are beaten, then comes up again
     [Fact]
     public void TheMawIsBeatenOnceItsAppendagesAre()

@@ -1,4 +1,4 @@
-// Jobs J9 (melee and movement) and J10 (spells): a hero on floor 1 against a Grunt, driven with
+// Melee and movement, and spells: a hero on floor 1 against a Grunt, driven with
 // the keyboard's default bindings (arrows, Y melee, Z launch, LeftShift jump, W/R dash, A parry,
 // V spell stance).
 using System.Linq;
@@ -10,7 +10,7 @@ public class CombatTests
     private const CharacterStateMachine.CharacterState SWING = CharacterStateMachine.CharacterState.STATE_MeleeSingleAttack;
     private const CharacterStateMachine.CharacterState WIND_UP = CharacterStateMachine.CharacterState.STATE_MeleePreSwingAttack;
 
-    // J9: the five-swing combo takes from a Grunt's health exactly what the run counts as dealt,
+    // The five-swing combo takes from a Grunt's health exactly what the run counts as dealt,
     // and the fifth swing knocks it back
     [Fact]
     public void ComboLowersGruntHealthByTheDamageDealt()
@@ -58,7 +58,7 @@ public class CombatTests
         Assert.Equal(CharacterStateMachine.CharacterState.STATE_Knockback, grunt.StateMachine.CurrentState);
     }
 
-    // J9: a parry as the Grunt's swing comes enters the counter, is counted, and the hero takes no hit
+    // A parry as the Grunt's swing comes enters the counter, is counted, and the hero takes no hit
     [Fact]
     public void TimedParryCountersTheGruntsSwing()
     {
@@ -93,7 +93,7 @@ public class CombatTests
         Assert.Equal(CharacterStateMachine.CharacterState.STATE_Hit, hero.StateMachine.CurrentState);
     }
 
-    // J9: a Grunt brought to 0 health dies once: one kill for the hero, one enemy less in the room
+    // A Grunt brought to 0 health dies once: one kill for the hero, one enemy less in the room
     [Fact]
     public void KillingAGruntCountsOneKill()
     {
@@ -113,7 +113,7 @@ public class CombatTests
         Assert.Equal(100, Play.Stat(GameStats.GetDamageDealt));
     }
 
-    // J9: walking, jumping and dashing move the hero as Movement's speeds say
+    // Walking, jumping and dashing move the hero as Movement's speeds say
     [Fact]
     public void WalkJumpAndDashMoveTheHero()
     {
@@ -140,7 +140,7 @@ public class CombatTests
         Assert.Equal(start.y, hero.transform.position.y, 2);
     }
 
-    // J10: a cast in spell stance costs the spell's mana and fires one projectile, which hurts the
+    // A cast in spell stance costs the spell's mana and fires one projectile, which hurts the
     // Grunt it reaches by what the run counts as dealt; the mana then comes back to full
     [Fact]
     public void CastCostsManaAndItsProjectileHurtsTheGrunt()
@@ -161,7 +161,7 @@ public class CombatTests
         Assert.Equal(hero.MaxMana, hero.CurrentMana);
     }
 
-    // J10: with less mana than the spell costs the cast does nothing
+    // With less mana than the spell costs the cast does nothing
     [Fact]
     public void TooLittleManaCastsNothing()
     {
@@ -173,7 +173,7 @@ public class CombatTests
         Assert.Equal(CharacterStateMachine.CharacterState.STATE_SpellStance, hero.StateMachine.CurrentState);
     }
 
-    // J10: with eight-way aiming the direction keys aim (up and right: the diagonal); without it
+    // With eight-way aiming the direction keys aim (up and right: the diagonal); without it
     // the keyboard player aims at the mouse
     [Fact]
     public void AimFollowsTheKeysOrTheMouse()

@@ -4,7 +4,7 @@ using Xunit;
 
 public class ContainersTests
 {
-    // J9, J12: Midas (whose luck makes every pot give) swings at a pot the room's spawn point set
+    // Midas (whose luck makes every pot give) swings at a pot the room's spawn point set
     // on the floor: it breaks into its loot and the run counts it
     [Fact]
     public void APotBreaksIntoItsLoot()
@@ -37,7 +37,7 @@ public class ContainersTests
         Assert.True(pots[0].gameObject.activeInHierarchy);
     }
 
-    // J9: a plain room's one-way platform lets a hero jumping from under it through, and holds
+    // A plain room's one-way platform lets a hero jumping from under it through, and holds
     // him up once he comes down on it
     [Fact]
     public void AHeroJumpsUpThroughAOneWayPlatformOntoIt()
@@ -58,7 +58,7 @@ public class ContainersTests
         Assert.Equal(Prefabs.PLATFORM_TOP, hero.transform.position.y, 1);
     }
 
-    // J13: a room chest the spawn point set: the hero presses melee in it, it opens and gives
+    // A room chest the spawn point set: the hero presses melee in it, it opens and gives
     // room loot
     [Fact]
     public void ARoomChestFromASpawnPointOpensIntoLoot()
@@ -72,7 +72,7 @@ public class ContainersTests
         Assert.True(Play.Until(() => Play.CountPickups() > pickups, 120));
     }
 
-    // J9: the spike trap the spawn point set raises its spikes under a hero who stays on it
+    // The spike trap the spawn point set raises its spikes under a hero who stays on it
     [Fact]
     public void ASpikeTrapHurtsTheHeroStandingOnIt()
     {
@@ -87,7 +87,7 @@ public class ContainersTests
         Assert.True(Object.FindObjectOfType<Spikes>().collider.bounds.max.y > 0.0f);
     }
 
-    // J21: the altar a spawn point set leads to a bonus room made once for its room and kept;
+    // The altar a spawn point set leads to a bonus room made once for its room and kept;
     // going back in finds the same room, and its healing rain heals only the first time
     [Fact]
     public void ABonusAltarLeadsToAKeptBonusRoom()
@@ -109,7 +109,7 @@ public class ContainersTests
         Assert.Equal(hero.GetTotalMaxHealth() - 50, hero.CurrentHealth);
     }
 
-    // J19: a wave of Raijin's trial, sweeping the room, hurts the hero it meets and pushes him
+    // A wave of Raijin's trial, sweeping the room, hurts the hero it meets and pushes him
     // on the way it goes
     [Fact]
     public void ARaijinWaveHurtsAndPushesTheHero()

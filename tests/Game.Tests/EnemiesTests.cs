@@ -1,4 +1,4 @@
-// Job J11 for every enemy family: an enemy spawn point of the room (the game's ArchetypeSpawner)
+// Every enemy family: an enemy spawn point of the room (the game's ArchetypeSpawner)
 // spawns the family on the floor it first comes up on, and its AI goes for the hero, who walks
 // off the start room's exit to the middle of the room and waits there, until it hurts him.
 using UnityEngine;

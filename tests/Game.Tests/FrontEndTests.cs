@@ -5,7 +5,7 @@ using Xunit;
 
 public class FrontEndTests
 {
-    // J1: the splash screen loads the title menu; Options, Credits plays and stops the credits; Quit ends the game
+    // The splash screen loads the title menu; Options, Credits plays and stops the credits; Quit ends the game
     [Fact]
     public void TitleMenuCreditsAndQuit()
     {
@@ -23,7 +23,7 @@ public class FrontEndTests
         Assert.True(Host.QuitRequested);
     }
 
-    // J1: accept while the logo dissolves in shows the menu at once
+    // Accept while the logo dissolves in shows the menu at once
     [Fact]
     public void AcceptDuringTheLogoDissolveShowsTheMenu()
     {
@@ -33,7 +33,7 @@ public class FrontEndTests
         Assert.True(Play.Until(() => Host.ScreenText().Contains("开始游戏"), 30));
     }
 
-    // J2: Theseus picked on the keyboard starts floor 1 in spring with him
+    // Theseus picked on the keyboard starts floor 1 in spring with him
     [Fact]
     public void ChoosingTheseusStartsFloorOne()
     {
@@ -54,7 +54,7 @@ public class FrontEndTests
         Assert.Equal(0, Player.CurrentInfluence);
     }
 
-    // J2: a locked hero (Gilgamesh on a fresh save) refuses selection with the fail sound
+    // A locked hero (Gilgamesh on a fresh save) refuses selection with the fail sound
     [Fact]
     public void LockedHeroRefusesSelection()
     {
@@ -73,7 +73,7 @@ public class FrontEndTests
         Assert.Contains("按开始加入", Host.ScreenText());
     }
 
-    // J2: a pad joining on the hero select gives a second player with its own hero and device
+    // A pad joining on the hero select gives a second player with its own hero and device
     [Fact]
     public void SecondDeviceJoinsAsPlayerTwo()
     {
@@ -94,7 +94,7 @@ public class FrontEndTests
         Assert.NotNull(manager.ActivePlayers[1].GetComponent<Memnon>());
     }
 
-    // J4: music at 0.5 and 1366x768 are stored, applied, and applied again on the next start
+    // Music at 0.5 and 1366x768 are stored, applied, and applied again on the next start
     [Fact]
     public void SettingsSurviveASecondRun()
     {
@@ -128,7 +128,7 @@ public class FrontEndTests
         Assert.Equal(768, Screen.height);
     }
 
-    // J5: keyboard Jump rebound to Q is stored and answers Q; restoring the defaults brings the HUD's own back
+    // Keyboard Jump rebound to Q is stored and answers Q; restoring the defaults brings the HUD's own back
     [Fact]
     public void RebindingJumpToQ()
     {
@@ -173,7 +173,7 @@ public class FrontEndTests
         }
     }
 
-    // J6: a discovered breath page shows its text, an undiscovered one does not; leaving a page marks it viewed
+    // A discovered breath page shows its text, an undiscovered one does not; leaving a page marks it viewed
     [Fact]
     public void JournalShowsDiscoveredBreathAndMarksItViewed()
     {
@@ -192,7 +192,7 @@ public class FrontEndTests
         Assert.Equal(1 << ((int)JournalPage.PAGE_BreathOfAgni - 24), PlayerPrefs.GetInt("JBVK"));
     }
 
-    // J7: confirming the delete leaves the first-start save: Memnon, Theseus and six blessings, Hanuman the god
+    // Confirming the delete leaves the first-start save: Memnon, Theseus and six blessings, Hanuman the god
     [Fact]
     public void DeletingSaveDataLeavesTheFirstStartSave()
     {
@@ -211,7 +211,7 @@ public class FrontEndTests
         Assert.False(PersistentManager.GetHanumanUnlocked());
     }
 
-    // J7: declining the delete (accept on "no", or cancel) keeps the save
+    // Declining the delete (accept on "no", or cancel) keeps the save
     [Fact]
     public void DecliningTheDeleteKeepsTheSave()
     {

@@ -1,4 +1,4 @@
-// Job J19, the gods' event rooms: the hero walks from the start room into each god's room of the
+// The gods' event rooms: the hero walks from the start room into each god's room of the
 // floor and takes, refuses or survives what the god offers, with the arrow keys and melee.
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Jobs J10 and J14-J17 as the items that load prefabs play them: the Linkblade's beam, the custom
+// The items that load prefabs, as they play: the Linkblade's beam, the custom
 // spells of Lugh, Shiva and Tiamat, Balor's shockwave and mana leech, Raijin's chain, Tlaloc's
 // rain and Gran Bwa's leaves, each used on a Grunt on floor 1 with the keyboard; and a bolt that
 // hits once.
@@ -8,7 +8,7 @@ using Xunit;
 
 public class ItemsTests
 {
-    // J10: a bolt costs its mana once and deals its damage once to the Grunt it hits
+    // A bolt costs its mana once and deals its damage once to the Grunt it hits
     [Fact]
     public void BoltHitsOnce()
     {
@@ -24,7 +24,7 @@ public class ItemsTests
         Assert.Equal(hero.GetTotalSpellPower(), Play.Stat(GameStats.GetDamageDealt));
     }
 
-    // J14: the Linkblade taken in hand fires its beam at a swing, which hurts a Grunt out of reach
+    // The Linkblade taken in hand fires its beam at a swing, which hurts a Grunt out of reach
     [Fact]
     public void LinkbladeSwingFiresItsBeam()
     {
@@ -45,7 +45,7 @@ public class ItemsTests
         Assert.InRange(1000 - grunt.CurrentHealth, hero.GetTotalSpellPower(), 2 * hero.GetTotalSpellPower() - 1);
     }
 
-    // J15: Tiamat in a spell slot turns some casts into her wave, which hurts and knocks back
+    // Tiamat in a spell slot turns some casts into her wave, which hurts and knocks back
     [Fact]
     public void TiamatsWaveHitsTheGrunt()
     {
@@ -69,7 +69,7 @@ public class ItemsTests
         Assert.Equal(CharacterStateMachine.CharacterState.STATE_Knockback, grunt.StateMachine.CurrentState);
     }
 
-    // J15: Balor in a weapon slot sends a shockwave at each swing, which hurts a Grunt out of reach
+    // Balor in a weapon slot sends a shockwave at each swing, which hurts a Grunt out of reach
     [Fact]
     public void BalorsShockwaveHitsTheGrunt()
     {
@@ -83,7 +83,7 @@ public class ItemsTests
         Assert.Equal(1000 - hero.GetTotalMeleePower(), grunt.CurrentHealth);
     }
 
-    // J16: Raijin's breath strikes the nearest Grunt and chains on to the next
+    // Raijin's breath strikes the nearest Grunt and chains on to the next
     [Fact]
     public void RaijinsChainStrikesTwoGrunts()
     {
@@ -98,7 +98,7 @@ public class ItemsTests
         Assert.Null(hero.EquippedBreath);
     }
 
-    // J16: Tlaloc's breath makes a hailstorm over the hero that hurts a Grunt under it every tenth of a second
+    // Tlaloc's breath makes a hailstorm over the hero that hurts a Grunt under it every tenth of a second
     [Fact]
     public void TlalocsStormHurtsTheGruntUnderIt()
     {
@@ -113,7 +113,7 @@ public class ItemsTests
         Assert.Equal(0, (1000 - grunt.CurrentHealth) % 25);
     }
 
-    // J15: Gran Bwa in a spell slot roots some Grunts a spell hits in leaves, which hurt them on their own
+    // Gran Bwa in a spell slot roots some Grunts a spell hits in leaves, which hurt them on their own
     [Fact]
     public void GranBwasLeavesRootTheGrunt()
     {
@@ -135,7 +135,7 @@ public class ItemsTests
         Assert.Equal(0, (health - grunt.CurrentHealth) % 10);
     }
 
-    // J23: a floor opens with its season's title card, which dissolves away before play begins
+    // A floor opens with its season's title card, which dissolves away before play begins
     [Fact]
     public void FloorOpensWithItsTitleCard()
     {

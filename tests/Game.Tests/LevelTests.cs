@@ -4,7 +4,7 @@ using Xunit;
 
 public class LevelTests
 {
-    // J8: floor 2 has its 10 rooms with the start at the front; walking out through a right exit
+    // Floor 2 has its 10 rooms with the start at the front; walking out through a right exit
     // enters the room to the right and counts it as visited
     [Fact]
     public void WalkingThroughARightExitEntersTheNextRoom()
@@ -25,7 +25,7 @@ public class LevelTests
         Assert.Equal(int.Parse(visited) + 1, int.Parse(GameStats.GetRoomsVisited()));
     }
 
-    // J8: the generator gives every floor its room count, one start in the front row, one boss
+    // The generator gives every floor its room count, one start in the front row, one boss
     // room and one shop entrance, and every exit of a room opens onto a room with the way back
     [Fact]
     public void GeneratedFloorsAreWholeAndTheirExitsMatch()
@@ -67,7 +67,7 @@ public class LevelTests
         }
     }
 
-    // J8: the locked door to the shop refuses a hero without a key, and opens for one key
+    // The locked door to the shop refuses a hero without a key, and opens for one key
     [Fact]
     public void ALockedDoorTakesAKey()
     {
@@ -96,7 +96,7 @@ public class LevelTests
         Assert.Same(shop, level.CurrentModule);
     }
 
-    // J11: a room's enemies move and keep the exits shut; when the last dies the exits
+    // A room's enemies move and keep the exits shut; when the last dies the exits
     // open, the minimap shows the floor again and the room's loot, here influence, drops worth 10
     [Fact]
     public void ClearingARoomOpensItsExits()
@@ -131,7 +131,7 @@ public class LevelTests
         Assert.Equal(10, Player.CurrentInfluence);
     }
 
-    // J11: a room spawns enemies at its spawn points until the floor's budget is spent: 15 + 5 per
+    // A room spawns enemies at its spawn points until the floor's budget is spent: 15 + 5 per
     // floor, times the room size (1.4 for a large room)
     [Fact]
     public void ARoomSpawnsItsEnemyBudget()
@@ -153,7 +153,7 @@ public class LevelTests
         Assert.True(costs.Sum() - costs.Last() < budget);
     }
 
-    // J22: a floor's boss comes from the floor's pool, never twice in a run: the three draws on
+    // A floor's boss comes from the floor's pool, never twice in a run: the three draws on
     // floor 3 are the Sisters, Grunty and Maw, each with its room
     [Fact]
     public void EachBossOfAFloorsPoolComesOnce()
@@ -164,7 +164,7 @@ public class LevelTests
         Assert.Equal(new[] { "Room_Grunty", "Room_Maw", "Room_Sisters" }, rooms);
     }
 
-    // J23: the level exit of floor 2 leads to floor 3, early summer, with the summer music
+    // The level exit of floor 2 leads to floor 3, early summer, with the summer music
     [Fact]
     public void TheLevelExitOfFloorTwoLeadsToSummer()
     {
@@ -184,7 +184,7 @@ public class LevelTests
         Assert.True(Play.MusicPlaying(SoundType.SOUND_Summer));
     }
 
-    // J24: on a fresh save the rival on floor 7 is Gilgamesh; beating him and hearing him out
+    // On a fresh save the rival on floor 7 is Gilgamesh; beating him and hearing him out
     // marks him beaten and ends the run as a victory
     [Fact]
     public void BeatingGilgameshOnFloorSevenWinsTheRun()
@@ -216,7 +216,7 @@ public class LevelTests
         Assert.True(Play.ReadUntil(() => PlayerPrefs.GetInt("GPMUK") == 1 && PlayerPrefs.GetInt("GMUK") == 1));
     }
 
-    // J24: after Gilgamesh comes Chulainn; once both are beaten the rival is drawn from the other
+    // After Gilgamesh comes Chulainn; once both are beaten the rival is drawn from the other
     // heroes, never one in play nor the reigning god (Hanuman on a fresh save)
     [Fact]
     public void TheRivalSkipsHeroesInPlayAndTheGod()
@@ -233,7 +233,7 @@ public class LevelTests
         Assert.Equal(new[] { BossType.BOSS_Memnon, BossType.BOSS_Gilgamesh, BossType.BOSS_Chulainn, BossType.BOSS_Ghat }.OrderBy(a_boss => a_boss), drawn.OrderBy(a_boss => a_boss));
     }
 
-    // J25: floor 9 is the astral layout; the god's weapon, spell and blessing come at the hero,
+    // Floor 9 is the astral layout; the god's weapon, spell and blessing come at the hero,
     // who breaks them and strikes the god while its shield is down, twice as it rises once; as
     // Theseus this crowns him: the god becomes Theseus, the win is saved, and the next title
     // wears his colour and locks him

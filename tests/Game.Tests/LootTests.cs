@@ -4,7 +4,7 @@ using Xunit;
 
 public class LootTests
 {
-    // J12: ten influence taken by Theseus go to his purse and to the saved total
+    // Ten influence taken by Theseus go to his purse and to the saved total
     [Fact]
     public void TheseusTakesTenInfluence()
     {
@@ -70,7 +70,7 @@ public class LootTests
         Assert.Equal(1400, hero.CurrentHealth);
     }
 
-    // J13: a locked treasure chest stays shut without a key; with one it takes it and drops one
+    // A locked treasure chest stays shut without a key; with one it takes it and drops one
     // pickup of the treasure table, and the unique scaler grows when no unique came
     [Fact]
     public void LockedTreasureChestOpensWithAKey()
@@ -110,7 +110,7 @@ public class LootTests
         Assert.True(weapon != null ? weapon.Weapon.Type > Weapon.WeaponType.TYPE_UniqueStart : spell != null);
     }
 
-    // J14: melee on a weapon opens the weapon HUD; accepting equips it and the old one lies as a pickup
+    // Melee on a weapon opens the weapon HUD; accepting equips it and the old one lies as a pickup
     [Fact]
     public void AcceptingAWeaponSwapsIt()
     {
@@ -162,7 +162,7 @@ public class LootTests
         Assert.Equal(1 << (int)spell.Type, PlayerPrefs.GetInt("SPEK"));
     }
 
-    // J15: Agni goes to body slot 0 (APDK bit); a taken slot asks before Balor replaces it
+    // Agni goes to body slot 0 (APDK bit); a taken slot asks before Balor replaces it
     [Fact]
     public void BlessingFillsABodySlot()
     {
@@ -187,7 +187,7 @@ public class LootTests
         Assert.True(Play.Until(() => hero.PlayerAspects[0].Type == Aspect.AspectType.ASPECT_Balor));
     }
 
-    // J16: a breath is carried (a second one drops the first), used with Use Item and counted
+    // A breath is carried (a second one drops the first), used with Use Item and counted
     [Fact]
     public void BreathIsCarriedAndUsed()
     {
@@ -210,7 +210,7 @@ public class LootTests
         Assert.Equal("1", GameStats.GetBreathsUsed(0));
     }
 
-    // J17: the spirit is the one unlocked perk not used this run; the Haggler lowers prices
+    // The spirit is the one unlocked perk not used this run; the Haggler lowers prices
     [Fact]
     public void SpiritGivesAnUnusedPerk()
     {

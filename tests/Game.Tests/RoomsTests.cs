@@ -4,7 +4,7 @@ using Xunit;
 
 public class RoomsTests
 {
-    // J19: walking into Agni's altar burns 100 health for 40 influence; the first visit marks the
+    // Walking into Agni's altar burns 100 health for 40 influence; the first visit marks the
     // Agni room (bit 1<<1) in the event rooms visited
     [Fact]
     public void AgniAltarTradesHealthForInfluence()
@@ -28,7 +28,7 @@ public class RoomsTests
         Assert.Equal(800, hero.CurrentHealth);
     }
 
-    // J19: Lugh's altar heals 300 once, then closes (bit 1<<10 marks the room visited)
+    // Lugh's altar heals 300 once, then closes (bit 1<<10 marks the room visited)
     [Fact]
     public void LughAltarHealsOnce()
     {
@@ -45,7 +45,7 @@ public class RoomsTests
         Assert.Contains("你的一些伤口愈合了", Host.ScreenText());
     }
 
-    // J20: a pull at the slot machine with 20 influence costs 5; when the reels stop, a pickup
+    // A pull at the slot machine with 20 influence costs 5; when the reels stop, a pickup
     // appears at the machine's loot point or a trap enemy joins the room
     [Fact]
     public void CasinoPullCostsFiveAndPaysOut()
@@ -78,7 +78,7 @@ public class RoomsTests
         Assert.Equal(0, room.EnemyCount);
     }
 
-    // J20: in the three-chest room, opening one chest takes the other two away
+    // In the three-chest room, opening one chest takes the other two away
     [Fact]
     public void ThreeChestRoomKeepsOnlyTheChosenChest()
     {
@@ -95,7 +95,7 @@ public class RoomsTests
         Assert.Equal(new[] { chosen }, Object.FindObjectsOfType<GenericRoomLootChest>());
     }
 
-    // J18: in the floor's shop a melee press at an altar buys its item: with 50 influence the
+    // In the floor's shop a melee press at an altar buys its item: with 50 influence the
     // 60-price heart is refused (SOUND_NoMoney), with 100 it is bought, leaving 40 and 60 spent
     [Fact]
     public void ShopAltarSellsForInfluence()
@@ -135,7 +135,7 @@ public class RoomsTests
         Assert.All(again, a_pickup => Assert.False(a_pickup.collider.enabled));
     }
 
-    // J18: a blood shop's altar takes the price in health and counts the item bought
+    // A blood shop's altar takes the price in health and counts the item bought
     [Fact]
     public void BloodShopAltarTakesHealth()
     {
@@ -184,7 +184,7 @@ public class RoomsTests
         Assert.Contains("你有影响力时再回来", Host.ScreenText());
     }
 
-    // J19: Hermes' trial takes the hero's blessings and spirits for the god's own power; reaching
+    // Hermes' trial takes the hero's blessings and spirits for the god's own power; reaching
     // its goal gives them back and sets down Hermes' blessing
     [Fact]
     public void TrialGoalGivesTheGodsBlessing()
@@ -201,7 +201,7 @@ public class RoomsTests
         Assert.Single(Object.FindObjectsOfType<Pickup_Aspect>(), a_aspect => a_aspect.m_aspectType == Aspect.AspectType.ASPECT_Hermes);
     }
 
-    // J19: Hachiman's fight room locks behind the hero; the waves come once the hero steps in,
+    // Hachiman's fight room locks behind the hero; the waves come once the hero steps in,
     // and when the last falls the doors open and the floor's reward (a tier II weapon) appears
     [Fact]
     public void FightRoomWonOpensTheDoorsWithAReward()
@@ -221,7 +221,7 @@ public class RoomsTests
         Assert.Contains("八幡很满意。", Host.ScreenText());
     }
 
-    // J20: taking the trap room's bait brings the ambush: an enemy at each trap point
+    // Taking the trap room's bait brings the ambush: an enemy at each trap point
     [Fact]
     public void TakingTheBaitSpringsTheTrap()
     {
@@ -241,7 +241,7 @@ public class RoomsTests
         Assert.Equal(2, room.EnemyCount);
     }
 
-    // J13: the treasure room's chest is locked: a melee press with one key opens it for the key,
+    // The treasure room's chest is locked: a melee press with one key opens it for the key,
     // and the treasure comes out
     [Fact]
     public void TreasureChestOpensForAKey()
@@ -257,7 +257,7 @@ public class RoomsTests
         Assert.True(Play.Until(() => Object.FindObjectsOfType<Pickup>().Length == pickups + 1, 120));
     }
 
-    // J21: behind a hidden altar, the secret shop sells at half price (here a 60-influence heart for 30)
+    // Behind a hidden altar, the secret shop sells at half price (here a 60-influence heart for 30)
     [Fact]
     public void SecretShopSellsAtHalfPrice()
     {
@@ -288,7 +288,7 @@ public class RoomsTests
         Assert.Null(Object.FindObjectOfType<ResurrectionAltar>());
     }
 
-    // J19: Gran Bwa's binding roots the hero at the room's middle and two grunt mages appear; he
+    // Gran Bwa's binding roots the hero at the room's middle and two grunt mages appear; he
     // beats them with spells from where he stands, is let go, the doors open and the chest that
     // proves his strength appears
     [Fact]
@@ -312,7 +312,7 @@ public class RoomsTests
         Assert.NotNull(Object.FindObjectOfType<Event_ProveYourStrengthChest>());
     }
 
-    // J20: the shooting gallery sets its target far off and a pot beside its trigger; the pot the
+    // The shooting gallery sets its target far off and a pot beside its trigger; the pot the
     // hero knocks at the target fells it at the first try: the best prize, a spirit
     [Fact]
     public void GalleryTargetFelledByTheFirstPotGivesASpirit()
@@ -340,7 +340,7 @@ public class RoomsTests
         Assert.True(Play.Until(() => Object.FindObjectOfType<Pickup_Spirit>() != null, 60));
     }
 
-    // J11: clearing a plain room runs the hooks of a cleared room: with Itzli's handblade in hand
+    // Clearing a plain room runs the hooks of a cleared room: with Itzli's handblade in hand
     // the hero gains 25 armoured health when the last of its enemies falls
     [Fact]
     public void ClearingARoomGivesTheHandbladesArmour()

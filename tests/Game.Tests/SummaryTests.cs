@@ -12,7 +12,7 @@ public class SummaryTests
         return index >= 0 && index + 1 < lines.Length ? lines[index + 1] : null;
     }
 
-    // J26: the last hero's death leaves a death shot and shows the run's stats; Restart begins
+    // The last hero's death leaves a death shot and shows the run's stats; Restart begins
     // floor 1 again with the same hero
     [Fact]
     public void LastDeathShowsTheRunSummaryAndRestarts()
@@ -47,7 +47,7 @@ public class SummaryTests
         Assert.True(Play.Until(() => Host.ScreenText().Contains("开始游戏")));
     }
 
-    // J27: 3000 lifetime influence and a god other than Midas: the next Game Over unlocks Midas,
+    // 3000 lifetime influence and a god other than Midas: the next Game Over unlocks Midas,
     // shows his slide, and the select screen then lets him be picked
     [Fact]
     public void LifetimeInfluenceUnlocksMidas()
@@ -105,7 +105,7 @@ public class SummaryTests
         Assert.False(PersistentManager.GetMidasUnlocked());
     }
 
-    // J29: Start pauses (time stops, the HUD takes input), once a discovery has slid away too; Resume
+    // Start pauses (time stops, the HUD takes input), once a discovery has slid away too; Resume
     // lets time run again; Info shows the hero's equipment; Quit asks, Decline goes back to the menu,
     // Quit to title loads the title
     [Fact]
@@ -164,7 +164,7 @@ public class SummaryTests
         Assert.NotNull(Play.Hero().GetComponent<Memnon>());
     }
 
-    // J28: one of two heroes falls and the run goes on; on the next floor the survivor at the start
+    // One of two heroes falls and the run goes on; on the next floor the survivor at the start
     // room's altar brings the same hero back with the same blessing, sharing half of the survivor's health
     [Fact]
     public void FallenPartnerIsRevivedAtAnAltar()
@@ -209,7 +209,7 @@ public class SummaryTests
         Assert.DoesNotContain("提修斯", Host.ScreenText());
     }
 
-    // J30: tapping Map cycles the minimap room view, floor view, off and back; holding it shows the
+    // Tapping Map cycles the minimap room view, floor view, off and back; holding it shows the
     // floor map with its legend while time stands still, and letting go returns to play
     [Fact]
     public void MapKeyCyclesTheMinimapAndHoldShowsTheFloorMap()

@@ -10,7 +10,7 @@ public class ToolsTests
 {
     private const string ITWEEN_URL = "http://itween.pixelplacement.com";
 
-    // J31: a death ends the run through ACH_DIE and the death stats; with the Steam flag off the
+    // A death ends the run through ACH_DIE and the death stats; with the Steam flag off the
     // Steam interface is never made, so nothing is sent and nothing fails on the way.
     [Fact]
     public void ADeathReportsNothingToSteam()
@@ -32,7 +32,7 @@ public class ToolsTests
         Assert.DoesNotContain(log, a_line => a_line.Contains("Steam") || a_line.Contains("Achievements.") || a_line.Contains("Stats.") || a_line.Contains("Leaderboards."));
     }
 
-    // J32: with an English catalogue and an English OS, the title menu is in English
+    // With an English catalogue and an English OS, the title menu is in English
     [Fact]
     public void AnEnglishCatalogueTranslatesTheTitleMenu()
     {
@@ -91,7 +91,7 @@ public class ToolsTests
         }
     }
 
-    // J33: in the BattleRoom the panel spawns a hero and shows his stats, 3 enemies at level 5
+    // In the BattleRoom the panel spawns a hero and shows his stats, 3 enemies at level 5
     // that the room counts, a pickup, and re-themes the room to spring
     [Fact]
     public void TheBattleRoomSpawnsAHeroThreeEnemiesAtLevelFiveAndAPickup()
@@ -169,7 +169,7 @@ public class ToolsTests
         Assert.NotEmpty(Play.Manager.Level.CurrentModule.EnemyList);
     }
 
-    // J34: the sample scene's cube moves towards x = 2 and back, the other turns and back, and
+    // The sample scene's cube moves towards x = 2 and back, the other turns and back, and
     // the info panel's link opens the iTween site
     [Fact]
     public void TheITweenSamplesMoveTurnAndOpenTheSite()

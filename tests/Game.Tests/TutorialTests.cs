@@ -1,4 +1,4 @@
-// Job J3: the tutorial played by keys from the title, through its eight rooms' lessons to its exit,
+// The tutorial played by keys from the title, through its eight rooms' lessons to its exit,
 // with eight-way aiming (set in the options) so the arrows aim as a pad's stick does.
 using System;
 using System.Linq;
@@ -7,7 +7,7 @@ using Xunit;
 
 public class TutorialTests
 {
-    // J3: each lesson's text shows as it is met and another as it is cleared; leaving a lesson early
+    // Each lesson's text shows as it is met and another as it is cleared; leaving a lesson early
     // is refused; the last room's exit leads back to the title
     [Fact]
     public void TutorialPlaysThroughItsEightRoomsToTheTitle()
