@@ -398,11 +398,8 @@ public class TutorialBoundRoom : RoomEvent
 				}
 				if (m_canAttack == true && m_enemy4 != null && m_enemy4.StateMachine.IsInCombat == false)
 				{
-					if (m_enemy4 != null)
-					{
-						m_enemy4.MeleeAttack();
-						ResetAttacks();
-					}
+					m_enemy4.MeleeAttack();
+					ResetAttacks();
 				}
 			}
 			if (m_phase == 33)  //Checks for the player to parry the enemy and then proceeds to the next task
@@ -475,11 +472,8 @@ public class TutorialBoundRoom : RoomEvent
 				}
 				if (m_canAttack == true && m_enemy5 != null && m_enemy5.StateMachine.IsInCombat == false)
 				{
-					if (m_enemy5 != null)
-					{
-						m_enemy5.MeleeAttack();
-						ResetAttacks();
-					}
+					m_enemy5.MeleeAttack();
+					ResetAttacks();
 				}
 			}
 			if (m_phase == 36)  //Checks for the player to parry the enemy and then proceeds to the next task
