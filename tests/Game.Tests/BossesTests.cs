@@ -153,4 +153,17 @@ public class BossesTests
         Assert.True(Play.FightUntil(() => (appendages |= Object.FindObjectOfType<SpitWorm>() != null) && room.RoomChangeAllowed()));
         Play.AssertBossRoomEnded(room, BossType.BOSS_Maw, BossType.BOSS_MawAlt);
     }
+
+    // The Maw's spread shot fans its spit from the first direction to the last in even steps,
+    // none past the last
+    [Fact]
+    public void TheMawsSpreadFansEvenlyUpToItsEnd()
+    {
+        Vector3[] fan = DravalixMath.GetLegacyConeVectors(Vector3.right, Vector3.up, 3);
+        Assert.Equal(5, fan.Length);
+        for (int i = 0; i < fan.Length; ++i)
+        {
+            Assert.Equal(22.5f * i, Vector3.Angle(Vector3.right, fan[i]), 2);
+        }
+    }
 }

@@ -78,6 +78,25 @@ public class RoomsTests
         Assert.Equal(0, room.EnemyCount);
     }
 
+    // The blood casino refuses a hero whose health would not cover the 50 it costs: the fail
+    // sound, no charge and nothing comes out
+    [Fact]
+    public void BloodCasinoRefusesBelowItsBloodCost()
+    {
+        Play.StartRun();
+        Module room = Play.EnterEventRoom("BloodCasinoRoom");
+        Player hero = Play.Hero();
+        hero.CurrentArmorHealth = 0;
+        hero.CurrentHealth = 40;
+        int pickups = Object.FindObjectsOfType<Pickup>().Length;
+        Play.WalkTo(Prefabs.EVENT_X);
+        Assert.True(Play.TapUntil(KeyCode.Y, () => Play.SoundGiven(SoundType.SOUND_Fail)));
+        Play.Frames(150);
+        Assert.Equal(40, hero.CurrentHealth);
+        Assert.Equal(pickups, Object.FindObjectsOfType<Pickup>().Length);
+        Assert.Equal(0, room.EnemyCount);
+    }
+
     // In the three-chest room, opening one chest takes the other two away
     [Fact]
     public void ThreeChestRoomKeepsOnlyTheChosenChest()
@@ -202,7 +221,8 @@ public class RoomsTests
     }
 
     // Hachiman's fight room locks behind the hero; the waves come once the hero steps in,
-    // and when the last falls the doors open and the floor's reward (a tier II weapon) appears
+    // and when the last falls the doors open and the floor's reward (a tier II weapon) appears,
+    // here (seed 8) with Hachiman's aspect from the 5% roll
     [Fact]
     public void FightRoomWonOpensTheDoorsWithAReward()
     {
@@ -213,12 +233,14 @@ public class RoomsTests
         Play.StrongHero(1000);
         int weapons = Object.FindObjectsOfType<Pickup_Weapon>().Length;
         Play.WalkTo(Prefabs.EVENT_X);
+        Random.seed = 8;
         Assert.Contains("给八幡证明你的实力", Host.ScreenText());
         Assert.True(Play.Until(() => room.EnemyCount == 2, 300));
         // Each round of swings ends in the power swing, which the shield Grunt does not stop
         Assert.True(Play.FightUntil(() => room.RoomChangeAllowed(), a_foe => true));
         Assert.Equal(weapons + 1, Object.FindObjectsOfType<Pickup_Weapon>().Length);
         Assert.Contains("八幡很满意。", Host.ScreenText());
+        Assert.Single(Object.FindObjectsOfType<Pickup_Aspect>(), a_aspect => a_aspect.m_aspectType == Aspect.AspectType.ASPECT_Hachiman);
     }
 
     // Taking the trap room's bait brings the ambush: an enemy at each trap point

@@ -216,7 +216,7 @@ public class FightRoom : RoomEvent
 			{
 				ParticleManager.SpawnItemPoofParticle(m_aspectSpawnPoint.position);
 				SoundManager.PlayOneShotAudioClip(SoundType.SOUND_Win);
-				LootManager.GetGranBwa(m_aspectSpawnPoint.position, false, false);
+				LootManager.GetHachiman(m_aspectSpawnPoint.position, false, false);
 			}
 		}
 		

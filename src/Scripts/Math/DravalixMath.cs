@@ -131,7 +131,7 @@ public static class DravalixMath
 		float totalDegreesToRotate = LegacyAngleDir(a_startDirection, a_endDirection) + 180;
 
 		//the degrees to rotate by each increment 
-		float degrees = totalDegreesToRotate / (a_numIntermediary-1);
+		float degrees = totalDegreesToRotate / (a_numIntermediary+1);
 		
 		int numVectors = a_numIntermediary + 2;
 		

@@ -58,7 +58,14 @@ public class BloodCasinoRoom : RoomEvent
                 if (InputManager.PressingMelee(player.ControllerType) || InputManager.PressingSpecial(player.ControllerType))
                 {
                     player.StateMachine.Rumble = true;
-                    PullSlot(player);
+                    if (player.CurrentHealth + player.CurrentArmorHealth > COST_TO_PLAY)
+                    {
+                        PullSlot(player);
+                    }
+                    else
+                    {
+                        FailSlot();
+                    }
                 }
             }
         }
